@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using garleRix;
 
 namespace garleRix
 {
@@ -431,7 +430,7 @@ namespace garleRix
             }
             catch (Exception eX)
             {
-                Manager.WriteLog("Excp(Loadculture()) : " + eX.Message, (int)Manager.LogLevel.Crucial);
+                Manager.WriteLog("Excp(Loadculture()) : " + eX.Message, (int)rbManager.Log_Level.Log_Standard);
             }
         }
 
@@ -790,7 +789,7 @@ namespace garleRix
             }
             catch (Exception eX)
             {
-                Manager.WriteLog("Excp(SetLocation()) : " + eX.Message, (int)Manager.LogLevel.Crucial);
+                Manager.WriteLog("Excp(SetLocation()) : " + eX.Message, (int)rbManager.Log_Level.Log_Standard);
             }
 
         }
@@ -825,7 +824,7 @@ namespace garleRix
             catch (Exception eX)
             {
                 IniObj = null;
-                Manager.WriteLog("Excp(getcultureText()) : " + eX.Message, (int)Manager.LogLevel.Crucial);
+                Manager.WriteLog("Excp(getcultureText()) : " + eX.Message, (int)rbManager.Log_Level.Log_Standard);
             }
             IniObj = null;
             return sGetFileValue;

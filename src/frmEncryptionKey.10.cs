@@ -5,32 +5,16 @@ using System.Windows.Forms;
 using System.Threading;
 using Dart.PowerTCP.Ftp;
 
-using System.Resources;
-
-using garleRix;
 
 
-using ADODB;
-using Microsoft.Win32;
-using System.Security.Cryptography;
 
-using System.Security;
-using System.Net.NetworkInformation;
+
 
 using Xceed.FileSystem;
 using Xceed.Zip;
 
-using Hwnd = System.IntPtr;
-using Microsoft.Win32.SafeHandles;
 
-using RBSysLibNet82;
-using RBSysLibNet82.Models.Database;
-using RBSysLibNet82.Mapper;
-using RBSysLibNet82.Encryption;
-using RBSysLibNet82.Base.Manager;
-using rbsBMR.Models;
 
-using RBioDisasterApp;
 
 
 

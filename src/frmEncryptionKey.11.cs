@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Forms;
-using System.Xml.XPath;
 using System.Data.SqlClient;
 using System.IO;
-using Dart.PowerTCP.Ftp;
 using Microsoft.Win32;
-using Microsoft.Experimental.IO;
-using rbDisasterBMR;
-using ADODB;
 
 namespace garleRix
 {

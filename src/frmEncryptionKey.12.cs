@@ -1,12 +1,7 @@
 using System;
-using System.Data;
-using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using rbSecurity;
-using Microsoft.Experimental.IO;
 using Dart.PowerTCP.Ftp;
-using rbSecurityTools;
 
 
 namespace garleRix

@@ -1,19 +1,11 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using rbSSETLib;
-using rbWebAPI;
-using Microsoft.Experimental.IO;
 using Microsoft.Win32;
-using Dart.PowerTCP.Ftp;
-using DartFtp;
 
-using rbRestoreClient;
 
 namespace garleRix
 {
@@ -59,7 +51,7 @@ namespace garleRix
 								{
 									// An empty machine name opens the local machine's LocalMachine
 									// hive.
-									RegistryKey rk=RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine,"");
+									RegistryKey rk=Registry.LocalMachine;
 
 									//Get the Client DB Location
 									RegistryKey rkeyClientDB = rk.OpenSubKey("Software\\Quantum Tech, Inc.\\Remote Backup\\Settings");
@@ -461,7 +453,7 @@ namespace garleRix
 								// other value goes to DoServerDisaster.
 								if  (Manager.sCommArg=="DR" || Manager.sCommArg=="" || Manager.sCommArg=="Web" || Manager.sCommArg=="Disk" || Manager.sCommArg=="Ser")
 								{
-									RegistryKey rk=RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine,"");
+									RegistryKey rk=Registry.LocalMachine;
 
 									//Get the Client DB Location
 									RegistryKey rkeyClientDB = rk.OpenSubKey("Software\\Quantum Tech, Inc.\\Remote Backup\\Settings");

@@ -1,16 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using rbBMR;
-using System.Data.Sql;
-using System.Data.SqlClient;
-using System.IO;
-using System.Data.OleDb;
-using ADODB;
-using Xceed.Zip;
-using Xceed.FileSystem;
 
-using System.Text.RegularExpressions;
 namespace garleRix
 {
 	public partial class frmEncryptionKey : Form

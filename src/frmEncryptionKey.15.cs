@@ -1,9 +1,5 @@
 using System;
 using System.Drawing;
-using System.Windows.Forms;
-using RBSysLibNet82;
-using Xceed.Zip;
-using System.Data.SqlClient;
 
 namespace garleRix
 {

@@ -1,13 +1,9 @@
 namespace garleRix
 {
-    using Microsoft.Win32;
-    using rbSOAIF;
     using System;
     using System.Diagnostics;
-    using System.Drawing;
     using System.IO;
     using System.Windows.Forms;
-    using Xceed.FileSystem;
 
     public partial class frmEncryptionKey : Form
     {

@@ -1,15 +1,10 @@
 using System;
 using System.Drawing;
-using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
-using Xceed.Zip;
-using Xceed.FileSystem;
-using System.IO.Compression;
 using Dart.PowerTCP.Ftp;
 using Microsoft.Win32;
-using Microsoft.Experimental.IO;
 
 namespace garleRix
 {
@@ -412,7 +407,7 @@ namespace garleRix
                 if (Manager.sCommArg == "DR")
                 {
                     // An empty machine name opens the local machine's hive.
-                    RegistryKey localMachine = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "");
+                    RegistryKey localMachine = Registry.LocalMachine;
 
                     RegistryKey key = localMachine.OpenSubKey(@"Software\Quantum Tech, Inc.\Remote Backup\Settings");
                     try

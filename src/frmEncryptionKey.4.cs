@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Net.Sockets;
 using System.Windows.Forms;
-using Xceed.Zip;
-using Xceed.FileSystem;
 
 namespace garleRix
 {

@@ -2,15 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using System.Data.SqlClient;
 using System.Data.OleDb;
-using DartFtp;
-using RBBLLib7;
-using RBBLLib7.RBService;
-using RBBLLib7.RBFilter;
-using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Experimental.IO;
 
 namespace garleRix
 {

@@ -1,16 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using ADODB;
-using Dart.PowerTCP.Ftp;
-using Xceed.FileSystem;
-using Xceed.Zip;
-using System.Runtime.CompilerServices;
-using Microsoft.Win32;
 
-using Microsoft.Win32.SafeHandles;
-using System.Linq;
-using Microsoft.Experimental.IO;
 
 namespace garleRix
 {

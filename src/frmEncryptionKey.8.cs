@@ -1,10 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using System.Data.OleDb;
-using System.Data.SqlClient;
-using System.Resources;
-using System.Runtime.CompilerServices;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using Xceed.Zip;
 
 namespace garleRix
 {

@@ -1,17 +1,6 @@
 using System;
-using System.Data.SqlClient;
-using System.Text;
-using System.Data.OleDb;
-using System.Drawing;
 using System.Windows.Forms;
-using RBSysLibNet82;
-using Xceed.FileSystem;
-using Xceed.Zip;
 using Dart.PowerTCP.Ftp;
-using Microsoft.Experimental.IO;
-using System.Security.Principal;
-using ADODB;
-using System.Security.AccessControl;
 
 namespace garleRix
 {

@@ -1,19 +1,15 @@
 using System;
-using System.Diagnostics;
 using System.Collections;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using System.Drawing;
 using System.IO;
 using System.Threading;
 
 using Xceed.FileSystem;
 using Xceed.Zip;
-using ADODB;
 using SQLBackupAgent;
 
 using Microsoft.Win32;
-using Microsoft.Experimental.IO;
 using RBSysLibNet82;
 
 #pragma warning disable 0618 //  Type or member is obsolete
@@ -95,10 +91,10 @@ namespace garleRix
 		public static string AppendBS(string strA)
 		{
 			string strRet;
-			if (strA.EndsWith("\\"))
+			if (strA.EndsWith("\\") || strA.EndsWith(Path.DirectorySeparatorChar.ToString()))
 				strRet=strA;
 			else
-				strRet=strA+"\\";
+				strRet=strA+Path.DirectorySeparatorChar;
 
 			return strRet;
 		}
@@ -464,11 +460,16 @@ namespace garleRix
 			{_sLogpath = value;}
 		}
 
+		public static void WriteLog(string strMessage)
+		{
+			WriteLog(strMessage, 0);
+		}
+
 		public static void WriteLog(string strMessage,int iLevel)
                 {
-                    strLog = Manager.AppendBS(LogFolderPath) + "Disaster.log";
                     try
                     {
+                        strLog = Manager.AppendBS(LogFolderPath) + "Disaster.log";
                         if (strLog != null)
                         {
                             strMessage = DateTime.Now.ToString() + " 12.00.008: " + strMessage;
@@ -1050,7 +1051,7 @@ namespace garleRix
 				DBConn.CursorLocation=ADODB.CursorLocationEnum.adUseClient;
                     
 				RegistryKey subKey;
-				RegistryKey rgKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "");
+				RegistryKey rgKey = Registry.LocalMachine;
 				subKey = rgKey.OpenSubKey(@"Software\Quantum Tech, Inc.\Remote Backup\Plugins\SQL Server");
 				try
 				{

@@ -1,29 +1,17 @@
 using System;
 using System.Data;
-using System.IO;
-using System.Globalization;
 using System.Threading;
-using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
-using System.Security.AccessControl;
-using System.Security.Principal;
 
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 
-using Xceed.Zip;
-using Xceed.FileSystem;
 
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using ADODB;
-using Microsoft.Experimental.IO;
 
 using System.Runtime.InteropServices;
 
 
-using rbBMRDLL;
 
 namespace garleRix
 {

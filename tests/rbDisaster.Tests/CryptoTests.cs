@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using garleRix;
+using ICSharpCode.SharpZipLib.Zip;
+using Org.BouncyCastle.Crypto.Engines;
+using Org.BouncyCastle.Crypto.Modes;
+using Org.BouncyCastle.Crypto.Paddings;
+using Org.BouncyCastle.Crypto.Parameters;
+using Xunit;
+
+namespace rbDisaster.Tests
+{
+	/// <summary>
+	/// Decrypting and unzipping catalogs (rbManager.DecryptFile, rbManager.DecompressFile) and
+	/// reading a key file (Manager.DecryptFileinMemory). The encrypted files are made here the
+	/// way design.md's "Data formats" describes them, with the framework's DES/3DES/AES and
+	/// BouncyCastle's Blowfish.
+	/// </summary>
+	public class CryptoTests : IDisposable
+	{
+		const string Key = "Catalog-Key";
+		static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+		readonly string strDir = TestSupport.NewTempDir();
+
+		public CryptoTests()
+		{
+			rbManager.LogFolderPath = strDir;
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(strDir, true);
+		}
+
+		// Method numbers as rbManager.DecryptFile takes them; the text key is padded as the
+		// program pads it, then cut or filled with zero bytes to the cipher's key length.
+		static byte[] Encrypt(int iMethod, byte[] plain, string strTextKey)
+		{
+			byte[] key = Latin1.GetBytes(rbManager.CheckandAddKeyLength(strTextKey, iMethod));
+			if (iMethod == 0)
+			{
+				byte[] data = (byte[])plain.Clone();
+				for (int i = 0; i < data.Length; i++)
+					data[i] ^= key[i % key.Length];
+				return data;
+			}
+			Array.Resize(ref key, new[] { 0, 0, 8, 24, 16, 16, 24, 32 }[iMethod]);
+			if (iMethod == 4)
+			{
+				PaddedBufferedBlockCipher bf = new PaddedBufferedBlockCipher(new CbcBlockCipher(new BlowfishEngine()), new Pkcs7Padding());
+				bf.Init(true, new ParametersWithIV(new KeyParameter(key), new byte[8]));
+				return bf.DoFinal(plain);
+			}
+			SymmetricAlgorithm alg = iMethod == 2 ? DES.Create() : iMethod == 3 ? (SymmetricAlgorithm)TripleDES.Create() : Aes.Create();
+			using (ICryptoTransform enc = alg.CreateEncryptor(key, new byte[alg.BlockSize / 8]))
+				return enc.TransformFinalBlock(plain, 0, plain.Length);
+		}
+
+		static byte[] Catalog()
+		{
+			byte[] data = new byte[50000];
+			new Random(3).NextBytes(data);
+			return data;
+		}
+
+		// A zip holding backup.mdb; ZipCrypto with the password's Latin-1 bytes, or AES-256.
+		static byte[] Zip(byte[] data, string strPassword, bool bAes)
+		{
+			MemoryStream ms = new MemoryStream();
+			using (ZipOutputStream zos = new ZipOutputStream(ms, StringCodec.Default.WithZipCryptoEncoding(Latin1)))
+			{
+				zos.Password = strPassword;
+				zos.PutNextEntry(new ZipEntry("backup.mdb") { Comment = "Folder1\\backup!mdb1.Folder1", AESKeySize = bAes ? 256 : 0 });
+				zos.Write(data, 0, data.Length);
+			}
+			return ms.ToArray();
+		}
+
+		string Write(string strName, byte[] data)
+		{
+			string strPath = Path.Combine(strDir, strName);
+			File.WriteAllBytes(strPath, data);
+			return strPath;
+		}
+
+		[Theory]
+		[InlineData(0)]
+		[InlineData(2)]
+		[InlineData(3)]
+		[InlineData(4)]
+		[InlineData(5)]
+		[InlineData(6)]
+		[InlineData(7)]
+		public void CatalogEncryptedWithEachMethodDecryptsWithThatMethod(int iMethod)
+		{
+			string strEnc = Write("backup!mdb1.Folder1", Encrypt(iMethod, Catalog(), Key));
+			string strDec = Path.Combine(strDir, "dec1backup.mdb");
+
+			Assert.True(rbManager.DecryptFile(strEnc, strDec, Key, iMethod, true, false, Key));
+			Assert.Equal(Catalog(), File.ReadAllBytes(strDec));
+		}
+
+		[Fact]
+		public void TryingEveryMethodFindsTheOneThatGivesAZip()
+		{
+			string strEnc = Write("backup!mdb1.Folder1", Encrypt(3, Zip(Catalog(), Key, false), Key));
+			string strDec = Path.Combine(strDir, "dec1backup.mdb");
+
+			// The order the form tries them in: XOR gives no zip, DES a bad padding, 3DES the zip.
+			int iFound = -1;
+			foreach (int iMethod in new[] { 0, 2, 3, 4, 5, 6, 7 })
+			{
+				if (rbManager.DecryptFile(strEnc, strDec, Key, iMethod, true, true, Key))
+				{
+					iFound = iMethod;
+					break;
+				}
+			}
+			Assert.Equal(3, iFound);
+		}
+
+		[Fact]
+		public void WrongKeyFailsAndLeavesNoDecryptedFile()
+		{
+			string strEnc = Write("backup!mdb1.Folder1", Encrypt(7, Catalog(), Key));
+			string strDec = Path.Combine(strDir, "dec1backup.mdb");
+
+			Assert.False(rbManager.DecryptFile(strEnc, strDec, "Other-Key", 7, true, false, "Other-Key"));
+			Assert.False(File.Exists(strDec));
+		}
+
+		[Fact]
+		public void ZeroSizeFileIsCopied()
+		{
+			string strEnc = Write("backup!mdb1.Folder1", new byte[0]);
+			string strDec = Path.Combine(strDir, "dec1backup.mdb");
+
+			Assert.True(rbManager.DecryptFile(strEnc, strDec, Key, 7, true, false, Key));
+			Assert.Equal(0, new FileInfo(strDec).Length);
+		}
+
+		// A text key comes padded with 'Û' to the method's length (ZipCrypto archive); a hex key
+		// comes as the text its hex digits give (AES archive).
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void TextKeyPaddedWithFillerAndHexKeyBothUnzip(bool bHexKey)
+		{
+			string strKey = bHexKey ? rbManager.ConvertKeytoText("436174616C6F672D4B6579") : rbManager.CheckandAddKeyLength("abc", 2);
+			string strZip = Write("dec1backup.mdb", Zip(Catalog(), bHexKey ? Key : "abc\u00DB\u00DB\u00DB\u00DB\u00DB", bHexKey));
+			string strOut = Path.Combine(strDir, "out");
+			Directory.CreateDirectory(strOut);
+			string strFile = null, strComment = null, strError = null;
+
+			Assert.True(rbManager.DecompressFile(strZip, strOut, strKey, ref strFile, ref strComment, ref strError), strError);
+			Assert.Equal("backup.mdb", strFile);
+			Assert.Equal("Folder1\\backup!mdb1.Folder1", strComment);
+			Assert.Equal(Catalog(), File.ReadAllBytes(Path.Combine(strOut, strFile)));
+		}
+
+		[Fact]
+		public void WrongZipPasswordFailsWithTheReasonAndExtractsNothing()
+		{
+			string strZip = Write("dec1backup.mdb", Zip(Catalog(), Key, false));
+			string strOut = Path.Combine(strDir, "out");
+			Directory.CreateDirectory(strOut);
+			string strFile = null, strComment = null, strError = null;
+
+			Assert.False(rbManager.DecompressFile(strZip, strOut, "Other-Key", ref strFile, ref strComment, ref strError));
+			Assert.NotNull(strError);
+			Assert.Empty(Directory.GetFiles(strOut));
+		}
+
+		[Fact]
+		public void DecryptFileinMemoryReadsAKeyFile()
+		{
+			string strText = "ServerURL=127.0.0.1\r\nFTPPort=21\r\nEncryptpw=" + Key + "\r\nEncryptMethod=7\r\n";
+			string strFile = Write("recovery.dat", Encrypt(0, Latin1.GetBytes(strText), "kf"));
+			string strOutput = null;
+
+			Assert.True(Manager.DecryptFileinMemory(strFile, ref strOutput, "kf", 0, true));
+			Assert.Equal(strText, strOutput);
+		}
+
+		[Fact]
+		public void DecryptStringReadsDesHexText()
+		{
+			// The key and IV stay defined in clsDESBytesClass only.
+			const BindingFlags Private = BindingFlags.Static | BindingFlags.NonPublic;
+			byte[] key = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesKey", Private).GetValue(null);
+			byte[] iv = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesIV", Private).GetValue(null);
+			byte[] plain = Latin1.GetBytes("ftp.example.net");
+			byte[] data;
+			using (ICryptoTransform enc = DES.Create().CreateEncryptor(key, iv))
+				data = enc.TransformFinalBlock(plain, 0, plain.Length);
+
+			Assert.Equal("ftp.example.net", frmEncryptionKey.DecryptString(BitConverter.ToString(data).Replace("-", "")));
+			Assert.Equal("", frmEncryptionKey.DecryptString("not hex"));
+		}
+	}
+}

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using Dart.PowerTCP.Ftp;
+using garleRix;
+using Xunit;
+
+namespace rbDisaster.Tests
+{
+	/// <summary>The backup server jobs over FTP, through the form's own login, listing and download methods.</summary>
+	public class FtpTests
+	{
+		// A web-restore form pointed at the stand-in with the given account, as the Web step fills it.
+		static frmEncryptionKey NewForm(FtpServerFixture srv, string strPassword, string strGroup)
+		{
+			frmEncryptionKey frm = new frmEncryptionKey(1);
+			frm.strFTPURL = "127.0.0.1";
+			frm.strFTPPort = srv.iPort.ToString();
+			TestSupport.Set(frm, "sUsername", FtpServerFixture.User);
+			TestSupport.Set(frm, "sPassword", strPassword);
+			TestSupport.Set(frm, "sAccount", strGroup);
+			return frm;
+		}
+
+		static frmEncryptionKey LoggedIn(FtpServerFixture srv)
+		{
+			frmEncryptionKey frm = NewForm(srv, FtpServerFixture.Password, FtpServerFixture.Group);
+			bool bOKToRun = false;
+			Assert.True(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
+			return frm;
+		}
+
+		[Fact]
+		public void LoginWithTheAccountConnectsButIsNotAuthorizedToRun()
+		{
+			using (FtpServerFixture srv = new FtpServerFixture())
+			using (frmEncryptionKey frm = NewForm(srv, FtpServerFixture.Password, FtpServerFixture.Group))
+			{
+				bool bOKToRun = true;
+				Assert.True(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
+				Assert.True(TestSupport.Get<Ftp>(frm, "ftpClient").Connected);
+				// The stand-in's SYST reply is plain, so the authorization stays off.
+				Assert.False(bOKToRun);
+			}
+		}
+
+		[Fact]
+		public void LoginWithAWrongPasswordFailsOn530()
+		{
+			using (FtpServerFixture srv = new FtpServerFixture())
+			using (frmEncryptionKey frm = NewForm(srv, "wrong", FtpServerFixture.Group))
+			{
+				bool bOKToRun = true;
+				Assert.False(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
+				Assert.False(bOKToRun);
+				Assert.Contains("Response: 530", TestSupport.Get<string>(frm, "sFTPError"));
+			}
+		}
+
+		[Fact]
+		public void ListingFindsTheNewestCatalogInTheSetFolder()
+		{
+			using (FtpServerFixture srv = new FtpServerFixture())
+			using (frmEncryptionKey frm = LoggedIn(srv))
+			{
+				// backup!mdb1 is listed first but is the newer one; mdb2's stamp carries a year.
+				string strLatestMDB = null;
+				Assert.Equal("S01", frm.GetServerLatestFolderForAccessNew(ref strLatestMDB, "S01"));
+				Assert.Equal("backup!mdb1.S01", strLatestMDB);
+			}
+		}
+
+		[Fact]
+		public void DlFileResumesAPartialCatalogIntact()
+		{
+			using (FtpServerFixture srv = new FtpServerFixture())
+			using (frmEncryptionKey frm = LoggedIn(srv))
+			{
+				string strLocal = Path.Combine(TestSupport.NewTempDir(), "backup!mdb1.S01");
+				byte[] bPart = new byte[70000];
+				Array.Copy(srv.bCatalog, bPart, bPart.Length);
+				File.WriteAllBytes(strLocal, bPart);
+				Assert.True((bool)TestSupport.Call(frm, "DlFile", strLocal, "backup!mdb1.S01", "S01"));
+				Assert.Equal(srv.bCatalog, File.ReadAllBytes(strLocal));
+			}
+		}
+
+		[Fact]
+		public void LatestFolderIsReadFromTheServersDRIni()
+		{
+			using (FtpServerFixture srv = new FtpServerFixture())
+			using (frmEncryptionKey frm = LoggedIn(srv))
+			{
+				// GetSize("DR.ini") > 0 leads to its download into the temp location, which is read and removed.
+				string strTemp = TestSupport.NewTempDir();
+				TestSupport.Get<ServerParam>(frm, "frmMyServer").txtTempLocation.Text = strTemp;
+				string strLatestMDB = null;
+				Assert.Equal("S01", frm.GetServerLatestFolderfromINI(ref strLatestMDB, ""));
+				Assert.False(File.Exists(Path.Combine(strTemp, "DR.ini")));
+			}
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace rbDisaster.Tests
+{
+	/// <summary>
+	/// Reaches the form's private controls and methods, as the tests drive the wizard the way its
+	/// own handlers do, and gives every test a fresh folder.
+	/// </summary>
+	public static class TestSupport
+	{
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static T Get<T>(object obj, string strName)
+		{
+			return (T)obj.GetType().GetField(strName, Any).GetValue(obj);
+		}
+
+		public static void Set(object obj, string strName, object value)
+		{
+			obj.GetType().GetField(strName, Any).SetValue(obj, value);
+		}
+
+		public static object Call(object obj, string strName, params object[] args)
+		{
+			try
+			{
+				foreach (MethodInfo mi in obj.GetType().GetMethods(Any))
+					if (mi.Name == strName && mi.GetParameters().Length == args.Length)
+						return mi.Invoke(obj, args);
+				throw new MissingMethodException(strName);
+			}
+			catch (TargetInvocationException ex)
+			{
+				throw ex.InnerException;
+			}
+		}
+
+		public static string NewTempDir()
+		{
+			string strPath = Path.Combine(Path.GetTempPath(), "rbDisasterTests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strPath);
+			return strPath;
+		}
+	}
+}
