@@ -518,7 +518,7 @@ namespace garleRix
 														// RBRestore.exe is looked for one folder above this
 														// program. For example "C:\App\DR" becomes
 														// "C:\App\RBRestore.exe".
-														excNestedSync= excNestedSync.Substring(0,excNestedSync.LastIndexOf('\\'));
+														excNestedSync= Path.GetDirectoryName(excNestedSync);
 														excNestedSync=rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
 														try
 														{
@@ -675,7 +675,7 @@ namespace garleRix
 									rbManager.WriteLog("Process.Start()20...",0);
 									string excNestedSync="";
 									excNestedSync=System.Windows.Forms.Application.StartupPath;
-									excNestedSync= excNestedSync.Substring(0,excNestedSync.LastIndexOf('\\'));
+									excNestedSync= Path.GetDirectoryName(excNestedSync);
 									excNestedSync=rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
 									try
 									{
@@ -1009,7 +1009,7 @@ namespace garleRix
 									rbManager.WriteLog("Process.Start()24...",0);
 									string excNestedSync="";
 									excNestedSync=System.Windows.Forms.Application.StartupPath;
-									excNestedSync= excNestedSync.Substring(0,excNestedSync.LastIndexOf('\\'));
+									excNestedSync= Path.GetDirectoryName(excNestedSync);
 									excNestedSync = rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
 									try
 									{

@@ -753,9 +753,8 @@ namespace garleRix
                                 Manager.DBPath = strSaveDBPath;
                                 string sPath = Application.StartupPath;
                                 // RBRestore.exe is looked for in the parent of the startup folder.
-                                // For example, C:\App\DR gives C:\App\RBRestore.exe. A startup
-                                // path with no backslash would make Substring throw.
-                                sPath = sPath.Substring(0, sPath.LastIndexOf('\\'));
+                                // For example, C:\App\DR gives C:\App\RBRestore.exe.
+                                sPath = Path.GetDirectoryName(sPath);
                                 sPath = rbManager.AppendBS(sPath) + "RBRestore.exe";
                                 rbManager.WriteLog("Process.Start()3...",0);
                                 try
@@ -796,7 +795,7 @@ namespace garleRix
                                     this.Hide();
                                     Manager.DBPath = strSaveDBPath;
                                     string sPath = Application.StartupPath;
-                                    sPath = sPath.Substring(0, sPath.LastIndexOf('\\'));
+                                    sPath = Path.GetDirectoryName(sPath);
                                     sPath = rbManager.AppendBS(sPath) + "RBRestore.exe";
 
                                     rbManager.WriteLog("Process.Start()5...",0);
