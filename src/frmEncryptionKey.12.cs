@@ -550,10 +550,10 @@ namespace garleRix
             {
                 rbManager.WriteLog("STEP 1", 0);
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
+                SambaRetryCNT++;
 
                 if (sListSpec == "*.*")
                 {
-                    SambaRetryCNT++;
                     Application.DoEvents();   
                     try
                     {
