@@ -151,16 +151,8 @@ namespace rbDisaster.Tests
 		static byte[] WriteSet(string strRoot, string strFolder, DateTime dtWritten)
 		{
 			byte[] data = Encoding.ASCII.GetBytes("SQL backup " + strFolder);
-			MemoryStream ms = new MemoryStream();
-			using (ZipOutputStream zos = new ZipOutputStream(ms, StringCodec.Default.WithZipCryptoEncoding(Encoding.GetEncoding(28591))))
-			{
-				zos.Password = rbManager.CheckandAddKeyLength(Key, 0);
-				zos.PutNextEntry(new ZipEntry("rbbackup.baksql"));
-				zos.Write(data, 0, data.Length);
-			}
-			MethodInfo miEncrypt = typeof(CryptoTests).GetMethod("Encrypt", BindingFlags.Static | BindingFlags.NonPublic);
 			string strFile = Path.Combine(Directory.CreateDirectory(Path.Combine(strRoot, strFolder)).FullName, "backup!mdf1." + strFolder);
-			File.WriteAllBytes(strFile, (byte[])miEncrypt.Invoke(null, new object[] { 0, ms.ToArray(), Key }));
+			File.WriteAllBytes(strFile, CryptoTests.Encrypt(0, CryptoTests.Zip(data, rbManager.CheckandAddKeyLength(Key, 0), false, "rbbackup.baksql", null), Key));
 			File.SetLastWriteTime(strFile, dtWritten);
 			return data;
 		}

@@ -37,7 +37,7 @@ namespace rbDisaster.Tests
 
 		// Method numbers as rbManager.DecryptFile takes them; the text key is padded as the
 		// program pads it, then cut or filled with zero bytes to the cipher's key length.
-		static byte[] Encrypt(int iMethod, byte[] plain, string strTextKey)
+		internal static byte[] Encrypt(int iMethod, byte[] plain, string strTextKey)
 		{
 			byte[] key = Latin1.GetBytes(rbManager.CheckandAddKeyLength(strTextKey, iMethod));
 			if (iMethod == 0)
@@ -66,14 +66,14 @@ namespace rbDisaster.Tests
 			return data;
 		}
 
-		// A zip holding backup.mdb; ZipCrypto with the password's Latin-1 bytes, or AES-256.
-		static byte[] Zip(byte[] data, string strPassword, bool bAes)
+		// A zip holding one file (backup.mdb); ZipCrypto with the password's Latin-1 bytes, or AES-256.
+		internal static byte[] Zip(byte[] data, string strPassword, bool bAes, string strEntry = "backup.mdb", string strComment = "Folder1\\backup!mdb1.Folder1")
 		{
 			MemoryStream ms = new MemoryStream();
 			using (ZipOutputStream zos = new ZipOutputStream(ms, StringCodec.Default.WithZipCryptoEncoding(Latin1)))
 			{
 				zos.Password = strPassword;
-				zos.PutNextEntry(new ZipEntry("backup.mdb") { Comment = "Folder1\\backup!mdb1.Folder1", AESKeySize = bAes ? 256 : 0 });
+				zos.PutNextEntry(new ZipEntry(strEntry) { Comment = strComment, AESKeySize = bAes ? 256 : 0 });
 				zos.Write(data, 0, data.Length);
 			}
 			return ms.ToArray();
@@ -185,19 +185,21 @@ namespace rbDisaster.Tests
 			Assert.Equal(strText, strOutput);
 		}
 
-		[Fact]
-		public void DecryptStringReadsDesHexText()
+		// Text as the client stores it: DES with clsDESBytesClass's own key and IV, in hex.
+		internal static string DesHex(string strText)
 		{
-			// The key and IV stay defined in clsDESBytesClass only.
 			const BindingFlags Private = BindingFlags.Static | BindingFlags.NonPublic;
 			byte[] key = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesKey", Private).GetValue(null);
 			byte[] iv = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesIV", Private).GetValue(null);
-			byte[] plain = Latin1.GetBytes("ftp.example.net");
-			byte[] data;
+			byte[] plain = Latin1.GetBytes(strText);
 			using (ICryptoTransform enc = DES.Create().CreateEncryptor(key, iv))
-				data = enc.TransformFinalBlock(plain, 0, plain.Length);
+				return BitConverter.ToString(enc.TransformFinalBlock(plain, 0, plain.Length)).Replace("-", "");
+		}
 
-			Assert.Equal("ftp.example.net", frmEncryptionKey.DecryptString(BitConverter.ToString(data).Replace("-", "")));
+		[Fact]
+		public void DecryptStringReadsDesHexText()
+		{
+			Assert.Equal("ftp.example.net", frmEncryptionKey.DecryptString(DesHex("ftp.example.net")));
 			Assert.Equal("", frmEncryptionKey.DecryptString("not hex"));
 		}
 	}

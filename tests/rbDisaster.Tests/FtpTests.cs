@@ -21,7 +21,7 @@ namespace rbDisaster.Tests
 			return frm;
 		}
 
-		static frmEncryptionKey LoggedIn(FtpServerFixture srv)
+		internal static frmEncryptionKey LoggedIn(FtpServerFixture srv)
 		{
 			frmEncryptionKey frm = NewForm(srv, FtpServerFixture.Password, FtpServerFixture.Group);
 			bool bOKToRun = false;

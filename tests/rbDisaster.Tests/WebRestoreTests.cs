@@ -33,13 +33,6 @@ namespace rbDisaster.Tests
 			Directory.Delete(strDir, true);
 		}
 
-		// Private helpers of CryptoTests (a catalog: zipped, then encrypted) and FtpTests (a form
-		// logged in to the stand-in through DoLogin_DR), used as they are.
-		static object Their(Type type, string strName, params object[] args)
-		{
-			return type.GetMethod(strName, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
-		}
-
 		static T Control<T>(frmEncryptionKey frm, string strName)
 		{
 			return TestSupport.Get<T>(frm, strName);
@@ -118,7 +111,7 @@ namespace rbDisaster.Tests
 				Put(srv, "S02", "backup!mdb(P)2.S02", File.ReadAllBytes(strPatch), -1);
 				File.WriteAllText(Path.Combine(srv.strRoot, "S02", "%session$info.ini"), "[Session]\r\nPatchMDB=True\r\nBaseMDB=S03/backup!mdb1.S03\r\n");
 
-				using (frmEncryptionKey frm = (frmEncryptionKey)Their(typeof(FtpTests), "LoggedIn", srv))
+				using (frmEncryptionKey frm = FtpTests.LoggedIn(srv))
 				{
 					// The temp location and method 0 (combo entry 1), as chosen in the Advanced dialog.
 					ServerParam frmServer = TestSupport.Get<ServerParam>(frm, "frmMyServer");
@@ -148,7 +141,7 @@ namespace rbDisaster.Tests
 		{
 			Directory.CreateDirectory(Path.Combine(srv.strRoot, strFolder));
 			string strPath = Path.Combine(srv.strRoot, strFolder, strName);
-			File.WriteAllBytes(strPath, (byte[])Their(typeof(CryptoTests), "Encrypt", 0, Their(typeof(CryptoTests), "Zip", data, Key, false), Key));
+			File.WriteAllBytes(strPath, CryptoTests.Encrypt(0, CryptoTests.Zip(data, Key, false), Key));
 			File.SetLastWriteTimeUtc(strPath, DateTime.UtcNow.AddHours(iHours));
 		}
 
@@ -187,9 +180,9 @@ namespace rbDisaster.Tests
 					using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE Preferences (ServerURL TEXT, FTPLogin TEXT, FTPPassword TEXT, FTPPort TEXT, Authentication TEXT);" +
 						"INSERT INTO Preferences VALUES (@url, '', '', @port, @group)", conn))
 					{
-						cmd.Parameters.AddWithValue("@url", DesHex("127.0.0.1"));
+						cmd.Parameters.AddWithValue("@url", CryptoTests.DesHex("127.0.0.1"));
 						cmd.Parameters.AddWithValue("@port", srv.iPort.ToString());
-						cmd.Parameters.AddWithValue("@group", DesHex(FtpServerFixture.Group));
+						cmd.Parameters.AddWithValue("@group", CryptoTests.DesHex(FtpServerFixture.Group));
 						conn.Open();
 						cmd.ExecuteNonQuery();
 					}
@@ -230,17 +223,6 @@ namespace rbDisaster.Tests
 					Registry.LocalMachine.DeleteSubKeyTree(strTop, false);
 				}
 			}
-		}
-
-		// Text as the client stores it: DES with clsDESBytesClass's own key and IV, in hex.
-		static string DesHex(string strText)
-		{
-			const BindingFlags Private = BindingFlags.Static | BindingFlags.NonPublic;
-			byte[] key = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesKey", Private).GetValue(null);
-			byte[] iv = (byte[])typeof(DESBytes.clsDESBytesClass).GetField("DesIV", Private).GetValue(null);
-			byte[] plain = Encoding.GetEncoding(28591).GetBytes(strText);
-			using (ICryptoTransform enc = DES.Create().CreateEncryptor(key, iv))
-				return BitConverter.ToString(enc.TransformFinalBlock(plain, 0, plain.Length)).Replace("-", "");
 		}
 	}
 }
