@@ -236,10 +236,10 @@ namespace garleRix
 							try 
 							{
 								// Keeps only the drive part of the temp location. For example
-								// "D:\Restore" gives "D:" and then "D:\Temp". A location shorter
-								// than two characters throws, which is caught, and iniConfigDBLoca
+								// "D:\Restore" gives "D:" and then "D:\Temp". A location with no drive
+								// in its root throws, which is caught, and iniConfigDBLoca
 								// is left unchanged.
-								strTempLocation = frmMyServer.txtTempLocation.Text.Trim().Substring(0,2);
+								strTempLocation = Path.GetPathRoot(frmMyServer.txtTempLocation.Text.Trim()).Substring(0,2);
 								strTempLocation = strTempLocation + @"\Temp";
 								if (!Directory.Exists(strTempLocation)) {Directory.CreateDirectory(strTempLocation);}								
 							} 
@@ -631,7 +631,7 @@ namespace garleRix
 						}
 						
 						if (bCancelled)
-							Close();
+						{ Close(); return; }
 						
 						// A non-null strKey is the only sign that the database restore succeeded.
 						if(strKey != null) 

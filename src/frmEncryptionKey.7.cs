@@ -532,7 +532,7 @@ namespace garleRix
 								strDecompressedPatFile = File_Rename(strDecompressedPatFile, Path.Combine(strTempPath, "backup-patch.mdb"));
 								if ((strBaseDecryptedFile == null))
 									strBaseDecryptedFile = sUnZipFile;
-								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile);
+								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile.Replace('\\', Path.DirectorySeparatorChar));
 								if (File.Exists(strBaseDecryptedFile))
 								{
 									rbManager.WriteLog("Decrypting Base Catalog...", 0);

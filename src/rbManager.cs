@@ -91,7 +91,7 @@ namespace garleRix
 		public static string AppendBS(string strA)
 		{
 			string strRet;
-			if (strA.EndsWith("\\") || strA.EndsWith(Path.DirectorySeparatorChar.ToString()))
+			if (strA.EndsWith(Path.DirectorySeparatorChar.ToString()))
 				strRet=strA;
 			else
 				strRet=strA+Path.DirectorySeparatorChar;
