@@ -12,6 +12,8 @@ namespace garleRix
 	/// </summary>
 	public class IniFile
 	{
+		// One byte a character, as the Windows profile functions read and write ANSI files.
+		static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 		public string path;
 
 		public IniFile(string INIPath)
@@ -30,7 +32,7 @@ namespace garleRix
 			if (path == null || !File.Exists(path))
 				return strValue;
 			bool bInSection = false;
-			foreach (string strLine in File.ReadAllLines(path, Encoding.Default))
+			foreach (string strLine in File.ReadAllLines(path, Latin1))
 			{
 				string strTrim = strLine.Trim();
 				if (strTrim.StartsWith("["))
@@ -47,7 +49,7 @@ namespace garleRix
 
 		public void IniWriteValue(string Section, string Key, string Value)
 		{
-			List<string> lstLines = File.Exists(path) ? new List<string>(File.ReadAllLines(path, Encoding.Default)) : new List<string>();
+			List<string> lstLines = File.Exists(path) ? new List<string>(File.ReadAllLines(path, Latin1)) : new List<string>();
 			int iSection = -1, iEnd = lstLines.Count;
 			for (int i = 0; i < lstLines.Count; i++)
 			{
@@ -62,7 +64,7 @@ namespace garleRix
 				if (iSection >= 0 && iPos > 0 && string.Equals(strTrim.Substring(0, iPos).Trim(), Key, StringComparison.OrdinalIgnoreCase))
 				{
 					lstLines[i] = Key + "=" + Value;
-					File.WriteAllLines(path, lstLines.ToArray(), Encoding.Default);
+					File.WriteAllLines(path, lstLines.ToArray(), Latin1);
 					return;
 				}
 			}
@@ -76,7 +78,7 @@ namespace garleRix
 				while (iEnd > iSection + 1 && lstLines[iEnd - 1].Trim() == "") iEnd--;
 			}
 			lstLines.Insert(iEnd, Key + "=" + Value);
-			File.WriteAllLines(path, lstLines.ToArray(), Encoding.Default);
+			File.WriteAllLines(path, lstLines.ToArray(), Latin1);
 		}
 
 		private static bool IsSection(string strLine, string Section)

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using garleRix;
@@ -43,9 +42,7 @@ namespace rbDisaster.Tests
 		// comment names Folder1\backup!mdb1.Folder1), with the key padded as for 3DES.
 		static byte[] EncryptedZip(byte[] data)
 		{
-			const BindingFlags Private = BindingFlags.Static | BindingFlags.NonPublic;
-			byte[] zip = (byte[])typeof(CryptoTests).GetMethod("Zip", Private).Invoke(null, new object[] { data, rbManager.CheckandAddKeyLength(Key, 3), false });
-			return (byte[])typeof(CryptoTests).GetMethod("Encrypt", Private).Invoke(null, new object[] { 3, zip, Key });
+			return CryptoTests.Encrypt(3, CryptoTests.Zip(data, rbManager.CheckandAddKeyLength(Key, 3), false), Key);
 		}
 
 		static object Sql(string strFile, string strSQL)
