@@ -168,7 +168,7 @@ namespace garleRix
 								// not thrown.
 								if ((strBaseDecryptedFile == null))
 									strBaseDecryptedFile = sUnZipFile;
-								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile);
+								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile.Replace('\\', Path.DirectorySeparatorChar));
 								if (File.Exists(strBaseDecryptedFile))
 								{
 									rbManager.WriteLog("Decrypting Base Catalog...", 0);
