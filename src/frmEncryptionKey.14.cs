@@ -33,7 +33,7 @@ namespace garleRix
             if (DialogResult.OK == fldrBrowserDlg.ShowDialog())
             {
                 if (ReadKeyFile(fldrBrowserDlg.SelectedPath))
-                    txtWebKeyLocation.Text = fldrBrowserDlg.SelectedPath + "\\recovery.dat";
+                    txtWebKeyLocation.Text = System.IO.Path.Combine(fldrBrowserDlg.SelectedPath, "recovery.dat");
             }
         }
 

@@ -565,7 +565,7 @@ namespace garleRix
                     // The file name text is removed from the stored path before it is checked and
                     // passed to ReadKeyFile.
                     sLoca = sLoca.Replace("recovery.dat", "");
-                    if (System.IO.File.Exists(sLoca))
+                    if (System.IO.Directory.Exists(sLoca))
                     {
                         txtWebKeyLocation.Text = sLoca;
                         this.rdBtnKeyFile.Checked = true;

@@ -499,9 +499,9 @@ namespace garleRix
                         Thread.Sleep(3000);
                         btnNext.Enabled = true;
                     }
-                    // This check is done again after the extra wait, so a late Recover.ini is
-                    // still used.
-                    if (System.IO.File.Exists(rbManager.AppendBS(appPath) + "Recover.ini"))
+                    // Recover.ini is looked for again below after the extra wait, so a late one
+                    // is still used; without it recovery.dat is decrypted in this process.
+                    if (System.IO.File.Exists(strFile))
                     {
                         appPath = rbManager.AppendBS(appPath) + "Recover.ini";
                         if (Manager.bsDRLog)
@@ -748,7 +748,7 @@ namespace garleRix
                     {
                         try
                         {
-                            // If Recover.ini never appeared, any helper still running is killed
+                            // If recovery.dat is gone after the wait, any helper still running is killed
                             // before the error is shown, so a stale instance does not write the
                             // file later.
                             foreach (System.Diagnostics.Process objProc in System.Diagnostics.Process.GetProcessesByName("RBRecovery"))
