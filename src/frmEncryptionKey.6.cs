@@ -41,7 +41,7 @@ namespace garleRix
                         {
                             try
                             {
-                                File.Copy(Manager.AppendBS(sUninstallPath) + "DR.ini", Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"), true); //Copy from DR1 folder to TempDR  DIU50
+                                File.Copy(Manager.AppendBS(sUninstallPath) + "DR.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini", true); //Copy from DR1 folder to TempDR  DIU50
                             }
                             catch (Exception ex)
                             {
@@ -50,7 +50,7 @@ namespace garleRix
                                 ex.ToString();	//igonore
                             }
 
-                            if (File.Exists(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini")) == true)
+                            if (File.Exists(Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini") == true)
                             {
                                 IniFile objDRIni = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"));		//RBPATH
                                 string sDBType = objDRIni.IniReadValue("DR", "DBType");
@@ -91,7 +91,7 @@ namespace garleRix
                                             {
                                                 try
                                                 {
-                                                    File.Copy(Manager.AppendBS(sUninstallPath) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"), true); //Copy from DR1 folder to TempDR DIU50
+                                                    File.Copy(Manager.AppendBS(sUninstallPath) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "%session$info.ini", true); //Copy from DR1 folder to TempDR DIU50
                                                 }
                                                 catch (Exception ex)
                                                 {

@@ -22,14 +22,11 @@ namespace rbDisaster.Tests
 			rbManager.LogFolderPath = TestSupport.NewTempDir();
 		}
 
-		// recovery.dat in a fresh folder: method 0 with the key text the code passes. Method 0 is
-		// an XOR, its own inverse, so the program's method 0 turns the text into the file.
+		// recovery.dat in a fresh folder: method 0 with the key text the code passes.
 		static string NewKeyFolder(string strText)
 		{
 			string strDir = TestSupport.NewTempDir();
-			string strPlain = Path.Combine(TestSupport.NewTempDir(), "recovery.txt");
-			File.WriteAllText(strPlain, strText, Latin1);
-			Assert.True(Manager.DecryptFile(strPlain, Path.Combine(strDir, "recovery.dat"), "KEY_FILE_PASSWORD_PLACEHOLDER", 0, true, false));
+			File.WriteAllBytes(Path.Combine(strDir, "recovery.dat"), CryptoTests.Encrypt(0, Latin1.GetBytes(strText), "KEY_FILE_PASSWORD_PLACEHOLDER"));
 			return strDir;
 		}
 
