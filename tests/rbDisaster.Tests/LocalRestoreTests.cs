@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
@@ -63,8 +62,7 @@ namespace rbDisaster.Tests
 				+ "INSERT INTO [Catalog] VALUES (1, -1), (2, 0); INSERT INTO [SetNames] VALUES (1, 1)");
 			File.Copy(strBase, strNew);
 			Sql(strNew, "INSERT INTO [Catalog] VALUES (3, -1); INSERT INTO [SetNames] VALUES (2, 1)");
-			using (Process p = Process.Start(new ProcessStartInfo("xdelta3", "-e -s \"" + strBase + "\" \"" + strNew + "\" \"" + strPatch + "\"") { UseShellExecute = false }))
-				p.WaitForExit();
+			TestSupport.MakePatch(strBase, strNew, strPatch);
 
 			Directory.CreateDirectory(Path.Combine(strRoot, "Folder1"));
 			Directory.CreateDirectory(Path.Combine(strRoot, "Folder2"));

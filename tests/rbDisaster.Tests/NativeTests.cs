@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using garleRix;
 using Xunit;
@@ -55,8 +54,7 @@ namespace rbDisaster.Tests
 			string strDest = Path.Combine(strDir, "dest.mdb");
 			File.WriteAllBytes(strBase, bBase);
 			File.WriteAllBytes(strNew, bNew);
-			using (Process p = Process.Start(new ProcessStartInfo("xdelta3", "-e -s \"" + strBase + "\" \"" + strNew + "\" \"" + strPatch + "\"") { UseShellExecute = false }))
-				p.WaitForExit();
+			TestSupport.MakePatch(strBase, strNew, strPatch);
 
 			using (var frm = new frmEncryptionKey())
 				Assert.True(frm.ApplyBitbackup(strBase, strPatch, strDest));

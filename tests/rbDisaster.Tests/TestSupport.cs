@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 
@@ -35,6 +36,13 @@ namespace rbDisaster.Tests
 			{
 				throw ex.InnerException;
 			}
+		}
+
+		// An xdelta3 patch that turns strBase into strNew, as the patch engine applies it.
+		public static void MakePatch(string strBase, string strNew, string strPatch)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo("xdelta3", "-e -s \"" + strBase + "\" \"" + strNew + "\" \"" + strPatch + "\"") { UseShellExecute = false }))
+				p.WaitForExit();
 		}
 
 		public static string NewTempDir()

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -99,8 +98,7 @@ namespace rbDisaster.Tests
 			string strBase = Path.Combine(strDir, "base"), strNew = Path.Combine(strDir, "new"), strPatch = Path.Combine(strDir, "patch");
 			File.WriteAllBytes(strBase, bBase);
 			File.WriteAllBytes(strNew, bNew);
-			using (Process p = Process.Start(new ProcessStartInfo("xdelta3", "-e -s \"" + strBase + "\" \"" + strNew + "\" \"" + strPatch + "\"") { UseShellExecute = false }))
-				p.WaitForExit();
+			TestSupport.MakePatch(strBase, strNew, strPatch);
 			string strTemp = Directory.CreateDirectory(Path.Combine(strDir, "temp")).FullName;
 
 			using (FtpServerFixture srv = new FtpServerFixture())
