@@ -49,8 +49,7 @@ namespace garleRix
 								gbFTP.Visible=true;
 								if (Manager.sCommArg=="DR")
 								{
-									// An empty machine name opens the local machine's LocalMachine
-									// hive.
+									// The local machine's LocalMachine hive.
 									RegistryKey rk=Registry.LocalMachine;
 
 									//Get the Client DB Location
@@ -631,7 +630,10 @@ namespace garleRix
 						}
 						
 						if (bCancelled)
-						{ Close(); return; }
+						{
+							Close();
+							return;
+						}
 						
 						// A non-null strKey is the only sign that the database restore succeeded.
 						if(strKey != null) 

@@ -406,7 +406,7 @@ namespace garleRix
 
                 if (Manager.sCommArg == "DR")
                 {
-                    // An empty machine name opens the local machine's hive.
+                    // The local machine's hive.
                     RegistryKey localMachine = Registry.LocalMachine;
 
                     RegistryKey key = localMachine.OpenSubKey(@"Software\Quantum Tech, Inc.\Remote Backup\Settings");

@@ -494,8 +494,7 @@ namespace garleRix
                         }
                         btnNext.Enabled = false;
                         // A second, shorter pause gives the helper more time when Recover.ini has
-                        // not appeared yet; the existence check below is then repeated rather than
-                        // trusted from the first look.
+                        // not appeared yet.
                         Thread.Sleep(3000);
                         btnNext.Enabled = true;
                     }

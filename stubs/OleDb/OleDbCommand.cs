@@ -33,7 +33,10 @@ namespace System.Data.OleDb
 
         public OleDbDataReader ExecuteReader()
         {
-            return new OleDbDataReader(CreateSqliteCommand().ExecuteReader());
+            // The query runs (and fails as it would); its rows are not kept, as nothing reads them.
+            using (SqliteCommand cmd = CreateSqliteCommand())
+                cmd.ExecuteReader().Dispose();
+            return new OleDbDataReader();
         }
 
         internal SqliteCommand CreateSqliteCommand()

@@ -1,17 +1,12 @@
-// Stand-in for System.Data.OleDb.OleDbDataReader on the Jet stand-in (see OleDbConnection.cs): the
-// rows of an OleDbCommand, as the SQLite reader it holds. The code only hands it on (RestoreQuery
-// returns it) and reads nothing from it, so it has no members of its own.
-using Mono.Data.Sqlite;
-
+// Stand-in for System.Data.OleDb.OleDbDataReader on the Jet stand-in (see OleDbConnection.cs): what
+// OleDbCommand.ExecuteReader returns. The code only hands it on (RestoreQuery returns it) and reads
+// nothing from it, so it has no members of its own.
 namespace System.Data.OleDb
 {
     public sealed class OleDbDataReader
     {
-        internal readonly SqliteDataReader Reader;
-
-        internal OleDbDataReader(SqliteDataReader reader)
+        internal OleDbDataReader()
         {
-            Reader = reader;
         }
     }
 }

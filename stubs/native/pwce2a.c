@@ -10,12 +10,11 @@
 
 extern char **environ;
 
-static int64_t lThreadMode;
 static int64_t lRunningStatus;
 
+/* The patch is always applied to its end before PwaApplyPatch returns, so the mode changes nothing. */
 void PwaEnableThreadMode(int64_t bEnable)
 {
-    lThreadMode = bEnable;
 }
 
 /* Runs `xdelta3 -d -f -s original patch output` to its end (the caller reads the status right

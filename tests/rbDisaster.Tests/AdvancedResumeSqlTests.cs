@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using garleRix;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace rbDisaster.Tests
@@ -116,12 +115,7 @@ namespace rbDisaster.Tests
 			string strTempLoca = Directory.CreateDirectory(Path.Combine(strDir, "TempLoca")).FullName;
 			string strRoot = Directory.CreateDirectory(Path.Combine(strDir, "Root")).FullName;
 			string strDBPath = Path.Combine(strDir, "backup.mdb");
-			using (SqliteConnection conn = new SqliteConnection("Data Source=" + Path.Combine(strTempLoca, "backup.mdb")))
-			{
-				conn.Open();
-				using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER)", conn))
-					cmd.ExecuteNonQuery();
-			}
+			TestSupport.Sql(Path.Combine(strTempLoca, "backup.mdb"), "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER)");
 			Directory.CreateDirectory(@"C:\Temp");
 			File.WriteAllText(ConfigDB, "[Login]\r\nDBType=0\r\nDBPath=" + strDBPath + "\r\nTempLoca=" + strTempLoca +
 				"\r\nIsLocal=True\r\nRoot=" + strRoot + "\r\nRestart=True\r\n");

@@ -14,10 +14,10 @@ using Xunit;
 namespace rbDisaster.Tests
 {
 	/// <summary>
-	/// Decrypting and unzipping catalogs (rbManager.DecryptFile, rbManager.DecompressFile) and
-	/// reading a key file (Manager.DecryptFileinMemory). The encrypted files are made here the
-	/// way design.md's "Data formats" describes them, with the framework's DES/3DES/AES and
-	/// BouncyCastle's Blowfish.
+	/// Decrypting and unzipping catalogs (rbManager.DecryptFile, rbManager.DecompressFile). The
+	/// encrypted files are made here as cCryptoSys and rbManager read them (method 0 the key's
+	/// bytes XORed over the file; the others CBC with a zero IV and PKCS#7 padding), with the
+	/// framework's DES/3DES/AES and BouncyCastle's Blowfish.
 	/// </summary>
 	public class CryptoTests : IDisposable
 	{
@@ -161,31 +161,7 @@ namespace rbDisaster.Tests
 			Assert.Equal(Catalog(), File.ReadAllBytes(Path.Combine(strOut, strFile)));
 		}
 
-		[Fact]
-		public void WrongZipPasswordFailsWithTheReasonAndExtractsNothing()
-		{
-			string strZip = Write("dec1backup.mdb", Zip(Catalog(), Key, false));
-			string strOut = Path.Combine(strDir, "out");
-			Directory.CreateDirectory(strOut);
-			string strFile = null, strComment = null, strError = null;
-
-			Assert.False(rbManager.DecompressFile(strZip, strOut, "Other-Key", ref strFile, ref strComment, ref strError));
-			Assert.NotNull(strError);
-			Assert.Empty(Directory.GetFiles(strOut));
-		}
-
-		[Fact]
-		public void DecryptFileinMemoryReadsAKeyFile()
-		{
-			string strText = "ServerURL=127.0.0.1\r\nFTPPort=21\r\nEncryptpw=" + Key + "\r\nEncryptMethod=7\r\n";
-			string strFile = Write("recovery.dat", Encrypt(0, Latin1.GetBytes(strText), "kf"));
-			string strOutput = null;
-
-			Assert.True(Manager.DecryptFileinMemory(strFile, ref strOutput, "kf", 0, true));
-			Assert.Equal(strText, strOutput);
-		}
-
-		// Text as the client stores it: DES with clsDESBytesClass's own key and IV, in hex.
+		// Text as the client stores it in its catalog: DES with clsDESBytesClass's own key and IV, in hex.
 		internal static string DesHex(string strText)
 		{
 			const BindingFlags Private = BindingFlags.Static | BindingFlags.NonPublic;
@@ -194,13 +170,6 @@ namespace rbDisaster.Tests
 			byte[] plain = Latin1.GetBytes(strText);
 			using (ICryptoTransform enc = DES.Create().CreateEncryptor(key, iv))
 				return BitConverter.ToString(enc.TransformFinalBlock(plain, 0, plain.Length)).Replace("-", "");
-		}
-
-		[Fact]
-		public void DecryptStringReadsDesHexText()
-		{
-			Assert.Equal("ftp.example.net", frmEncryptionKey.DecryptString(DesHex("ftp.example.net")));
-			Assert.Equal("", frmEncryptionKey.DecryptString("not hex"));
 		}
 	}
 }

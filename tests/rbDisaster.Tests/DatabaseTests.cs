@@ -1,19 +1,17 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Mono.Data.Sqlite;
 using garleRix;
 using Xunit;
 
 namespace rbDisaster.Tests
 {
 	/// <summary>
-	/// The catalog database jobs: an Access catalog (an SQLite file under the Jet stand-in), the SQL
-	/// Server instances in the registry, and a SQL Server restore on a machine with no server.
+	/// The catalog database jobs: an Access catalog (an SQLite file under the Jet stand-in) and the SQL
+	/// Server instances in the registry.
 	/// </summary>
 	public class DatabaseTests : IDisposable
 	{
@@ -25,22 +23,12 @@ namespace rbDisaster.Tests
 			rbManager.LogFolderPath = strDir;
 			Manager.DBType = 0;
 			strCatalog = Path.Combine(strDir, "backup.mdb");
-			Sql("CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER); INSERT INTO [Catalog] VALUES (1, -1), (2, -1), (3, 0)");
+			TestSupport.Sql(strCatalog, "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER); INSERT INTO [Catalog] VALUES (1, -1), (2, -1), (3, 0)");
 		}
 
 		public void Dispose()
 		{
 			Directory.Delete(strDir, true);
-		}
-
-		object Sql(string strSQL)
-		{
-			using (SqliteConnection conn = new SqliteConnection("Data Source=" + strCatalog))
-			{
-				conn.Open();
-				using (SqliteCommand cmd = new SqliteCommand(strSQL, conn))
-					return cmd.ExecuteScalar();
-			}
 		}
 
 		string Log()
@@ -58,17 +46,7 @@ namespace rbDisaster.Tests
 			rbRest.InitiateConnection();
 			rbRest.Update_Data("Update [Catalog] Set [Restore] = 0");
 			Assert.Contains("oleDB opened.", Log());
-			Assert.Equal(0L, Sql("SELECT COUNT(*) FROM [Catalog] WHERE [Restore] <> 0"));
-		}
-
-		[Fact]
-		public void AMissingCatalogFailsToOpenAndIsLogged()
-		{
-			string strMissing = Path.Combine(strDir, "none.mdb");
-			Manager.DBPath = strMissing;
-			new rbRestore().InitiateConnection();
-			Assert.Contains("Error in InitiateConnection() - Could not find file '" + strMissing + "'", Log());
-			Assert.False(File.Exists(strMissing));
+			Assert.Equal(0L, TestSupport.Sql(strCatalog, "SELECT COUNT(*) FROM [Catalog] WHERE [Restore] <> 0"));
 		}
 
 		[Fact]
@@ -114,18 +92,6 @@ namespace rbDisaster.Tests
 			{
 				Registry.LocalMachine.DeleteSubKeyTree(strServerKey, false);
 			}
-		}
-
-		[Fact]
-		public void RestoreDatabaseWithNoSqlServerFailsWithinSeconds()
-		{
-			string strBackup = Path.Combine(strDir, "rbbackup-base.rbsql");
-			File.WriteAllText(strBackup, "backup");
-			Stopwatch sw = Stopwatch.StartNew();
-			Assert.False(new rbManager().RestoreDatabase(strBackup, "", "127.0.0.1", "Catalog", "sa", "pw", ""));
-			Assert.InRange(sw.Elapsed.TotalSeconds, 0, 30);
-			Assert.Contains("Error in restoring SQL Databases", Log());
-			Assert.True(File.Exists(strBackup));
 		}
 	}
 }

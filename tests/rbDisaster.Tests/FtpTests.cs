@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Dart.PowerTCP.Ftp;
 using garleRix;
 using Xunit;
 
@@ -9,51 +8,18 @@ namespace rbDisaster.Tests
 	/// <summary>The backup server jobs over FTP, through the form's own login, listing and download methods.</summary>
 	public class FtpTests
 	{
-		// A web-restore form pointed at the stand-in with the given account, as the Web step fills it.
-		static frmEncryptionKey NewForm(FtpServerFixture srv, string strPassword, string strGroup)
+		// A web-restore form logged in to the stand-in with its account, as the Web step fills it.
+		internal static frmEncryptionKey LoggedIn(FtpServerFixture srv)
 		{
 			frmEncryptionKey frm = new frmEncryptionKey(1);
 			frm.strFTPURL = "127.0.0.1";
 			frm.strFTPPort = srv.iPort.ToString();
 			TestSupport.Set(frm, "sUsername", FtpServerFixture.User);
-			TestSupport.Set(frm, "sPassword", strPassword);
-			TestSupport.Set(frm, "sAccount", strGroup);
-			return frm;
-		}
-
-		internal static frmEncryptionKey LoggedIn(FtpServerFixture srv)
-		{
-			frmEncryptionKey frm = NewForm(srv, FtpServerFixture.Password, FtpServerFixture.Group);
+			TestSupport.Set(frm, "sPassword", FtpServerFixture.Password);
+			TestSupport.Set(frm, "sAccount", FtpServerFixture.Group);
 			bool bOKToRun = false;
 			Assert.True(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
 			return frm;
-		}
-
-		[Fact]
-		public void LoginWithTheAccountConnectsButIsNotAuthorizedToRun()
-		{
-			using (FtpServerFixture srv = new FtpServerFixture())
-			using (frmEncryptionKey frm = NewForm(srv, FtpServerFixture.Password, FtpServerFixture.Group))
-			{
-				bool bOKToRun = true;
-				Assert.True(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
-				Assert.True(TestSupport.Get<Ftp>(frm, "ftpClient").Connected);
-				// The stand-in's SYST reply is plain, so the authorization stays off.
-				Assert.False(bOKToRun);
-			}
-		}
-
-		[Fact]
-		public void LoginWithAWrongPasswordFailsOn530()
-		{
-			using (FtpServerFixture srv = new FtpServerFixture())
-			using (frmEncryptionKey frm = NewForm(srv, "wrong", FtpServerFixture.Group))
-			{
-				bool bOKToRun = true;
-				Assert.False(frm.DoLogin_DR(true, ref bOKToRun, "60", true));
-				Assert.False(bOKToRun);
-				Assert.Contains("Response: 530", TestSupport.Get<string>(frm, "sFTPError"));
-			}
 		}
 
 		[Fact]

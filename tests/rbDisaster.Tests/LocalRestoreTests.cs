@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using garleRix;
 using Xunit;
 
@@ -10,8 +9,9 @@ namespace rbDisaster.Tests
 	/// <summary>
 	/// The local restore of an Access catalog as a user runs it: "I know my Encryption Key", Next,
 	/// root folder and key, method and temp location under Advanced, Next. The backup set is made
-	/// here as design.md lays it out: a full catalog in Folder1 and a newer patch of it in Folder2,
-	/// each zipped with the key as password and encrypted with 3DES.
+	/// here as the restore looks for it under the root folder: a full catalog in Folder1 and a newer
+	/// patch of it in Folder2 (with the session file naming its base), each zipped with the key as
+	/// password and encrypted with 3DES.
 	/// </summary>
 	public class LocalRestoreTests : IDisposable
 	{
@@ -44,24 +44,14 @@ namespace rbDisaster.Tests
 			return CryptoTests.Encrypt(3, CryptoTests.Zip(data, rbManager.CheckandAddKeyLength(Key, 3), false), Key);
 		}
 
-		static object Sql(string strFile, string strSQL)
-		{
-			using (SqliteConnection conn = new SqliteConnection("Data Source=" + strFile))
-			{
-				conn.Open();
-				using (SqliteCommand cmd = new SqliteCommand(strSQL, conn))
-					return cmd.ExecuteScalar();
-			}
-		}
-
 		// Folder1 holds the full catalog, Folder2 a newer patch that adds a file and a set to it.
 		void MakeBackupSet()
 		{
 			string strBase = Path.Combine(strDir, "base.mdb"), strNew = Path.Combine(strDir, "new.mdb"), strPatch = Path.Combine(strDir, "patch.mdb");
-			Sql(strBase, "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER); CREATE TABLE [SetNames] ([ID] INTEGER PRIMARY KEY, [RStatus] INTEGER);"
+			TestSupport.Sql(strBase, "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER); CREATE TABLE [SetNames] ([ID] INTEGER PRIMARY KEY, [RStatus] INTEGER);"
 				+ "INSERT INTO [Catalog] VALUES (1, -1), (2, 0); INSERT INTO [SetNames] VALUES (1, 1)");
 			File.Copy(strBase, strNew);
-			Sql(strNew, "INSERT INTO [Catalog] VALUES (3, -1); INSERT INTO [SetNames] VALUES (2, 1)");
+			TestSupport.Sql(strNew, "INSERT INTO [Catalog] VALUES (3, -1); INSERT INTO [SetNames] VALUES (2, 1)");
 			TestSupport.MakePatch(strBase, strNew, strPatch);
 
 			Directory.CreateDirectory(Path.Combine(strRoot, "Folder1"));
@@ -140,9 +130,9 @@ namespace rbDisaster.Tests
 			Assert.Equal("True", new IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini").IniReadValue("Login", "RestoreALL"));
 
 			// The patch merged into its base, the restore flags cleared; RBRestore.exe was tried.
-			Assert.Equal(3L, Sql(strDB, "SELECT COUNT(*) FROM [Catalog]"));
-			Assert.Equal(0L, Sql(strDB, "SELECT COUNT(*) FROM [Catalog] WHERE [Restore] <> 0"));
-			Assert.Equal(0L, Sql(strDB, "SELECT COUNT(*) FROM [SetNames] WHERE [RStatus] <> 0"));
+			Assert.Equal(3L, TestSupport.Sql(strDB, "SELECT COUNT(*) FROM [Catalog]"));
+			Assert.Equal(0L, TestSupport.Sql(strDB, "SELECT COUNT(*) FROM [Catalog] WHERE [Restore] <> 0"));
+			Assert.Equal(0L, TestSupport.Sql(strDB, "SELECT COUNT(*) FROM [SetNames] WHERE [RStatus] <> 0"));
 			Assert.Contains("Process.Start()24...", File.ReadAllText(Path.Combine(strDir, "Disaster.log")));
 		}
 
@@ -156,7 +146,7 @@ namespace rbDisaster.Tests
 				Next(frm, DialogResult.No);
 			}
 			string strDB = new IniFile(Manager.iniConfigDBpath).IniReadValue("Login", "DBPath");
-			Assert.Equal(2L, Sql(strDB, "SELECT COUNT(*) FROM [Catalog]"));
+			Assert.Equal(2L, TestSupport.Sql(strDB, "SELECT COUNT(*) FROM [Catalog]"));
 			Assert.Equal("False", new IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini").IniReadValue("Login", "RestoreALL"));
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using Mono.Data.Sqlite;
 
 namespace rbDisaster.Tests
 {
@@ -43,6 +44,17 @@ namespace rbDisaster.Tests
 		{
 			using (Process p = Process.Start(new ProcessStartInfo("xdelta3", "-e -s \"" + strBase + "\" \"" + strNew + "\" \"" + strPatch + "\"") { UseShellExecute = false }))
 				p.WaitForExit();
+		}
+
+		// Runs SQL on a catalog as the tests make and read it (an SQLite file, as the Jet stand-in opens it).
+		public static object Sql(string strFile, string strSQL)
+		{
+			using (SqliteConnection conn = new SqliteConnection("Data Source=" + strFile))
+			{
+				conn.Open();
+				using (SqliteCommand cmd = new SqliteCommand(strSQL, conn))
+					return cmd.ExecuteScalar();
+			}
 		}
 
 		public static string NewTempDir()
