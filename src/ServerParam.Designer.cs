@@ -103,6 +103,7 @@ namespace garleRix
             // 
             // btnBrowseTempLocation
             // 
+            this.btnBrowseTempLocation.AutoSize = true;
             this.btnBrowseTempLocation.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.btnBrowseTempLocation.Location = new System.Drawing.Point(330, 59);
             this.btnBrowseTempLocation.Name = "btnBrowseTempLocation";
@@ -347,8 +348,8 @@ namespace garleRix
             // 
             // ServerParam
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(422, 250);
             this.Controls.Add(this.pnlBody);
             this.Controls.Add(this.pnlRight);
