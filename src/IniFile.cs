@@ -40,9 +40,8 @@ namespace garleRix
 					bInSection = IsSection(strTrim, Section);
 					continue;
 				}
-				int iPos = strTrim.IndexOf('=');
-				if (bInSection && iPos > 0 && string.Equals(strTrim.Substring(0, iPos).Trim(), Key, StringComparison.OrdinalIgnoreCase))
-					return strTrim.Substring(iPos + 1).Trim();
+				if (bInSection && IsKey(strTrim, Key))
+					return strTrim.Substring(strTrim.IndexOf('=') + 1).Trim();
 			}
 			return strValue;
 		}
@@ -60,8 +59,7 @@ namespace garleRix
 					if (IsSection(strTrim, Section)) iSection = i;
 					continue;
 				}
-				int iPos = strTrim.IndexOf('=');
-				if (iSection >= 0 && iPos > 0 && string.Equals(strTrim.Substring(0, iPos).Trim(), Key, StringComparison.OrdinalIgnoreCase))
+				if (iSection >= 0 && IsKey(strTrim, Key))
 				{
 					lstLines[i] = Key + "=" + Value;
 					File.WriteAllLines(path, lstLines.ToArray(), Latin1);
@@ -79,6 +77,12 @@ namespace garleRix
 			}
 			lstLines.Insert(iEnd, Key + "=" + Value);
 			File.WriteAllLines(path, lstLines.ToArray(), Latin1);
+		}
+
+		private static bool IsKey(string strLine, string Key)
+		{
+			int iPos = strLine.IndexOf('=');
+			return iPos > 0 && string.Equals(strLine.Substring(0, iPos).Trim(), Key, StringComparison.OrdinalIgnoreCase);
 		}
 
 		private static bool IsSection(string strLine, string Section)

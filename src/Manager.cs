@@ -73,8 +73,9 @@ namespace garleRix
 			try
 			{
 				string keyError = null;
-				string sKey2 = bTextKey ? CheckandAddKeyLength(sKey, iEncryptMethod) : new cCryptoSys().HexToString(ref sKey);
-				if (new cCryptoSys().DecryptFile(strFile, strTemp, sKey2, ref keyError) == 0)
+				cCryptoSys oCrypto = new cCryptoSys();
+				string sKey2 = bTextKey ? CheckandAddKeyLength(sKey, iEncryptMethod) : oCrypto.HexToString(ref sKey);
+				if (oCrypto.DecryptFile(strFile, strTemp, sKey2, ref keyError) == 0)
 				{
 					strOutput = File.ReadAllText(strTemp, Encoding.GetEncoding(28591));
 					bRet = true;

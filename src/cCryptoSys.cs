@@ -196,7 +196,7 @@ namespace RBSysLibNet82
 			}
 		}
 
-		static byte[] HexToBytes(string strHex)
+		internal static byte[] HexToBytes(string strHex)
 		{
 			if (strHex.Length % 2 != 0)
 				throw new FormatException("Hex text of odd length");
