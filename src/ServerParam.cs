@@ -172,11 +172,10 @@ namespace garleRix
 
                     if (!string.IsNullOrEmpty(CurrentUser) && !string.IsNullOrEmpty(txtTempLocation.Text.Trim()))
                     {
-                        // This is a plain substring test using an ordinal, case-sensitive
-                        // comparison. For example, with USERPROFILE "C:\Users\op", the path
-                        // "C:\Users\op\tmp" is rejected, and so is any path that contains that
-                        // text anywhere.
-                        if (txtTempLocation.Text.Trim().Contains(CurrentUser))
+                        // This is a plain substring test that ignores case, as Windows paths do.
+                        // For example, with USERPROFILE "C:\Users\op", the path "c:\users\OP\tmp"
+                        // is rejected, and so is any path that contains that text anywhere.
+                        if (txtTempLocation.Text.Trim().IndexOf(CurrentUser, StringComparison.OrdinalIgnoreCase) >= 0)
                         {
                             MessageBox.Show("Please choose a valid Temp Location", "Temp Location", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             // The rejected path is cleared, so the next OK click fails the blank

@@ -58,6 +58,7 @@ namespace garleRix
 			if (dirResults == null)
 			{
 				// The counter is cleared before every DoFTPListing_New call in this file.
+				bsNewSambaDR = true;
 				SambaRetryCNT = 0;
 				if(!string.IsNullOrEmpty(strLatestFold))
 					dirResults = DoFTPListing_New(strLatestFold + "/*.*"); 
@@ -78,6 +79,7 @@ namespace garleRix
 				Application.DoEvents();
 				if (dirResults == null)
 				{
+					bsNewSambaDR = true;
 					SambaRetryCNT = 0;
 					dirResults = DoFTPListing_New("*.*");                                               
 				}
@@ -135,10 +137,13 @@ namespace garleRix
 							if(entry.TimeStamp.IndexOf(":")>0)
 							{
 								svalues = entry.TimeStamp.Split(' ');
-								if(svalues.Length>=2)
+								if (svalues.Length >= 3)
 								{
 									sTime = svalues[0] + " " + svalues[1] + " " + DateTime.Now.Year.ToString() + " " + svalues[2];
 								}
+								// Two parts, such as "03-05-24 02:30PM", hold the date already.
+								else if (svalues.Length == 2)
+									sTime = entry.TimeStamp;
 								else
 									sTime = "Jan 01 1990 12:00";
 							}
@@ -149,6 +154,9 @@ namespace garleRix
 							// failure lands in the catch, which ranks the entry as MinValue
 							// instead of aborting the scan.
 							dtFolderTime = Convert.ToDateTime(sTime);
+							// A stamp given this year that lies more than a day ahead is from last year,
+							// e.g. "Dec 20 10:00" listed in January.
+							if (sTime != entry.TimeStamp && dtFolderTime > DateTime.Now.AddDays(1)) dtFolderTime = dtFolderTime.AddYears(-1);
 						}
 						catch (Exception exc1)
 						{
@@ -353,20 +361,27 @@ namespace garleRix
 					rbManager.WriteLog("DecompressFileDR() --> Process.Start()...", 0);
 					try
 					{
-						// The helper is started by bare name first. Only when the error message is
-						// exactly this text is it started again by full path beside the
-						// executable; any other start failure is ignored and the polling below
-						// still runs.
+						// The helper is started by bare name first. When it is not found there
+						// (error 2, in any language) it is started again by full path beside the
+						// executable; a start failure is logged and the polling below still runs.
 						Process.Start("rbDecrypt.exe", "REGIS");
 					}
 					catch(Exception ex2)
 					{
-						if(ex2.Message.ToString()=="The system cannot find the file specified")
+						rbManager.WriteLog("DecompressFileDR() --> Error in starting rbDecrypt.exe - " + ex2.Message, 0);
+						if((ex2 as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 						{
 							string lstrPath = Path.GetDirectoryName(Application.ExecutablePath);
 							lstrPath = rbManager.AppendBS(lstrPath) + "rbDecrypt.exe";
 
-							Process.Start(lstrPath, "REGIS");
+							try
+							{
+								Process.Start(lstrPath, "REGIS");
+							}
+							catch(Exception ex3)
+							{
+								rbManager.WriteLog("DecompressFileDR() --> Error in starting " + lstrPath + " - " + ex3.Message, 0);
+							}
 						}
 					}
 					rbManager.WriteLog("DecompressFileDR() --> Process.End()...", 0);
@@ -475,49 +490,46 @@ namespace garleRix
 				if(Res==false)
 				{
 					//*******Decompress with Old method because of integrity error
-					if(Manager.bsDRLog==true)
+					// Progress and item-error events from the Xceed copy go to this form's
+					// handlers. bBase is passed through as the callback state.
+					zEvents.ByteProgression += new ByteProgressionEventHandler(zEvents_ByteProgression);
+					zEvents.ItemProgression += new ItemProgressionEventHandler(zEvents_ItemProgression);
+					zEvents.ItemException += new ItemExceptionEventHandler(zEvents_ItemException);
+					oCallBack = bBase;
+                    
+					try
 					{
-						// Progress and item-error events from the Xceed copy go to this form's
-						// handlers. bBase is passed through as the callback state.
-						zEvents.ByteProgression += new ByteProgressionEventHandler(zEvents_ByteProgression);
-						zEvents.ItemProgression += new ItemProgressionEventHandler(zEvents_ItemProgression);
-						zEvents.ItemException += new ItemExceptionEventHandler(zEvents_ItemException);
-						oCallBack = bBase;
-                        
-						try
+						oZipArchive = new ZipArchive(new DiskFile(strSource));
+						
+						// Set the default decryption password.
+
+						oZipArchive.DefaultDecryptionPassword = strKey;
+
+						sDestFolder = new DiskFolder(strDestDir);
+						// The archive comment is kept as the unzip file name reported to the
+						// caller through sUnZipFile.
+						sTempUnZipFile=oZipArchive.Comment;
+
+						AbstractFile[] files = oZipArchive.GetFiles(true, new object[] { });
+						for (int index = 0; index < files.Length; index++)
 						{
-							oZipArchive = new ZipArchive(new DiskFile(strSource));
-							
-							// Set the default decryption password.
-
-							oZipArchive.DefaultDecryptionPassword = strKey;
-
-							sDestFolder = new DiskFolder(strDestDir);
-							// The archive comment is kept as the unzip file name reported to the
-							// caller through sUnZipFile.
-							sTempUnZipFile=oZipArchive.Comment;
-
-							AbstractFile[] files = oZipArchive.GetFiles(true, new object[] { });
-							for (int index = 0; index < files.Length; index++)
-							{
-								ZippedFile file = (ZippedFile)files[index];
-                                                
-								// The final true argument lets existing files in the destination
-								// folder be replaced. strDest ends up pointing at the last file
-								// extracted.
-								file.CopyTo(zEvents, oCallBack, (AbstractFolder)sDestFolder, true);
-								sUnZipFile = file.Comment;
-								strDest = Manager.AppendBS(strDestDir) + file.Name;
-							}
+							ZippedFile file = (ZippedFile)files[index];
+                                            
+							// The final true argument lets existing files in the destination
+							// folder be replaced. strDest ends up pointing at the last file
+							// extracted.
+							file.CopyTo(zEvents, oCallBack, (AbstractFolder)sDestFolder, true);
+							sUnZipFile = file.Comment;
+							strDest = Manager.AppendBS(strDestDir) + file.Name;
 						}
-						catch (Exception exc)
+					}
+					catch (Exception exc)
+					{
+						if(Manager.bsDRLog==true)
 						{
-							if(Manager.bsDRLog==true)
-							{
-								rbManager.WriteLog("DecompressFileDR()(5) => Error in decompressing file, File: " + strSource + "Error: " + exc.Message, 0);
-							}
-							return false;
+							rbManager.WriteLog("DecompressFileDR()(5) => Error in decompressing file, File: " + strSource + "Error: " + exc.Message, 0);
 						}
+						return false;
 					}
 
 					// Success is judged only by the target file existing. The downloaded archive
@@ -660,7 +672,7 @@ namespace garleRix
             catch (Exception exc)
             {
                 rbManager.WriteLog("DecompressFileDR()(18) => Error in DecompressFileDR() - " + exc.Message.ToString(), 0);
-                return true;
+                return false;
             }
         }
 		/// <summary>
@@ -695,6 +707,7 @@ namespace garleRix
 
 			if (dirResults == null)
 			{
+				bsNewSambaDR = true;
 				SambaRetryCNT = 0;
 				dirResults = DoFTPListing_New("*.*");                                               
 			}
@@ -747,10 +760,13 @@ namespace garleRix
 											if(fileEntry.TimeStamp.IndexOf(":")>0)
 											{
 												svalues = fileEntry.TimeStamp.Split(' ');
-												if(svalues.Length>=2)
+												if (svalues.Length >= 3)
 												{
 													sTime = svalues[0] + " " + svalues[1] + " " + DateTime.Now.Year.ToString() + " " + svalues[2];
 												}
+												// Two parts, such as "03-05-24 02:30PM", hold the date already.
+												else if (svalues.Length == 2)
+													sTime = fileEntry.TimeStamp;
 												else
 													sTime = "Jan 01 1990 12:00";
 											}
@@ -758,6 +774,9 @@ namespace garleRix
 												sTime = fileEntry.TimeStamp;
 
 											dtFolderTime = Convert.ToDateTime(sTime);
+											// A stamp given this year that lies more than a day ahead is from last year,
+											// e.g. "Dec 20 10:00" listed in January.
+											if (sTime != fileEntry.TimeStamp && dtFolderTime > DateTime.Now.AddDays(1)) dtFolderTime = dtFolderTime.AddYears(-1);
 										}
 										catch (Exception exc1)
 										{
@@ -797,10 +816,13 @@ namespace garleRix
 											if(fileEntry.TimeStamp.IndexOf(":")>0)
 											{
 												svalues = fileEntry.TimeStamp.Split(' ');
-												if(svalues.Length>=2)
+												if (svalues.Length >= 3)
 												{
 													sTime = svalues[0] + " " + svalues[1] + " " + DateTime.Now.Year.ToString() + " " + svalues[2];
 												}
+												// Two parts, such as "03-05-24 02:30PM", hold the date already.
+												else if (svalues.Length == 2)
+													sTime = fileEntry.TimeStamp;
 												else
 													sTime = "Jan 01 1990 12:00";
 											}
@@ -808,6 +830,9 @@ namespace garleRix
 												sTime = fileEntry.TimeStamp;
 
 											dtFolderTime = Convert.ToDateTime(sTime);
+											// A stamp given this year that lies more than a day ahead is from last year,
+											// e.g. "Dec 20 10:00" listed in January.
+											if (sTime != fileEntry.TimeStamp && dtFolderTime > DateTime.Now.AddDays(1)) dtFolderTime = dtFolderTime.AddYears(-1);
 										}
 										catch (Exception exc1)
 										{
@@ -890,6 +915,7 @@ namespace garleRix
 					dirResults = DoFTPListing("*");					 
 				if (dirResults == null)
 				{
+					bsNewSambaDR = true;
 					SambaRetryCNT = 0;
 					if(!string.IsNullOrEmpty(strLatestFold))
 						dirResults = DoFTPListing_New(strLatestFold + "/*.*"); 
@@ -908,6 +934,7 @@ namespace garleRix
 					Application.DoEvents();
 					if (dirResults == null)
 					{
+						bsNewSambaDR = true;
 						SambaRetryCNT = 0;
 						dirResults = DoFTPListing_New("*.*");                                               
 					}
@@ -951,10 +978,13 @@ namespace garleRix
 									if(fileEntry.TimeStamp.IndexOf(":")>0)
 									{
 										svalues = fileEntry.TimeStamp.Split(' ');
-										if(svalues.Length>=2)
+										if (svalues.Length >= 3)
 										{
 											sTime = svalues[0] + " " + svalues[1] + " " + DateTime.Now.Year.ToString() + " " + svalues[2];
 										}
+										// Two parts, such as "03-05-24 02:30PM", hold the date already.
+										else if (svalues.Length == 2)
+											sTime = fileEntry.TimeStamp;
 										else
 											sTime = "Jan 01 1990 12:00";
 									}
@@ -962,6 +992,9 @@ namespace garleRix
 										sTime = fileEntry.TimeStamp;
 
 									dtFolderTime = Convert.ToDateTime(sTime);
+									// A stamp given this year that lies more than a day ahead is from last year,
+									// e.g. "Dec 20 10:00" listed in January.
+									if (sTime != fileEntry.TimeStamp && dtFolderTime > DateTime.Now.AddDays(1)) dtFolderTime = dtFolderTime.AddYears(-1);
 								}
 								catch (Exception exc1)
 								{

@@ -464,8 +464,8 @@ namespace garleRix
             {
                 // OpenSubKey returns null when the Settings key does not exist; SetValue then
                 // throws, and the failure is only logged, so the key is never created here.
-                RegistryKey nodekey = node.OpenSubKey(nodepath, true);
-                nodekey.SetValue(keyname, nodevalue);
+                using (RegistryKey nodekey = node.OpenSubKey(nodepath, true))
+                    nodekey.SetValue(keyname, nodevalue);
             }
             catch (Exception e)
             {
@@ -886,9 +886,8 @@ namespace garleRix
                 ftpClient.Timeout = gFTPTimeout;
                 setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg117", "Connecting to server...")); 
                 string sAdd = CurrentServer(false);
-                // The loop exits only on success, a 530 reply, Cancel or No in a prompt, or an
-                // exception; with bPrompt false and no failover address left it keeps retrying the
-                // same address with no limit.
+                // The loop exits on success, a 530 reply, Cancel or No in a prompt, an exception,
+                // or, with bPrompt false, when no failover address is left to try.
                 while (!LoginPassed)
                 {
                     if ((sAdd != null && sAdd != ""))
@@ -983,7 +982,10 @@ namespace garleRix
                                 }
                             }
                             else
+                            {
                                 setDisplayText(sFTPError);
+                                break;
+                            }
                         }
 
 

@@ -88,7 +88,7 @@ namespace garleRix
                         }
                         if (Manager.bsDRLog)
                         {
-                            rbManager.WriteLog("welcomMess : " + welcomMess.ToString(), 0);
+                            rbManager.WriteLog("welcomMess : " + welcomMess, 0);
                         }
 
                         int itPosKey;
@@ -168,9 +168,19 @@ namespace garleRix
                                     }
                                     catch (Exception ex)
                                     {
-                                        if (ex.Message.ToString() == "The system cannot find the file specified")
+                                        // Not found by bare name (error 2, in any language): started
+                                        // from the application folder; a failure is logged.
+                                        rbManager.WriteLog("Error in starting RBRecovery.exe. Err : " + ex.Message, 0);
+                                        if ((ex as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                                         {
-                                            System.Diagnostics.Process.Start((rbManager.AppendBS(appPath)) + "RBRecovery.exe", regCodess + "$$$Key");                                         
+                                            try
+                                            {
+                                                System.Diagnostics.Process.Start((rbManager.AppendBS(appPath)) + "RBRecovery.exe", regCodess + "$$$Key");
+                                            }
+                                            catch (Exception exRetry)
+                                            {
+                                                rbManager.WriteLog("Error in starting " + rbManager.AppendBS(appPath) + "RBRecovery.exe. Err : " + exRetry.Message, 0);
+                                            }
                                         }
                                     }
                                     System.Threading.Thread.Sleep(2000);
@@ -373,9 +383,11 @@ namespace garleRix
             {
                 strreturnString = ftpClient.SendCommand(strCommand);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
                 strreturnString = null;
+                // Only the command's verb is logged, as PASS carries the password.
+                rbManager.WriteLog("Error in sending " + strCommand.Split(' ')[0] + " to the server - " + ex.Message, 0);
             }
 			return strreturnString;
 		}

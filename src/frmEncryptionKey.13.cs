@@ -123,6 +123,7 @@ namespace garleRix
 										}
 									} 
 									catch (Exception Ex){}
+									if (rkeyClientDB != null) rkeyClientDB.Close();
 									
 								}
 								else 
@@ -281,13 +282,15 @@ namespace garleRix
 
 						
 						// Each part is padded to two digits, so month 3 and day 5 give "0305". A
-						// four-digit year is written in full.
-						string LogFileName = "RestoreLog.log_" + DateTime.Now.Month.ToString("00") + 
-														  DateTime.Now.Day.ToString("00") + 
-														  DateTime.Now.Year.ToString("00") + 
-														  DateTime.Now.Hour.ToString("00") + 
-														  DateTime.Now.Minute.ToString("00") + 
-														  DateTime.Now.Second.ToString("00") + ".log";
+						// four-digit year is written in full. The time is read once, so the parts
+						// agree.
+						DateTime dtNow = DateTime.Now;
+						string LogFileName = "RestoreLog.log_" + dtNow.Month.ToString("00") + 
+														  dtNow.Day.ToString("00") + 
+														  dtNow.Year.ToString("00") + 
+														  dtNow.Hour.ToString("00") + 
+														  dtNow.Minute.ToString("00") + 
+														  dtNow.Second.ToString("00") + ".log";
 
 
 						Manager.LogPath = getRestoreLogPath();
@@ -462,6 +465,7 @@ namespace garleRix
 										sClientDBLocation=rkeyClientDB.GetValue("ClientDB").ToString();
 									} 
 									catch (Exception Ex){}									
+									if (rkeyClientDB != null) rkeyClientDB.Close();
 									// The client program is expected in the ClientDB folder, and
 									// it is started after a DR restore.
 									string sFilePath=Manager.AppendBS(sClientDBLocation) +"rbclient.exe";
@@ -526,12 +530,21 @@ namespace garleRix
 														}
 														catch(Exception excep)
 														{
-															// The start is retried once, only when the message
-															// equals this exact English text.
-															if (excep.Message.ToString()== "The system cannot find the file specified")
+															// The start is retried once when the file is not
+															// found (error 2, in any language); a failure is
+															// logged.
+															rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+															if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 															{
-																System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
-																Close();
+																try
+																{
+																	System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+																	Close();
+																}
+																catch(Exception excepRetry)
+																{
+																	rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+																}
 															}
 														}
 														rbManager.WriteLog("Process.End()19...",0);
@@ -685,9 +698,17 @@ namespace garleRix
 									}
 									catch(Exception excep)
 									{
-										if (excep.Message.ToString()== "The system cannot find the file specified")
+										rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+										if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 										{
-											System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);	
+											try
+											{
+												System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+											}
+											catch(Exception excepRetry)
+											{
+												rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+											}
 										}
 									}
 									rbManager.WriteLog("Process.End()21...",0);
@@ -890,12 +911,13 @@ namespace garleRix
 							
 								// Built again from the current time, so this name can differ from
 								// the one made before the restore.
-								LogFileName = "RestoreLog.log_" + DateTime.Now.Month.ToString("00") + 
-									DateTime.Now.Day.ToString("00") + 
-									DateTime.Now.Year.ToString("00") + 
-									DateTime.Now.Hour.ToString("00") +
-									DateTime.Now.Minute.ToString("00") + 
-									DateTime.Now.Second.ToString("00") + ".log";
+								dtNow = DateTime.Now;
+								LogFileName = "RestoreLog.log_" + dtNow.Month.ToString("00") + 
+									dtNow.Day.ToString("00") + 
+									dtNow.Year.ToString("00") + 
+									dtNow.Hour.ToString("00") +
+									dtNow.Minute.ToString("00") + 
+									dtNow.Second.ToString("00") + ".log";
 
 								
 								Manager.LogPath = getRestoreLogPath();
@@ -1019,9 +1041,17 @@ namespace garleRix
 									}
 									catch(Exception excep)
 									{
-										if (excep.Message.ToString()== "The system cannot find the file specified")
+										rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+										if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 										{
-											System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath );	
+											try
+											{
+												System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath );
+											}
+											catch(Exception excepRetry)
+											{
+												rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+											}
 										}
 									}
 									rbManager.WriteLog("Process.End()25...",0);
@@ -1043,9 +1073,8 @@ namespace garleRix
 								{
 									Close();
 								}
-
 								//After rbDisaster then done to parent app
-								if  (Manager.sCommArg=="Ser") 
+								else if  (Manager.sCommArg=="Ser") 
 								{
 									Close();
 								}

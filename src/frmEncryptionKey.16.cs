@@ -91,11 +91,12 @@ namespace garleRix
                     inI.IniWriteValue("Login", "Root", this.txtRoot.Text);
                 }
                 inI.IniWriteValue("Login", "TempLoca", this.frmMyServer.txtTempLocation.Text);
-                // Built from the current local time as month, day, year, hour, minute, second;
-                // e.g. 3 Jul 2024 14:05:09 gives "RestoreLog.log_07032024140509.log". Year always
-                // prints four digits despite the "00" format, and the out-of-order fields mean
-                // names do not sort by time.
-                logfile = "RestoreLog.log_" + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00") + DateTime.Now.Year.ToString("00") + DateTime.Now.Hour.ToString("00") + DateTime.Now.Minute.ToString("00") + DateTime.Now.Second.ToString("00") + ".log";
+                // Built from the current local time, read once, as month, day, year, hour, minute,
+                // second; e.g. 3 Jul 2024 14:05:09 gives "RestoreLog.log_07032024140509.log". Year
+                // always prints four digits despite the "00" format, and the out-of-order fields
+                // mean names do not sort by time.
+                DateTime dtNow = DateTime.Now;
+                logfile = "RestoreLog.log_" + dtNow.Month.ToString("00") + dtNow.Day.ToString("00") + dtNow.Year.ToString("00") + dtNow.Hour.ToString("00") + dtNow.Minute.ToString("00") + dtNow.Second.ToString("00") + ".log";
                 Manager.LogPath = getRestoreLogPath();
                 Manager.LogFile = Path.Combine(Manager.LogPath, logfile);
                 inI.IniWriteValue("Login", "LogFile", Manager.LogFile);
@@ -193,7 +194,15 @@ namespace garleRix
                 {
                     if (processCurrent != itm.Id)
                     {
-                        itm.Kill();
+                        // One process that has exited or may not be ended does not stop the others.
+                        try
+                        {
+                            itm.Kill();
+                        }
+                        catch (Exception exKill)
+                        {
+                            rbManager.WriteLog("Error in KillOtherProcess() - " + exKill.Message, 0);
+                        }
                     }
                 }
             }

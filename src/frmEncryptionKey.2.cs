@@ -462,6 +462,7 @@ namespace garleRix
                         catch (Exception) { //do nothing
                         }
                     }
+                    if (key != null) key.Close();
                     // For DR runs the old Disaster.log is always removed, so the log covers only
                     // this run.
                     if (File.Exists(rbManager.AppendBS(gLogFolder) + "Disaster.log")) File.Delete(rbManager.AppendBS(gLogFolder) + "Disaster.log");
@@ -584,12 +585,19 @@ namespace garleRix
                 try
                 {
                     // Running backup and client processes are stopped before a restore. An error
-                    // on one process ends that loop, so later processes of the same name are left
-                    // running. The error is only logged.
+                    // on one process is only logged, and the later processes of the same name are
+                    // still stopped.
                     foreach (Process objProcess_loopVariable in Process.GetProcessesByName("rbackup"))
                     {
                         objProcess = objProcess_loopVariable;
-                        objProcess.Kill();
+                        try
+                        {
+                            objProcess.Kill();
+                        }
+                        catch (Exception eKill)
+                        {
+                            rbManager.WriteLog("Error in kill rbackup.exe. Err : " + eKill.Message.ToString(),0);
+                        }
                     }
                 }
                 catch (Exception eClient)
@@ -602,7 +610,14 @@ namespace garleRix
                     foreach (Process objProcess_loopVariable in Process.GetProcessesByName("rbClient"))
                     {
                         objProcess = objProcess_loopVariable;
-                        objProcess.Kill();
+                        try
+                        {
+                            objProcess.Kill();
+                        }
+                        catch (Exception eKill)
+                        {
+                            rbManager.WriteLog("Error in kill rbClient.exe. Err : " + eKill.Message.ToString(),0);
+                        }
                     }
                 }
                 catch (Exception eSched)
@@ -615,17 +630,24 @@ namespace garleRix
             try
             {
                 // The first start relies on the normal executable search. It is retried from the
-                // application folder only when the error text matches this exact English message,
-                // so a localized message skips the retry.
+                // application folder when the file is not found (error 2, in any language).
                 System.Diagnostics.Process.Start("RBRecovery.exe", "REGIS");
             }
             catch (Exception eRecov)
             {
-                if (eRecov.Message.ToString() == "The system cannot find the file specified")
+                rbManager.WriteLog("Error in starting RBRecovery.exe. Err : " + eRecov.Message, 0);
+                if ((eRecov as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                 {
                     string sSTP1 = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
                     sSTP1 = rbManager.AppendBS(sSTP1) + "RBRecovery.exe";
-                    System.Diagnostics.Process.Start(sSTP1, "REGIS");
+                    try
+                    {
+                        System.Diagnostics.Process.Start(sSTP1, "REGIS");
+                    }
+                    catch (Exception eRetry)
+                    {
+                        rbManager.WriteLog("Error in starting " + sSTP1 + ". Err : " + eRetry.Message, 0);
+                    }
                 }
             }
             rbManager.WriteLog("Process.End()2...",0);
@@ -763,9 +785,17 @@ namespace garleRix
                                 }
                                 catch (Exception eRest)
                                 {
-                                    if (eRest.Message.ToString() == "The system cannot find the file specified")
+                                    rbManager.WriteLog("Error in starting " + sPath + ". Err : " + eRest.Message, 0);
+                                    if ((eRest as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                                     {
-                                        System.Diagnostics.Process.Start(sPath, Manager.iniConfigDBpath);
+                                        try
+                                        {
+                                            System.Diagnostics.Process.Start(sPath, Manager.iniConfigDBpath);
+                                        }
+                                        catch (Exception eRetry)
+                                        {
+                                            rbManager.WriteLog("Error in starting " + sPath + ". Err : " + eRetry.Message, 0);
+                                        }
                                     }
                                 }
 
@@ -853,9 +883,17 @@ namespace garleRix
                                     }
                                     catch (Exception eProc)
                                     {
-                                        if (eProc.Message.ToString() == "The system cannot find the file specified")
+                                        rbManager.WriteLog("Error in starting " + sPath + ". Err : " + eProc.Message, 0);
+                                        if ((eProc as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                                         {
-                                            System.Diagnostics.Process.Start(sPath, Manager.iniConfigDBpath);
+                                            try
+                                            {
+                                                System.Diagnostics.Process.Start(sPath, Manager.iniConfigDBpath);
+                                            }
+                                            catch (Exception eRetry)
+                                            {
+                                                rbManager.WriteLog("Error in starting " + sPath + ". Err : " + eRetry.Message, 0);
+                                            }
                                         }
                                     }
 

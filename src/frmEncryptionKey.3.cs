@@ -290,8 +290,9 @@ namespace garleRix
             }
         }
         /// <summary>
-        /// Ends every running process whose name matches, which can be more than one instance. Any
-        /// exception is swallowed, so the caller gets no sign of failure.
+        /// Ends every running process whose name matches, which can be more than one instance. A
+        /// process that cannot be ended is only logged, and any other exception is swallowed, so
+        /// the caller gets no sign of failure.
         /// </summary>
         public void FindKillProcess(string name)
         {
@@ -299,11 +300,18 @@ namespace garleRix
             {
                 Process[] procs = Process.GetProcessesByName(name);
 
-                // A throw from one Kill jumps to the catch, so processes later in the array are
-                // left running.
+                // A throw from one Kill (the process has exited, or may not be ended) is logged,
+                // and the processes later in the array are still ended.
                 foreach (Process p in procs)
                 {
-                    p.Kill();
+                    try
+                    {
+                        p.Kill();
+                    }
+                    catch (Exception erKill)
+                    {
+                        rbManager.WriteLog("Error in FindKillProcess(" + name + ") - " + erKill.Message, 0);
+                    }
                 }
             }
             catch (Exception er) { }

@@ -36,10 +36,13 @@ namespace garleRix
 				rbManager.WriteLog("strLatestFolder - " + strLatestFolder, 0);
 				rbManager.WriteLog("Step 1 - " + bCancelled.ToString(), 0);
 
-				// Close() does not return from this method, so after a cancel the steps below
-				// still run on the form as it closes. The same holds for each later bCancelled
-				// check.
-				if (bCancelled) Close();
+				// After a cancel the form closes and no further step runs; the same holds for
+				// each later bCancelled check.
+				if (bCancelled)
+				{
+					Close();
+					return null;
+				}
 
 				rbManager.WriteLog("Step 2 - " + strLatestFolder, 0);
 				if (strLatestFolder != null)
@@ -107,7 +110,11 @@ namespace garleRix
 					if (bolDecFileootretVal == true)
 					{
 
-						if (bCancelled) Close();
+						if (bCancelled)
+						{
+							Close();
+							return null;
+						}
 						IncrementProgress(100);
 
 						strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
@@ -115,7 +122,11 @@ namespace garleRix
 
 						Boolean retValue = DecompressFile(strDecCatFile, strDecBaseCatFile, txtEncryptionKey.Text, chkText.Checked, false);
 
-						if (bCancelled) Close();
+						if (bCancelled)
+						{
+							Close();
+							return null;
+						}
 						rbManager.WriteLog("Step 7 - " + retValue.ToString(), 0);
 
 						if (retValue)
@@ -138,12 +149,20 @@ namespace garleRix
 									strtmpPath = System.IO.Path.Combine(strTempPath, "dec2backup.mdb");
 									if (Manager.DecryptFile(strSessionFile, strtmpPath, txtEncryptionKey.Text, iEncryptionType, chkText.Checked, false))
 									{
-										if (bCancelled) Close();
+										if (bCancelled)
+										{
+											Close();
+											return null;
+										}
 										IncrementProgress(100);
 										strTempPath2 = System.IO.Path.Combine(strTempPath, "backup.mdb");
 										setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg82", "Decompressing Base Catalog..."));
 										retValue = DecompressFile(strtmpPath, strTempPath2, txtEncryptionKey.Text, chkText.Checked, true);
-										if (bCancelled) Close();
+										if (bCancelled)
+										{
+											Close();
+											return null;
+										}
 
 										if (retValue)
 										{
@@ -159,7 +178,11 @@ namespace garleRix
 											if (System.IO.File.Exists(strtmpFile)) System.IO.File.Delete(strtmpFile);
 											setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg86", "Applying BitBackup..."));
 											retValue = ApplyBitbackup(strTempPath2, strDecBaseCatFile, strtmpFile);
-											if (bCancelled) Close();
+											if (bCancelled)
+											{
+												Close();
+												return null;
+											}
 											if (retValue)
 											{
 												IncrementProgress(100);
@@ -270,7 +293,11 @@ namespace garleRix
 					{
 						rbManager.WriteLog("strLatestMDB - " + strBaseMDB, 0);
 						strLatestFolder = GetServerLatestFolder(ref strBaseMDB);
-						if (bCancelled) Close();
+						if (bCancelled)
+						{
+							Close();
+							return null;
+						}
 						rbManager.WriteLog("strLatestFolder - " + strLatestFolder, 0);
 
 						if (strLatestFolder != null)
@@ -312,12 +339,12 @@ namespace garleRix
 										// is deleted at once from the temp folder.
 										if (File.Exists(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"))) File.Delete(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
 
-										// The session file holds "folder/file". Index 1 is read
-										// whenever the split gives at least one part, so a value
-										// without a '/' throws, and the outer catch only writes
-										// the error to the log.
-										straTemp = strSessionFile.Split('/');
-										if (straTemp.Length > 0)
+										// The session file holds "folder/file" (or "folder\file", as
+										// the local restore reads it). A value with no separator
+										// leaves the base file unset, so the steps below fail into
+										// the catch, which shows the error.
+										straTemp = strSessionFile.Split('/', '\\');
+										if (straTemp.Length > 1)
 										{
 											strBaseFolder = straTemp[0];
 											strBaseFile = straTemp[1];
@@ -378,7 +405,11 @@ namespace garleRix
 									// longer needed. Each stage deletes its input after it
 									// succeeds.
 									if (File.Exists(strBaseMDB)) File.Delete(strBaseMDB);
-									if (bCancelled) Close();
+									if (bCancelled)
+									{
+										Close();
+										return null;
+									}
 									IncrementProgress(50);
 
 									strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
@@ -389,7 +420,11 @@ namespace garleRix
 									setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg80", "Decompressing Catalog..."));
 									retValue = DecompressFile(strDecCatFile, strDecBaseCatFile, txtKey.Text, chkAscii.Checked, false);
 
-									if (bCancelled) Close();
+									if (bCancelled)
+									{
+										Close();
+										return null;
+									}
 									if (retValue)
 									{
 										IncrementProgress(100);
@@ -409,7 +444,11 @@ namespace garleRix
 												if (Manager.DecryptFile(strSessionFile, strtmpPath, txtKey.Text, iEncryptionType, chkAscii.Checked, false))
 												{
 													if (File.Exists(strSessionFile)) File.Delete(strSessionFile);
-													if (bCancelled) Close();
+													if (bCancelled)
+													{
+														Close();
+														return null;
+													}
 													IncrementProgress(40);
 													strTempPath2 = System.IO.Path.Combine(strTempPath, "backup.mdb");
 
@@ -417,7 +456,11 @@ namespace garleRix
 													if (File.Exists(strTempPath2)) File.Delete(strTempPath2);
 
 													retValue = DecompressFile(strtmpPath, strTempPath2, txtKey.Text, chkAscii.Checked, true);
-													if (bCancelled) Close();
+													if (bCancelled)
+													{
+														Close();
+														return null;
+													}
 
 													if (retValue)
 													{
@@ -428,7 +471,11 @@ namespace garleRix
 
 														setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg86", "Applying BitBackup..."));
 														retValue = ApplyBitbackup(strTempPath2, strDecBaseCatFile, strTempFile);
-														if (bCancelled) Close();
+														if (bCancelled)
+														{
+															Close();
+															return null;
+														}
 														if (retValue)
 														{
 															IncrementProgress(100);
@@ -512,6 +559,8 @@ namespace garleRix
 			} catch (Exception e) 
 			{ 
 				rbManager.WriteLog("Error in DoServerDisaster() - " + e.Message.ToString(), 0);
+				MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + e.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				ShowDisplay(true);
 			}
 
 			return strResultFile;
@@ -555,6 +604,7 @@ namespace garleRix
 				entries = DoFTPListing("*");
 				if (entries == null)
 				{
+					bsNewSambaDR = true;
 					SambaRetryCNT = 0;
 					entries = DoFTPListing_New("*.*");
 				}
@@ -604,16 +654,17 @@ namespace garleRix
 												// year for recent files, for example "Mar 05 14:30".
 												// In that case the current year is put in front of
 												// the time, giving "Mar 05 2024 14:30" when the
-												// current year is 2024. A stamp with only two parts
-												// would make sChkWord[2] throw, and the catch below
-												// gives the entry MinValue.
+												// current year is 2024.
 												if (entry2.TimeStamp.IndexOf(":") > 0)
 												{
 													sChkWord = entry2.TimeStamp.Split(' ');
-													if (sChkWord.Length >= 2)
+													if (sChkWord.Length >= 3)
 													{
 														sDate = sChkWord[0] + " " + sChkWord[1] + " " + DateTime.Now.Year.ToString() + " " + sChkWord[2];
 													}
+													// Two parts, such as "03-05-24 02:30PM", hold the date already.
+													else if (sChkWord.Length == 2)
+														sDate = entry2.TimeStamp;
 													else
 													{
 														sDate = "Jan 01 1990 12:00";
@@ -628,6 +679,9 @@ namespace garleRix
 												// that does not parse counts as MinValue and is
 												// still chosen when nothing newer has been seen.
 												dtInVal = Convert.ToDateTime(sDate);
+												// A stamp given this year that lies more than a day ahead is from last year,
+												// e.g. "Dec 20 10:00" listed in January.
+												if (sDate != entry2.TimeStamp && dtInVal > DateTime.Now.AddDays(1)) dtInVal = dtInVal.AddYears(-1);
 											}
 											catch (Exception)
 											{
@@ -670,10 +724,13 @@ namespace garleRix
 												if (entry2.TimeStamp.IndexOf(":") > 0)
 												{
 													sChkWord = entry2.TimeStamp.Split(' ');
-													if (sChkWord.Length >= 2)
+													if (sChkWord.Length >= 3)
 													{
 														sDate = sChkWord[0] + " " + sChkWord[1] + " " + DateTime.Now.Year.ToString() + " " + sChkWord[2];
 													}
+													// Two parts, such as "03-05-24 02:30PM", hold the date already.
+													else if (sChkWord.Length == 2)
+														sDate = entry2.TimeStamp;
 													else
 													{
 														sDate = "Jan 01 1990 12:00";
@@ -685,6 +742,9 @@ namespace garleRix
 													sDate = entry2.TimeStamp;
 												}
 												dtInVal = Convert.ToDateTime(sDate);
+												// A stamp given this year that lies more than a day ahead is from last year,
+												// e.g. "Dec 20 10:00" listed in January.
+												if (sDate != entry2.TimeStamp && dtInVal > DateTime.Now.AddDays(1)) dtInVal = dtInVal.AddYears(-1);
 											}
 											catch (Exception)
 											{

@@ -159,9 +159,8 @@ namespace garleRix
             {
                 if (Manager.DevLog.ToUpper() == "TRUE" || Manager.DevLog.ToUpper() == "SREST")
                     rbManager.WriteLog("Error in DecompressFile() - " + ex.Message.ToString(), 3);
-                // Any exception outside the inner try blocks returns true here, while the inner
-                // catches return false; callers see these two cases differently.
-                return true;
+                // Any exception outside the inner try blocks fails the decompression too.
+                return false;
             }
         }
         /// <summary>
@@ -380,31 +379,40 @@ namespace garleRix
                         }
                         catch (System.Exception mEx)
                         {
-                            // The fallback is keyed on the exact English message text, so it only
-                            // fires on systems that report that exact wording. The retry then
-                            // starts the helper from the folder of this executable.
-                            if (mEx.Message.ToString() == "The system cannot find the file specified")
+                            // The fallback is keyed on the file-not-found error (2), whatever the
+                            // language of the message. The retry then starts the helper from the
+                            // folder of this executable; its failure is logged, and the wait for
+                            // Recover.ini below still runs.
+                            rbManager.WriteLog("Error in starting RBRecovery.exe. Err : " + mEx.Message, 0);
+                            if ((mEx as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                             {
                                 strTemp = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
                                 strTemp = rbManager.AppendBS(strTemp) + "RBRecovery.exe";
-                                if (Manager.sCommArg == "DR")
+                                try
                                 {
-
-                                    if (Manager.bsDRLog)
+                                    if (Manager.sCommArg == "DR")
                                     {
-                                        rbManager.WriteLog("Process.Start()8...", 0);
-                                    }
-                                    System.Diagnostics.Process.Start(strTemp, strFile + "$$$" + Manager.sCommArg);
 
+                                        if (Manager.bsDRLog)
+                                        {
+                                            rbManager.WriteLog("Process.Start()8...", 0);
+                                        }
+                                        System.Diagnostics.Process.Start(strTemp, strFile + "$$$" + Manager.sCommArg);
+
+                                    }
+                                    else
+                                    {
+                                        if (Manager.bsDRLog)
+                                        {
+                                            rbManager.WriteLog("Process.Start()9...", 0);
+                                        }
+                                        System.Diagnostics.Process.Start(strTemp, strFile);
+
+                                    }
                                 }
-                                else
+                                catch (System.Exception mExRetry)
                                 {
-                                    if (Manager.bsDRLog)
-                                    {
-                                        rbManager.WriteLog("Process.Start()9...", 0);
-                                    }
-                                    System.Diagnostics.Process.Start(strTemp, strFile);
-
+                                    rbManager.WriteLog("Error in starting " + strTemp + ". Err : " + mExRetry.Message, 0);
                                 }
                                 if (Manager.bsDRLog)
                                 {
@@ -428,28 +436,36 @@ namespace garleRix
                         }
                         catch (System.Exception mEx)
                         {
-                            if (mEx.Message.ToString() == "The system cannot find the file specified")
+                            rbManager.WriteLog("Error in starting RBRecovery.exe. Err : " + mEx.Message, 0);
+                            if ((mEx as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                             {
                                 strTemp = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
                                 strTemp = rbManager.AppendBS(strTemp) + "RBRecovery.exe";
-                                if (Manager.sCommArg == "DR")
+                                try
                                 {
-
-                                    if (Manager.bsDRLog)
+                                    if (Manager.sCommArg == "DR")
                                     {
-                                        rbManager.WriteLog("Process.Start()12...", 0);
-                                    }
-                                    System.Diagnostics.Process.Start(strTemp, strFile + "$$$" + Manager.sCommArg);
 
+                                        if (Manager.bsDRLog)
+                                        {
+                                            rbManager.WriteLog("Process.Start()12...", 0);
+                                        }
+                                        System.Diagnostics.Process.Start(strTemp, strFile + "$$$" + Manager.sCommArg);
+
+                                    }
+                                    else
+                                    {
+                                        if (Manager.bsDRLog)
+                                        {
+                                            rbManager.WriteLog("Process.Start()13...", 0);
+                                        }
+                                        System.Diagnostics.Process.Start(strTemp, strFile);
+
+                                    }
                                 }
-                                else
+                                catch (System.Exception mExRetry)
                                 {
-                                    if (Manager.bsDRLog)
-                                    {
-                                        rbManager.WriteLog("Process.Start()13...", 0);
-                                    }
-                                    System.Diagnostics.Process.Start(strTemp, strFile);
-
+                                    rbManager.WriteLog("Error in starting " + strTemp + ". Err : " + mExRetry.Message, 0);
                                 }
                                 if (Manager.bsDRLog)
                                 {
@@ -752,7 +768,14 @@ namespace garleRix
                             // file later.
                             foreach (System.Diagnostics.Process objProc in System.Diagnostics.Process.GetProcessesByName("RBRecovery"))
                             {
-                                objProc.Kill();
+                                try
+                                {
+                                    objProc.Kill();
+                                }
+                                catch (System.Exception exKill)
+                                {
+                                    rbManager.WriteLog("Error in kill RBRecovery.exe. Err : " + exKill.Message.ToString(), 0);
+                                }
                             }
                         }
                         catch (System.Exception ex)
@@ -783,10 +806,11 @@ namespace garleRix
                 }
                 try
                 {
-                    // A missing helper that throws outside the inner handlers gets one more start
-                    // attempt from the folder of this executable. This start does not wait or read
-                    // its output, and the method still returns false.
-                    if (sErr == "The system cannot find the file specified")
+                    // A missing helper (file-not-found error 2, in any language) that throws outside
+                    // the inner handlers gets one more start attempt from the folder of this
+                    // executable. This start does not wait or read its output, and the method
+                    // still returns false.
+                    if ((ex as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                     {
                         strTemp = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
                         if (Manager.sCommArg == "DR")

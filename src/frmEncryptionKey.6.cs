@@ -643,7 +643,7 @@ namespace garleRix
                     else
                     {
                         strDSN = "Provider=SQLOLEDB;Data Source=" + Manager.DBServer + ";Initial Catalog=" + Manager.DBName
-                                + ";UserId=" + Manager.DBUser + ";Password=" + Manager.DBPass + ";";
+                                + ";User ID=" + Manager.DBUser + ";Password=" + Manager.DBPass + ";";
                     }
                 }
             }

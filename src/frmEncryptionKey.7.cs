@@ -371,6 +371,8 @@ namespace garleRix
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 				rbManager.WriteLog("Error in DoServerDisaster_SQL(): " + ex.Message.ToString(), 0);
 			}
+			// The status form goes away whatever the outcome, also when the restore threw.
+			frm.Dispose();
 
 			// A null result means no branch set a result, which is treated as a failure.
 			if (strRestoredDB == null)

@@ -120,7 +120,7 @@ namespace garleRix
                         }
                         IncrementProgress(20);
                         #endregion
-                        if (latestfolder != null)
+                        if (!string.IsNullOrEmpty(latestfolder))
                         {
                             #region
                             rbManager.WriteLog("strLatestMDF - " + sFileName, 0);
@@ -483,7 +483,7 @@ namespace garleRix
                                                 lblReason.Visible = true;
                                                 Rtn = "Error";
                                                 rbManager.WriteLog("Unable to restore database.", 0);
-                                                lblReason.Text = getcultureText(rbManager.langfile, "DR", "sMsg122", "Unable to restore database.") + System.Environment.NewLine + getcultureText(rbManager.langfile, "DR", "sMsg122", "Please try a manual restore using the database file") + " 'rbbackup.bak' " + getcultureText(rbManager.langfile, "DR", "sMsg124", "from the temp location") + " (" + frmMyServer.txtTempLocation.Text + ")";
+                                                lblReason.Text = getcultureText(rbManager.langfile, "DR", "sMsg122", "Unable to restore database.") + System.Environment.NewLine + getcultureText(rbManager.langfile, "DR", "sMsg123", "Please try a manual restore using the database file") + " 'rbbackup.bak' " + getcultureText(rbManager.langfile, "DR", "sMsg124", "from the temp location") + " (" + frmMyServer.txtTempLocation.Text + ")";
 
                                                 ShowDisplay(true);
 
@@ -555,6 +555,8 @@ namespace garleRix
                 MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + ex.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 ShowDisplay(true);
             }
+            // The status form goes away whatever the outcome, also when the restore threw.
+            statusBox.Dispose();
             // Progress always ends at 100, whatever the outcome.
             IncrementProgress(100);
 

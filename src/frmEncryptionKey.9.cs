@@ -697,6 +697,7 @@ namespace garleRix
                 {
                     // SambaRetryCNT is set to zero before every DoFTPListing_New call, so each
                     // call starts its own retry count from zero.
+                    bsNewSambaDR = true;
                     SambaRetryCNT = 0;
                     lstFolders = DoFTPListing_New("*.*");
                     if (lstFolders == null)
@@ -790,15 +791,21 @@ namespace garleRix
                                                         if (CurFtpli.TimeStamp.IndexOf(":") > 0)
                                                         {
                                                             strTimeStampLst = CurFtpli.TimeStamp.Split(' ');
-                                                            if (strTimeStampLst.Length >= 2)
+                                                            if (strTimeStampLst.Length >= 3)
                                                                 strTimeStamp = strTimeStampLst[0] + " " + strTimeStampLst[1] + " " + DateTime.Now.Year.ToString() + " " +
                                                                 strTimeStampLst[2];
+                                                            // Two parts, such as "03-05-24 02:30PM", hold the date already.
+                                                            else if (strTimeStampLst.Length == 2)
+                                                                strTimeStamp = CurFtpli.TimeStamp;
                                                             else
                                                                 strTimeStamp = "Jan 01 1990 12:00";
                                                         }
                                                         else
                                                             strTimeStamp = CurFtpli.TimeStamp;
                                                         dtMDB = Convert.ToDateTime(strTimeStamp);
+                                                        // A stamp given this year that lies more than a day ahead is from last year,
+                                                        // e.g. "Dec 20 10:00" listed in January.
+                                                        if (strTimeStamp != CurFtpli.TimeStamp && dtMDB > DateTime.Now.AddDays(1)) dtMDB = dtMDB.AddYears(-1);
                                                     }
                                                     catch (Exception)
                                                     {
@@ -845,15 +852,21 @@ namespace garleRix
                                                     if (CurFtpli.TimeStamp.IndexOf(":") > 0)
                                                     {
                                                         strTimeStampLst = CurFtpli.TimeStamp.Split(' ');
-                                                        if (strTimeStampLst.Length >= 2)
+                                                        if (strTimeStampLst.Length >= 3)
                                                             strTimeStamp = strTimeStampLst[0] + " " + strTimeStampLst[1] + " " + DateTime.Now.Year.ToString() + " " +
                                                             strTimeStampLst[2];
+                                                        // Two parts, such as "03-05-24 02:30PM", hold the date already.
+                                                        else if (strTimeStampLst.Length == 2)
+                                                            strTimeStamp = CurFtpli.TimeStamp;
                                                         else
                                                             strTimeStamp = "Jan 01 1990 12:00";
                                                     }
                                                     else
                                                         strTimeStamp = CurFtpli.TimeStamp;
                                                     dtMDB = Convert.ToDateTime(strTimeStamp);
+                                                    // A stamp given this year that lies more than a day ahead is from last year,
+                                                    // e.g. "Dec 20 10:00" listed in January.
+                                                    if (strTimeStamp != CurFtpli.TimeStamp && dtMDB > DateTime.Now.AddDays(1)) dtMDB = dtMDB.AddYears(-1);
                                                 }
                                                 catch (Exception)
                                                 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using garleRix;
 using Xunit;
 
@@ -47,6 +48,34 @@ namespace rbDisaster.Tests
 				File.WriteAllBytes(strLocal, bPart);
 				Assert.True((bool)TestSupport.Call(frm, "DlFile", strLocal, "backup!mdb1.S01", "S01"));
 				Assert.Equal(srv.bCatalog, File.ReadAllBytes(strLocal));
+			}
+		}
+
+		[Fact]
+		public void ListingGivesUpWhenTheServerIsGone()
+		{
+			frmEncryptionKey frm;
+			using (FtpServerFixture srv = new FtpServerFixture())
+				frm = LoggedIn(srv);
+			// The server has stopped. Each retry of the listing logs in again without asking, with
+			// the timeout from ServerConfig.ini beside the program, as in a web restore.
+			string strConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
+			File.WriteAllText(strConfig, "[Server]\r\nTimeout=60\r\nUsePassive=True\r\n");
+			try
+			{
+				using (frm)
+				{
+					TestSupport.Set(frm, "SambaRetry", 1);
+					object result = "none";
+					Thread th = new Thread(() => result = TestSupport.Call(frm, "DoFTPListing_New", "S01/backup!mdb*.*")) { IsBackground = true };
+					th.Start();
+					Assert.True(th.Join(60000), "The listing kept retrying.");
+					Assert.Null(result);
+				}
+			}
+			finally
+			{
+				File.Delete(strConfig);
 			}
 		}
 

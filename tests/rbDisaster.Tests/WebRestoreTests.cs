@@ -151,6 +151,20 @@ namespace rbDisaster.Tests
 			return (string)TestSupport.Call(frm, "File_Rename", TestSupport.Get<string>(frm, "strDecompFile"), Path.Combine(strTemp, strAside));
 		}
 
+		// A key in hex format that is not hex cannot be turned into the password: both ways of
+		// unpacking a downloaded catalog fail.
+		[Fact]
+		public void DecompressingWithAKeyThatIsNotHexFails()
+		{
+			string strZip = Path.Combine(strDir, "dec1backup.mdb");
+			File.WriteAllBytes(strZip, CryptoTests.Zip(new byte[100], Key, false));
+			using (frmEncryptionKey frm = new frmEncryptionKey(1))
+			{
+				Assert.False((bool)TestSupport.Call(frm, "DecompressFile", strZip, Path.Combine(strDir, "backup.mdb"), Key, false, false));
+				Assert.False((bool)TestSupport.Call(frm, "DecompressFileDR", strZip, Path.Combine(strDir, "backup.mdb"), Key, false, false));
+			}
+		}
+
 		[Fact]
 		public void DrRestoreShowsTheClientsCultureAndServerAndEndsAtTheAuthorization()
 		{
