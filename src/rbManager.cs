@@ -513,7 +513,9 @@ namespace garleRix
                                         continue;
                                     }
                                 }
-                                break;
+                                num++;
+                                filename = filename + "_" + num.ToString();
+                                continue;
                             }
                             else
                             {
@@ -631,7 +633,7 @@ namespace garleRix
 				{
 					ch1=ch[j];
 					i=(int)ch1;
-					if (i>125)
+					if (i>127)
 						return true;
 				}
 			}
@@ -876,6 +878,7 @@ namespace garleRix
 						}
 						catch(Exception e)
 						{
+							WriteLog("DecryptFile() --> Process.Start() failed: " + e.Message, 0);
 							if (e.Message.ToString() == "The system cannot find the file specified")
 							{
 								string Appath="";
@@ -916,12 +919,17 @@ namespace garleRix
 								break;
 							}
 						}
+						// The helper has read the keys; they do not stay on disk.
+						if (System.IO.File.Exists(strConfigFile))
+							System.IO.File.Delete(strConfigFile);
 					}
 				}
 			}
 			catch(Exception exp)
 			{
 				WriteLog("Error in Decrypting file, Error:"+exp.Message,0);
+				if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini")))
+					System.IO.File.Delete(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini"));
 				return false;
 			}
 		
@@ -1193,6 +1201,11 @@ namespace garleRix
 			{
 				WriteLog("Error in restoring SQL Databases, File: rbbackup , Error: "+e.Message,0);
 				return false;
+			}
+			finally
+			{
+				if ((int)ADODB.ObjectStateEnum.adStateOpen == DBConn.State)
+					DBConn.Close();
 			}
 		}
 	}

@@ -231,8 +231,8 @@ namespace garleRix
 
             try
             {
-                strSQL = "ALTER TABLE [" + TableName + "] ADD COLUMN [" + FieldName + "] " + SQLType + " DEFAULT " + Value;
-                strSQLMDB = "ALTER TABLE [" + TableName + "] ADD COLUMN [" + FieldName + "] " + MDBType + " DEFAULT " + Value;
+                strSQL = "ALTER TABLE [" + TableName + "] ADD COLUMN [" + FieldName + "] " + SQLType + (Value == "" ? "" : " DEFAULT " + Value);
+                strSQLMDB = "ALTER TABLE [" + TableName + "] ADD COLUMN [" + FieldName + "] " + MDBType + (Value == "" ? "" : " DEFAULT " + Value);
 
                 Manager.WriteLog("CALLING AddFieldsWithDefault() - " + strSQL);
                 if (Manager.DBType == 0)
@@ -241,7 +241,7 @@ namespace garleRix
                     {
                         using (objConn = new OleDbConnection(_ConnString))
                         {
-                            objCommand = new OleDbCommand(strSQL, objConn);
+                            objCommand = new OleDbCommand(strSQLMDB, objConn);
                             objConn.Open();
                             objCommand.ExecuteNonQuery();
                             objConn.Close();
@@ -340,12 +340,14 @@ namespace garleRix
 
                 if (Manager.DBType == 0)
                 {
+                    if (oleDB != null) oleDB.Close();
                     oleDB = new OleDbConnection(_ConnString);
                     oleDB.Open();
                     Manager.WriteLog("oleDB opened.");
                 }
                 else if (Manager.DBType == 1)
                 {
+                    if (sqlConn != null) sqlConn.Close();
                     sqlConn = new SqlConnection(_ConnString);
                     sqlConn.Open();
                     Manager.WriteLog("sqlConn opened.");
@@ -525,15 +527,13 @@ namespace garleRix
                 dt = get_Data(strSQL);
                 if (dt != null)
                 {
-                    // "[Delete]" carries brackets here, so it is compared with the column names
-                    // including the brackets.
-                    result = CheckColumnExists(dt, "[Delete]");
+                    result = CheckColumnExists(dt, "Delete");
 
                     if (result == null) // column not found so create it
                     {
                         AddFieldsWithDefault("Catalog", "[Delete]", "Yes/No", "Bit");
                         try
-                        { UpdateFieldsWithDefault("Catalog", "[Delete]", ""); }
+                        { UpdateFieldsWithDefault("Catalog", "Delete", ""); }
                         catch (Exception excp1)
                         {
                             excp = excp1;
@@ -2023,7 +2023,7 @@ namespace garleRix
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
                                 sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask;
-                                if (sMask == "" || sMask == "*.*" || sMask == "*")
+                                if (sSQLOrMasks == null)
                                     sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                                 else
                                     sNewSQL = sNewSQL + " WHERE (" + sSQLOrMasks + " AND " + sSQLFilter + ")";
@@ -2072,9 +2072,7 @@ namespace garleRix
                             Thread.Sleep(2000);
                             try
                             {
-                                // When nothing is marked, Sum returns null and the conversion
-                                // below throws. The empty catch then leaves the totals as they
-                                // were.
+                                // When nothing is marked, Sum returns null: no bytes are selected.
                                 sNewSQL = "Select count(*) As CNT, Sum(OrigSize) As [OrigSize] from [Catalog] Where [Restore] = -1";
                                 DataTable dt = new DataTable();
                                 dt = get_Data(sNewSQL);
@@ -2082,7 +2080,7 @@ namespace garleRix
                                 {
                                     if (dt.Rows.Count > 0)
                                     {
-                                        Manager.raBytesSelected = Convert.ToInt64(dt.Rows[0]["OrigSize"].ToString());
+                                        Manager.raBytesSelected = dt.Rows[0]["OrigSize"] == DBNull.Value ? 0 : Convert.ToInt64(dt.Rows[0]["OrigSize"].ToString());
                                         Manager.raFilesSelected = Convert.ToInt64(dt.Rows[0]["CNT"].ToString());
 
                                         Manager.WriteLog("Manager.raFilesSelected : " + Manager.raFilesSelected.ToString());
@@ -2116,10 +2114,9 @@ namespace garleRix
                         }
 
                         sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask;
-                        // A mask of "", "*.*" or "*" skips the mask clause. Any other mask is
-                        // ANDed with the filter, and a mask list made only of wildcards would
-                        // leave a null clause here.
-                        if (sMask == "" || sMask == "*.*" || sMask == "*")
+                        // A mask list made only of "", "*.*" or "*" entries skips the mask
+                        // clause. Any other mask is ANDed with the filter.
+                        if (sSQLOrMasks == null)
                             sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                         else
                             sNewSQL = sNewSQL + " WHERE (" + sSQLOrMasks + " AND " + sSQLFilter + ")";
@@ -2296,13 +2293,15 @@ namespace garleRix
 
                 // A new connection is used for each statement, and each one is closed after its
                 // command runs.
-                sqlconn = new SqlConnection(_ConnString);
-                sqlcmd = new SqlCommand(sQuery, sqlconn);
-                sqlconn.Open();
-                sqlcmd.CommandTimeout = 0;
-                sqlcmd.ExecuteNonQuery();
-                sqlconn.Close();
-                sqlcmd = null;
+                using (sqlconn = new SqlConnection(_ConnString))
+                {
+                    sqlcmd = new SqlCommand(sQuery, sqlconn);
+                    sqlconn.Open();
+                    sqlcmd.CommandTimeout = 0;
+                    sqlcmd.ExecuteNonQuery();
+                    sqlconn.Close();
+                    sqlcmd = null;
+                }
                 //** -------------------- View FullCatalog END -------------------- **//
             }
             catch (Exception excp1)
@@ -2323,8 +2322,8 @@ namespace garleRix
                     sqlcmd = new SqlCommand(sSQL, sqlconn);
                     sqlconn.Open();
                     sqlcmd.CommandTimeout = 0;
-                    // The connection is left open because the returned reader still needs it.
-                    SqlDataReader rsSQL = sqlcmd.ExecuteReader();
+                    // The connection stays open for the returned reader, which closes it.
+                    SqlDataReader rsSQL = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                     myReader = rsSQL;
                 }
                 catch (Exception excp1)
@@ -2361,13 +2360,15 @@ namespace garleRix
                         sSQL = "SELECT FullCatalog.ID, FullCatalog.DateStamp, FullCatalog.SetNameID, FullCatalog.Extension, FullCatalog.[File], FullCatalog.[Restore], FullCatalog.Status, FullCatalog.Attributes, FullCatalog.Filename, FullCatalog.StoreMethod, FullCatalog.StoreName, FullCatalog.LPathID, FullCatalog.OrigSize, FullCatalog.PrepSize, FullCatalog.TrfResult, FullCatalog.PrepResult, FullCatalog.Patch, FullCatalog.FullPFolder, FullCatalog.OrigName, SetNames.Name AS SetName, FullCatalog.SubFolder, FullCatalog.EncryptMethod, FullCatalog.Plugin, FullCatalog.ModifiedDate, FullCatalog.PatchName, FullCatalog.DependentFolder, FullCatalog.BackupLocation , FullCatalog.[Delete], FullCatalog.FileIndex ";
                         sSQL += "FROM SetNames INNER JOIN FullCatalog ON SetNames.ID = FullCatalog.SetNameID ";
                         Manager.WriteLog("QUERY 2 - CREATE VIEW  FullCatalogBySet AS " + sSQL);
-                        sqlconn = new SqlConnection(_ConnString);
-                        sqlcmd = new SqlCommand("CREATE VIEW  FullCatalogBySet AS " + sSQL, sqlconn);
-                        sqlconn.Open();
-                        sqlcmd.CommandTimeout = 0;
-                        sqlcmd.ExecuteNonQuery();
-                        sqlconn.Close();
-                        sqlcmd = null;
+                        using (sqlconn = new SqlConnection(_ConnString))
+                        {
+                            sqlcmd = new SqlCommand("CREATE VIEW  FullCatalogBySet AS " + sSQL, sqlconn);
+                            sqlconn.Open();
+                            sqlcmd.CommandTimeout = 0;
+                            sqlcmd.ExecuteNonQuery();
+                            sqlconn.Close();
+                            sqlcmd = null;
+                        }
                         //** -------------------- FullCatalogBySet END -------------------- **//
                     }
                     catch (Exception excp1)
@@ -2381,13 +2382,15 @@ namespace garleRix
                         //** -------------------- qryGetLatestBySet START -------------------- **//
                         sSQL = "CREATE VIEW qryGetLatestBySet AS SELECT FullCatalogBySet.OrigName AS OrigName, Max(FullCatalogBySet.DateStamp) AS DateStamp, Max(FullCatalogBySet.[ID]) AS [ID] From FullCatalogBySet GROUP BY FullCatalogBySet.OrigName";
                         Manager.WriteLog("QUERY 3 - " + sSQL);
-                        sqlconn = new SqlConnection(_ConnString);
-                        sqlcmd = new SqlCommand(sSQL, sqlconn);
-                        sqlconn.Open();
-                        sqlcmd.CommandTimeout = 0;
-                        sqlcmd.ExecuteNonQuery();
-                        sqlconn.Close();
-                        sqlcmd = null;
+                        using (sqlconn = new SqlConnection(_ConnString))
+                        {
+                            sqlcmd = new SqlCommand(sSQL, sqlconn);
+                            sqlconn.Open();
+                            sqlcmd.CommandTimeout = 0;
+                            sqlcmd.ExecuteNonQuery();
+                            sqlconn.Close();
+                            sqlcmd = null;
+                        }
                         //** -------------------- qryGetLatestBySet END -------------------- **//
                     }
                     catch (Exception excp1)
@@ -2452,13 +2455,15 @@ namespace garleRix
 
                         sSQL = sSQL + " GROUP BY FullCatalog.OrigName";
                         Manager.WriteLog("QUERY 4 - " + sSQL);
-                        sqlconn = new SqlConnection(_ConnString);
-                        sqlcmd = new SqlCommand(sSQL, sqlconn);
-                        sqlconn.Open();
-                        sqlcmd.CommandTimeout = 0;
-                        sqlcmd.ExecuteNonQuery();
-                        sqlconn.Close();
-                        sqlcmd = null;
+                        using (sqlconn = new SqlConnection(_ConnString))
+                        {
+                            sqlcmd = new SqlCommand(sSQL, sqlconn);
+                            sqlconn.Open();
+                            sqlcmd.CommandTimeout = 0;
+                            sqlcmd.ExecuteNonQuery();
+                            sqlconn.Close();
+                            sqlcmd = null;
+                        }
                         //** -------------------- qryGetLatest END -------------------- **//
 
                     }
@@ -2567,13 +2572,15 @@ namespace garleRix
                                 // latest files for all dates
                                 sSQL = sSQL + "GROUP BY FullCatalog.OrigName, FullCatalog.[Restore]";
                                 Manager.WriteLog("QUERY 5 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
-                                sqlconn = new SqlConnection(_ConnString);
-                                sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
-                                sqlconn.Open();
-                                sqlcmd.CommandTimeout = 0;
-                                sqlcmd.ExecuteNonQuery();
-                                sqlconn.Close();
-                                sqlcmd = null;
+                                using (sqlconn = new SqlConnection(_ConnString))
+                                {
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlconn.Open();
+                                    sqlcmd.CommandTimeout = 0;
+                                    sqlcmd.ExecuteNonQuery();
+                                    sqlconn.Close();
+                                    sqlcmd = null;
+                                }
                             }
                             catch (Exception excp1)
                             {
@@ -2629,20 +2636,20 @@ namespace garleRix
                             if (sBackupLocation != null)
                             {
                                 // iValue is still 0 at this point because the mask loop below has
-                                // not run yet, so the Mid form is appended.
+                                // not run yet.
                                 if (iValue == 0)
                                 {
                                     if (sBackupLocation == "Local")
                                     {
-                                        sSQL += "AND Mid(FullCatalog.BackupLocation,2,1)='1' ";
+                                        sSQL += "AND Substring(FullCatalog.BackupLocation,2,1)='1' ";
                                     }
                                     else if (sBackupLocation == "Cloud")
                                     {
-                                        sSQL += "AND Mid(FullCatalog.BackupLocation,3,1)='1' ";
+                                        sSQL += "AND Substring(FullCatalog.BackupLocation,3,1)='1' ";
                                     }
                                     else if (sBackupLocation == "Server")
                                     {
-                                        sSQL += "AND Mid(FullCatalog.BackupLocation,1,1)='1' ";
+                                        sSQL += "AND Substring(FullCatalog.BackupLocation,1,1)='1' ";
                                     }
                                 }
                                 else if (iValue == 1)
@@ -2667,13 +2674,15 @@ namespace garleRix
                             try
                             {
                                 Manager.WriteLog("QUERY 6 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
-                                sqlconn = new SqlConnection(_ConnString);
-                                sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
-                                sqlconn.Open();
-                                sqlcmd.CommandTimeout = 0;
-                                sqlcmd.ExecuteNonQuery();
-                                sqlconn.Close();
-                                sqlcmd = null;
+                                using (sqlconn = new SqlConnection(_ConnString))
+                                {
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlconn.Open();
+                                    sqlcmd.CommandTimeout = 0;
+                                    sqlcmd.ExecuteNonQuery();
+                                    sqlconn.Close();
+                                    sqlcmd = null;
+                                }
                                 //** -------------------- FullCatalogBySet END -------------------- **//
                             }
                             catch (Exception excp1)
@@ -2697,13 +2706,15 @@ namespace garleRix
                             try
                             {
                                 Manager.WriteLog("QUERY 7 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
-                                sqlconn = new SqlConnection(_ConnString);
-                                sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
-                                sqlconn.Open();
-                                sqlcmd.CommandTimeout = 0;
-                                sqlcmd.ExecuteNonQuery();
-                                sqlconn.Close();
-                                sqlcmd = null;
+                                using (sqlconn = new SqlConnection(_ConnString))
+                                {
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlconn.Open();
+                                    sqlcmd.CommandTimeout = 0;
+                                    sqlcmd.ExecuteNonQuery();
+                                    sqlconn.Close();
+                                    sqlcmd = null;
+                                }
                                 //** -------------------- FullCatalogLatestBySet END -------------------- **//
                             }
                             catch (Exception excp1)
@@ -2858,7 +2869,7 @@ namespace garleRix
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
                                 sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask;
-                                if (sMask == "" || sMask == "*.*" || sMask == "*")
+                                if (sSQLOrMasks == null)
                                     sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                                 else
                                     sNewSQL = sNewSQL + " WHERE (" + sSQLOrMasks + " AND " + sSQLFilter + ")";
@@ -2917,7 +2928,7 @@ namespace garleRix
                                 {
                                     if (dt.Rows.Count > 0)
                                     {
-                                        Manager.raBytesSelected = Convert.ToInt64(dt.Rows[0]["OrigSize"].ToString());
+                                        Manager.raBytesSelected = dt.Rows[0]["OrigSize"] == DBNull.Value ? 0 : Convert.ToInt64(dt.Rows[0]["OrigSize"].ToString());
                                         Manager.raFilesSelected = Convert.ToInt64(dt.Rows[0]["CNT"].ToString());
 
                                         Manager.WriteLog("Manager.raFilesSelected : " + Manager.raFilesSelected.ToString());
@@ -2950,7 +2961,7 @@ namespace garleRix
                         }
 
                         sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask;
-                        if (sMask == "" || sMask == "*.*" || sMask == "*")
+                        if (sSQLOrMasks == null)
                             sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                         else
                             sNewSQL = sNewSQL + " WHERE (" + sSQLOrMasks + " AND " + sSQLFilter + ")";
@@ -3058,7 +3069,7 @@ namespace garleRix
                         sqlcmd = new SqlCommand(sNewSQL, sqlconn);
                         sqlcmd.CommandTimeout = 0;
                         sqlconn.Open();
-                        myReader = sqlcmd.ExecuteReader();
+                        myReader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                     }
                     catch (Exception excp1)
                     {

@@ -123,13 +123,24 @@ namespace rbDisaster.Tests
 		}
 
 		[Fact]
-		public void WrongKeyFailsAndLeavesNoDecryptedFile()
+		public void WrongKeyFailsAndLeavesNeitherADecryptedFileNorTheKey()
 		{
 			string strEnc = Write("backup!mdb1.Folder1", Encrypt(7, Catalog(), Key));
 			string strDec = Path.Combine(strDir, "dec1backup.mdb");
 
 			Assert.False(rbManager.DecryptFile(strEnc, strDec, "Other-Key", 7, true, false, "Other-Key"));
 			Assert.False(File.Exists(strDec));
+			// The keys written for the rbDecrypt.exe helper are removed once it has run.
+			Assert.False(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini")));
+		}
+
+		[Fact]
+		public void AFreeNameIsFoundForAFileWhoseNameHasAnUnderscore()
+		{
+			string strFile = Write("backup_new.mdb", new byte[0]);
+			rbManager rbMan = new rbManager();
+			using (TestSupport.Get<ServerParam>(rbMan, "frmMyServer"))
+				Assert.Equal("backup_new_1.mdb", rbMan.ChecktFileNameExists(strFile));
 		}
 
 		[Fact]

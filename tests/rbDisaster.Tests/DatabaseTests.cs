@@ -50,6 +50,15 @@ namespace rbDisaster.Tests
 		}
 
 		[Fact]
+		public void UpdateColumnsAddsTheDependentFolderColumnsToTheCatalog()
+		{
+			rbRestore rbRest = new rbRestore();
+			Manager.DBPath = strCatalog;
+			TestSupport.Call(rbRest, "UpdateColumns");
+			Assert.Equal(6L, TestSupport.Sql(strCatalog, "SELECT COUNT(*) FROM pragma_table_info('Catalog') WHERE name IN ('ID', 'Restore', 'DependentFolder', 'DependentSN', 'ProcessStage', 'Delete')"));
+		}
+
+		[Fact]
 		public void CheckDBConnectionOpensOnlyAnExistingCatalog()
 		{
 			using (frmEncryptionKey frm = new frmEncryptionKey(1))

@@ -30,8 +30,8 @@ namespace rbDisaster.Tests
 		public void Dispose()
 		{
 			// What the restore leaves beside the program for the next start (ConfigDB.ini would make
-			// it offer to resume; rbDecrypt.ini holds the key tried last).
-			foreach (string strFile in new[] { Manager.iniConfigDBpath, Manager.iniConfigDBLoca + "backup.mdb", rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini") })
+			// it offer to resume).
+			foreach (string strFile in new[] { Manager.iniConfigDBpath, Manager.iniConfigDBLoca + "backup.mdb", rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini" })
 				if (File.Exists(strFile))
 					File.Delete(strFile);
 			Directory.Delete(strDir, true);
