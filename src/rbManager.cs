@@ -879,12 +879,22 @@ namespace garleRix
 						catch(Exception e)
 						{
 							WriteLog("DecryptFile() --> Process.Start() failed: " + e.Message, 0);
-							if (e.Message.ToString() == "The system cannot find the file specified")
+							// Not found by bare name (error 2, in any language): started again
+							// beside the executable; a failure there is logged and the wait below
+							// still runs.
+							if ((e as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 							{
 								string Appath="";
 								Appath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
 								Appath = AppendBS(Appath) + "rbDecrypt.exe";
-								System.Diagnostics.Process.Start(Appath, "REGIS");
+								try
+								{
+									System.Diagnostics.Process.Start(Appath, "REGIS");
+								}
+								catch(Exception eRetry)
+								{
+									WriteLog("DecryptFile() --> Process.Start() failed: " + eRetry.Message, 0);
+								}
 							}
 						}
 						WriteLog("DecryptFile() --> Process.End()...", 0);
