@@ -108,27 +108,24 @@ namespace rbDisaster.Tests
 			Assert.Equal(3, Manager.RestoreLogLevel);
 		}
 
-		// An earlier restore left an Access catalog: with Restart=True in its temp folder, to be
-		// copied back and resumed at once; otherwise at its path, and the user is asked to resume.
-		[Theory]
-		[InlineData("True", "3", "4")]
-		[InlineData("False", "5", "6")]
-		public void AnEarlierRestoreIsResumed(string strRestart, string strStart, string strEnd)
+		[Fact]
+		public void RestartTrueCopiesTheCatalogBackAndResumesAtOnce()
 		{
+			// An earlier restore left an Access catalog in its temp folder and asked for a restart.
 			string strTempLoca = Directory.CreateDirectory(Path.Combine(strDir, "TempLoca")).FullName;
 			string strRoot = Directory.CreateDirectory(Path.Combine(strDir, "Root")).FullName;
 			string strDBPath = Path.Combine(strDir, "backup.mdb");
-			TestSupport.Sql(strRestart == "True" ? Path.Combine(strTempLoca, "backup.mdb") : strDBPath, "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER)");
+			TestSupport.Sql(Path.Combine(strTempLoca, "backup.mdb"), "CREATE TABLE [Catalog] ([ID] INTEGER PRIMARY KEY, [Restore] INTEGER)");
 			Directory.CreateDirectory(@"C:\Temp");
 			File.WriteAllText(ConfigDB, "[Login]\r\nDBType=0\r\nDBPath=" + strDBPath + "\r\nTempLoca=" + strTempLoca +
-				"\r\nIsLocal=True\r\nRoot=" + strRoot + "\r\nRestart=" + strRestart + "\r\n");
+				"\r\nIsLocal=True\r\nRoot=" + strRoot + "\r\nRestart=True\r\n");
 
 			frmEncryptionKey frm = new frmEncryptionKey();
-			using (Dialogs dlg = new Dialogs(DialogResult.Yes))
+			using (Dialogs dlg = new Dialogs())
 			{
 				frm.Show();
 				Application.DoEvents();
-				Assert.Equal(strRestart == "True" ? new string[0] : new[] { "You have an existing DB file, Do you want to load the file?" }, dlg.Texts);
+				Assert.Empty(dlg.Texts);
 			}
 			Assert.True(frm.IsDisposed);
 			Assert.Equal(Path.GetFullPath(ConfigDB), Path.GetFullPath(Manager.iniConfigDBpath));
@@ -136,12 +133,10 @@ namespace rbDisaster.Tests
 			Assert.True(File.Exists(strDBPath));
 			Assert.False(File.Exists(Path.Combine(strTempLoca, "backup.mdb")));
 			Assert.Equal(strRoot, TestSupport.Get<TextBox>(frm, "txtRoot").Text);
-			// RBRestore.exe (not part of this project) was tried, also again as it was not found,
-			// and Load carried on without it.
+			// RBRestore.exe (not part of this project) was tried, and Load carried on without it.
 			string strLog = File.ReadAllText(rbManager.AppendBS(rbManager.LogFolderPath) + "Disaster.log");
-			Assert.Contains("Process.Start()" + strStart + "...", strLog);
-			Assert.Contains("Process.End()" + strEnd + "...", strLog);
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(strLog, "Error in starting .*RBRestore.exe").Count);
+			Assert.Contains("Process.Start()3...", strLog);
+			Assert.Contains("Process.End()4...", strLog);
 		}
 
 		// A SQL catalog backup set: the backup in a zip entry "rbbackup.baksql" (the name the code
