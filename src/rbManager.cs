@@ -938,8 +938,8 @@ namespace garleRix
 			catch(Exception exp)
 			{
 				WriteLog("Error in Decrypting file, Error:"+exp.Message,0);
-				if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini")))
-					System.IO.File.Delete(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini"));
+				// The keys written for the helper do not stay on disk (no error when there is none).
+				System.IO.File.Delete(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rbDecrypt.ini"));
 				return false;
 			}
 		
