@@ -156,8 +156,8 @@ namespace garleRix
                                 rbManager.WriteLog("Step 1 - " + bCancelled.ToString());
                                 rbManager.WriteLog("Downloading Latest Catalog");
                                 // The download is saved under the server file name in the temp
-                                // location. Line 153 later rebuilds the same full path, so both
-                                // lines must keep using the same folder.
+                                // location. The Path.Combine after the download rebuilds the same
+                                // full path, so both must keep using the same folder.
                                 bDecStatus = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, strLatestMDB), strLatestMDB, strLatestFolder);
                                 rbManager.WriteLog("Downloading Latest Catalog - rtn - " + bDecStatus.ToString());
                                 if (Manager.sCommArg == "DR")
@@ -317,7 +317,7 @@ namespace garleRix
                                             rbManager.WriteLog("Patch : strDecryptedFile : " + strDecryptedFile.ToString());
                                         }
                                         // The last argument is false for the latest catalog and
-                                        // true for the base catalog at line 299. These two calls
+                                        // true for the base catalog further below. These two calls
                                         // must keep those values.
                                         bDecStatus = DecompressFileDR(strDecryptedFile, strDecompressFile, sEncrypKey, chkTextKey, false);
                                         IncrementProgress(60);
@@ -328,7 +328,7 @@ namespace garleRix
                                             {
                                                 // The patch is moved away from backup.mdb because
                                                 // the base catalog is decompressed into that same
-                                                // name at line 296. Without the rename, the base
+                                                // name further below. Without the rename, the base
                                                 // would overwrite the patch.
                                                 strDecompressFile = File_Rename(strDecompFile, Path.Combine(strTempPath, "backup-patch.mdb"));
                                                 if (Manager.bsDRLog)

@@ -100,13 +100,12 @@ namespace garleRix
         private System.Windows.Forms.Label lblClientSQLVersion;
         private System.Windows.Forms.Label lblReason;
 		/// <summary>
-		/// Holds a screen-relative point, most likely the drag offset for moving this window.
+		/// The drag offset for moving this window by its top panel or header.
 		/// </summary>
 		private System.Drawing.Point offset;
 		private Ftp ftpClient;
 		/// <summary>
-		/// The ftpClient and mIPArray fields are declared here, but no code shown in this class
-		/// sets or reads them.
+		/// The failover server addresses, split from strFTPURL on ';' by CurrentServer.
 		/// </summary>
 		private string[] mIPArray;
 		#endregion Fields
