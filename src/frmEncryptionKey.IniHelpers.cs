@@ -181,7 +181,7 @@ namespace garleRix
 
         /// <summary>
         /// Kills every process with this name except the current one; a process that cannot be
-        /// killed ends the loop and the rest are left running.
+        /// killed is logged and the others are still killed.
         /// </summary>
         private void KillOtherProcess(string processName)
         {

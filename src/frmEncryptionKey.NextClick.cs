@@ -16,15 +16,15 @@ namespace garleRix
 	{		
 		/// <summary>
 		/// Drives the wizard forward. A first click in the initial stage only switches panels and
-		/// clears bWeb, so the restore itself runs on a later click, once bWebRestoreInitialStage
+		/// clears bRunRestore, so the restore itself runs on a later click, once bWebRestoreInitialStage
 		/// is false.
 		/// </summary>
 		private void btnNext_Click(System.Object sender, System.EventArgs e) 
 		{			
-			String strKey = null;
+			String strRestoredDB = null;
 			// Stays true only when no stage-switching branch below clears it. Only then do the
 			// validation and restore steps run on this click.
-			Boolean bWeb = true;
+			Boolean bRunRestore = true;
 			String strTempLocation="";
 			try
 			{
@@ -33,7 +33,7 @@ namespace garleRix
 					if (rdManualBtn.Checked) 
 					{
 						//Manual
-						bWeb=false;
+						bRunRestore=false;
 						if (bLocalRestore) 
 						{
 								grpInput.Visible=true;															
@@ -165,7 +165,7 @@ namespace garleRix
 						if (bLocalRestore) 
 						{
 							bLocalStep1=true;
-							bWeb=false;
+							bRunRestore=false;
 							grpInput.Visible=true;														
 							grpRestore.Visible=true;
 							grpWebInput.Visible=false;
@@ -178,12 +178,12 @@ namespace garleRix
 						else 
 						{
 							// The panels switch only the first time. After that bsNewDR is true,
-							// bWeb stays true, and this click goes on to the restore.
+							// bRunRestore stays true, and this click goes on to the restore.
 							if (!bsNewDR)
 							{
 								bsNewDR = true;																						
 								bLocalStep1=true;
-								bWeb=false;
+								bRunRestore=false;
 								grpRestore.Visible=true;
 								grpInput.Visible=false;
 								grpWebInput.Visible=false;
@@ -203,7 +203,7 @@ namespace garleRix
 					{
 						bsNewDR = true;												
 						bLocalStep1=true;
-						bWeb=false;
+						bRunRestore=false;
 						grpRestore.Visible=true;
 						grpInput.Visible=false;
 						grpWebInput.Visible=false;
@@ -214,7 +214,7 @@ namespace garleRix
 					}
 				}
 
-				if (!bWeb) 
+				if (!bRunRestore) 
 				{
 					// OverrideDR.INI is read only on clicks that switch panels, so its values are
 					// in place before the restore click.
@@ -226,7 +226,7 @@ namespace garleRix
 					}
 				}
 				//check if necessary step to restore
-				if (bWeb) 
+				if (bRunRestore) 
 				{
 					if (ValidateInput()) 
 					{
@@ -304,18 +304,18 @@ namespace garleRix
 						try
 						{
 
-							String rmSender;
+							String sEncryptionKey;
 
 	
 							
-							Boolean DoDestroy;
+							Boolean bTextKey;
 
 							//Set EncryptionKey
 							//If hex value, convert to Ascii
-							rmSender="";
-							DoDestroy=false;
+							sEncryptionKey="";
+							bTextKey=false;
 							// A hex key is converted to text. If the conversion throws, the raw
-							// text is used instead and DoDestroy is false.
+							// text is used instead and bTextKey is false.
 							if (rbHexFormat.Checked) 
 							{
 								try 
@@ -323,27 +323,27 @@ namespace garleRix
 									// txtEncryptionKey takes precedence, and txtKey is used only
 									// when it is empty.
 									if (txtEncryptionKey.Text!="")
-										rmSender = rbManager.ConvertKeytoText(txtEncryptionKey.Text);
+										sEncryptionKey = rbManager.ConvertKeytoText(txtEncryptionKey.Text);
 									else
-										rmSender = rbManager.ConvertKeytoText(txtKey.Text);	
-									DoDestroy=true;
+										sEncryptionKey = rbManager.ConvertKeytoText(txtKey.Text);	
+									bTextKey=true;
 								} 
 								catch (Exception Ex)
 								{
 									if (txtEncryptionKey.Text!="") 
-										rmSender=txtEncryptionKey.Text;
+										sEncryptionKey=txtEncryptionKey.Text;
 									else
-										rmSender=txtKey.Text;
-									DoDestroy=false;
+										sEncryptionKey=txtKey.Text;
+									bTextKey=false;
 								}
 							} 
 							else 
 							{
 								if (txtEncryptionKey.Text!="") 
-									rmSender=txtEncryptionKey.Text;
+									sEncryptionKey=txtEncryptionKey.Text;
 								else
-									rmSender=txtKey.Text;
-								DoDestroy=true;
+									sEncryptionKey=txtKey.Text;
+								bTextKey=true;
 							}
 							//Ends Set EncryptionKey
 
@@ -371,40 +371,40 @@ namespace garleRix
 									try 
 									{
 										if (txtEncryptionKey.Text!="")
-											rmSender= rbManager.ConvertKeytoText(txtEncryptionKey.Text);
+											sEncryptionKey= rbManager.ConvertKeytoText(txtEncryptionKey.Text);
 										else
-											rmSender = rbManager.ConvertKeytoText(txtKey.Text);
+											sEncryptionKey = rbManager.ConvertKeytoText(txtKey.Text);
 
-										DoDestroy=true;
+										bTextKey=true;
 									} 
 									catch(Exception Ex)
 									{
 										if (txtEncryptionKey.Text!="") 
-											rmSender = txtEncryptionKey.Text;
+											sEncryptionKey = txtEncryptionKey.Text;
 										else
-											rmSender = txtKey.Text;
-										DoDestroy=false;
+											sEncryptionKey = txtKey.Text;
+										bTextKey=false;
 									}
 								}
 								else 
 								{
 									if (txtEncryptionKey.Text!="") 
-										rmSender = txtEncryptionKey.Text;
+										sEncryptionKey = txtEncryptionKey.Text;
 									else
-										rmSender = txtKey.Text;
-									DoDestroy=true;
+										sEncryptionKey = txtKey.Text;
+									bTextKey=true;
 								}
 						
 								
 								
 								if (rbSQL.Checked) 
 								{
-									strKey = DoServerDisaster_SQL(frmMyServer.txtTempLocation.Text,txtRoot.Text,rmSender,
-										DoDestroy,0,gFTPTimeout.ToString(),gbForcePassive,cmbListofInstances.Text,txtSQLDatabase.Text,txtSQLUsername.Text,txtSQLPassword.Text,txtSQLDataFilePath.Text,txtEncryptionKey.Text);
-									// no key was found
-									if (strKey == "Error")
+									strRestoredDB = DoServerDisaster_SQL(frmMyServer.txtTempLocation.Text,txtRoot.Text,sEncryptionKey,
+										bTextKey,0,gFTPTimeout.ToString(),gbForcePassive,cmbListofInstances.Text,txtSQLDatabase.Text,txtSQLUsername.Text,txtSQLPassword.Text,txtSQLDataFilePath.Text,txtEncryptionKey.Text);
+									// the restore failed
+									if (strRestoredDB == "Error")
 									{
-										strKey=null;
+										strRestoredDB=null;
 										String ErrorMessage="";
 										ErrorMessage = getcultureText(rbManager.langfile,"DR","sMsg122","Unable to restore database.") + Environment.NewLine + 
 											getcultureText(rbManager.langfile,"DR","sMsg123","Please try a manual restore using the database file") + 
@@ -431,19 +431,19 @@ namespace garleRix
 									Manager.LogLevel=3;
 									Manager.DevLog="TRUE";
 
-									strKey = DoServerDisaster_Access(frmMyServer.txtTempLocation.Text,txtRoot.Text,rmSender,
-										DoDestroy,0,gFTPTimeout.ToString(),gbForcePassive,txtEncryptionKey.Text);
-									// no key was found
-									if (strKey == "Error")
+									strRestoredDB = DoServerDisaster_Access(frmMyServer.txtTempLocation.Text,txtRoot.Text,sEncryptionKey,
+										bTextKey,0,gFTPTimeout.ToString(),gbForcePassive,txtEncryptionKey.Text);
+									// the restore failed
+									if (strRestoredDB == "Error")
 									{
-										strKey=null;
-										// no key was found
+										strRestoredDB=null;
+										// the restore failed
 										MessageBox.Show(getcultureText(rbManager.langfile,"DR","sMsg77","Restore Failed!"),"",MessageBoxButtons.OK,MessageBoxIcon.Stop );
 										Close();
 									} 
 									else 
 									{
-										Manager.DBPath = strKey;
+										Manager.DBPath = strRestoredDB;
 									}
 								}
 
@@ -472,7 +472,7 @@ namespace garleRix
 
 									if (rbAccess.Checked)
 									{
-										strKey = DoDisaster_Access(frmMyServer.txtTempLocation.Text,txtFTPUser.Text,rmSender,DoDestroy,0,gFTPTimeout.ToString(),
+										strRestoredDB = DoDisaster_Access(frmMyServer.txtTempLocation.Text,txtFTPUser.Text,sEncryptionKey,bTextKey,0,gFTPTimeout.ToString(),
 											gbForcePassive,txtFTPURL.Text,txtFTPPort.Text,txtFTPUser.Text,txtFTPPassword.Text,txtFTPAccountGroup.Text,txtKey.Text);
 										
 										// With a blank or Web argument only the restored path is
@@ -480,52 +480,52 @@ namespace garleRix
 										// client's backup.mdb and hand over to another program.
 										if (Manager.sCommArg==""  || Manager.sCommArg=="Web")
 										{
-											if (strKey == "Error")
+											if (strRestoredDB == "Error")
 											{
-												strKey=null;
+												strRestoredDB=null;
 												MessageBox.Show(getcultureText(rbManager.langfile,"DR","sMsg77","Restore Failed!"),"",MessageBoxButtons.OK,MessageBoxIcon.Stop );
 												Close();
 											} 
 											else 
 											{
-												Manager.DBPath = strKey;
+												Manager.DBPath = strRestoredDB;
 											}
 										} 	
 										else
 										{
-											if (strKey == "Error")
+											if (strRestoredDB == "Error")
 											{
-												strKey=null;
-												// no key was found
+												strRestoredDB=null;
+												// the restore failed
 												MessageBox.Show(getcultureText(rbManager.langfile,"DR","sMsg78","Recovery Failed!"),"",MessageBoxButtons.OK,MessageBoxIcon.Stop );
 												Close();
 											} 
 											else 
 											{
-												Manager.DBPath = strKey;
+												Manager.DBPath = strRestoredDB;
 											}
 
 											//Copy the restored access file over the client's backup.mdb and start from there.
-											if (strKey!=null)
+											if (strRestoredDB!=null)
 											{											
-												if (File.Exists(strKey))
+												if (File.Exists(strRestoredDB))
 												{
 													// Overwrites any existing backup.mdb in the client
 													// database folder.
-													System.IO.File.Copy(strKey,Manager.AppendBS(sClientDBLocation) + "backup.mdb",true);
+													System.IO.File.Copy(strRestoredDB,Manager.AppendBS(sClientDBLocation) + "backup.mdb",true);
 													if (Manager.sCommArg=="Web" || Manager.sCommArg=="Disk" || Manager.sCommArg=="Ser")
 													{
 														rbManager.WriteLog("Process.Start()18...",0);
-														string excNestedSync="";
-														excNestedSync=System.Windows.Forms.Application.StartupPath;
+														string strRBRestoreExe="";
+														strRBRestoreExe=System.Windows.Forms.Application.StartupPath;
 														// RBRestore.exe is looked for one folder above this
 														// program. For example "C:\App\DR" becomes
 														// "C:\App\RBRestore.exe".
-														excNestedSync= Path.GetDirectoryName(excNestedSync);
-														excNestedSync=rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
+														strRBRestoreExe= Path.GetDirectoryName(strRBRestoreExe);
+														strRBRestoreExe=rbManager.AppendBS(strRBRestoreExe)+"RBRestore.exe";
 														try
 														{
-															System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+															System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath);
 															Close();
 														}
 														catch(Exception excep)
@@ -533,17 +533,17 @@ namespace garleRix
 															// The start is retried once when the file is not
 															// found (error 2, in any language); a failure is
 															// logged.
-															rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+															rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excep.Message,0);
 															if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 															{
 																try
 																{
-																	System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+																	System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath);
 																	Close();
 																}
 																catch(Exception excepRetry)
 																{
-																	rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+																	rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excepRetry.Message,0);
 																}
 															}
 														}
@@ -562,22 +562,22 @@ namespace garleRix
 												// Cleared so that the shared success steps below are
 												// skipped, because this path has already handed over
 												// or closed.
-												strKey=null;
+												strRestoredDB=null;
 											}
 										}
 									}
 									else 
 									{
-										strKey = DoDisaster_SQL(frmMyServer.txtTempLocation.Text,txtFTPUser.Text,rmSender,DoDestroy,0,gFTPTimeout.ToString(),
+										strRestoredDB = DoDisaster_SQL(frmMyServer.txtTempLocation.Text,txtFTPUser.Text,sEncryptionKey,bTextKey,0,gFTPTimeout.ToString(),
 											gbForcePassive,txtFTPURL.Text,txtFTPPort.Text,txtFTPUser.Text,txtFTPPassword.Text,txtFTPAccountGroup.Text,
 											cmbListofInstances.Text,txtSQLDatabase.Text,txtSQLUsername.Text,txtSQLPassword.Text,txtSQLDataFilePath.Text,txtKey.Text);
 
 										if ( Manager.sCommArg==""  || Manager.sCommArg=="Web" || Manager.sCommArg=="Disk" || Manager.sCommArg=="Ser")
 										{
-											// no key was found
-											if (strKey == "Error")
+											// the restore failed
+											if (strRestoredDB == "Error")
 											{
-												strKey=null;
+												strRestoredDB=null;
 												String ErrorMessage="";
 												ErrorMessage = getcultureText(rbManager.langfile,"DR","sMsg122","Unable to restore database.") + Environment.NewLine + 
 													getcultureText(rbManager.langfile,"DR","sMsg123","Please try a manual restore using the database file") + 
@@ -599,12 +599,12 @@ namespace garleRix
 										{					
 											// A null result skips both the error message and the
 											// client start.
-											if (strKey!=null)
+											if (strRestoredDB!=null)
 											{
-												if (strKey == "Error")
+												if (strRestoredDB == "Error")
 												{
 													
-													strKey=null;
+													strRestoredDB=null;
 													if (Manager.sCommArg=="DR") 
 													{
 														MessageBox.Show(getcultureText(rbManager.langfile,"DR","sMsg125","Unable to restore database. Please contact support!"),getcultureText(rbManager.langfile,"DR","lblHeader","Disaster Recovery"),
@@ -626,14 +626,14 @@ namespace garleRix
 													Close();
 												}
 											}
-											strKey=null;
+											strRestoredDB=null;
 										}
 									}																		
 								}
 								else 
 								{
 									//Src TS						
-									strKey = DoServerDisaster();
+									strRestoredDB = DoServerDisaster();
 								}
 							}
 						} 
@@ -648,8 +648,8 @@ namespace garleRix
 							return;
 						}
 						
-						// A non-null strKey is the only sign that the database restore succeeded.
-						if(strKey != null) 
+						// A non-null strRestoredDB is the only sign that the database restore succeeded.
+						if(strRestoredDB != null) 
 						{
 							//we have successfully restored the database here
 							//get rid of the ini that was generated for rbRecovery
@@ -688,26 +688,26 @@ namespace garleRix
 								else
 								{
 									rbManager.WriteLog("Process.Start()20...",0);
-									string excNestedSync="";
-									excNestedSync=System.Windows.Forms.Application.StartupPath;
-									excNestedSync= Path.GetDirectoryName(excNestedSync);
-									excNestedSync=rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
+									string strRBRestoreExe="";
+									strRBRestoreExe=System.Windows.Forms.Application.StartupPath;
+									strRBRestoreExe= Path.GetDirectoryName(strRBRestoreExe);
+									strRBRestoreExe=rbManager.AppendBS(strRBRestoreExe)+"RBRestore.exe";
 									try
 									{
-										System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+										System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath);
 									}
 									catch(Exception excep)
 									{
-										rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+										rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excep.Message,0);
 										if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 										{
 											try
 											{
-												System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath);
+												System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath);
 											}
 											catch(Exception excepRetry)
 											{
-												rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+												rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excepRetry.Message,0);
 											}
 										}
 									}
@@ -737,7 +737,7 @@ namespace garleRix
 											rbManager.WriteLog("Deleting the existing backup.mdb in the path " + Manager.iniConfigDBLoca,0);
 											// The old backup.mdb is removed because File.Copy
 											// below does not overwrite. If this delete fails, the
-											// copy throws and strKey keeps pointing at the source
+											// copy throws and strRestoredDB keeps pointing at the source
 											// file.
 											File.Delete(Manager.AppendBS(Manager.iniConfigDBLoca) + "backup.mdb");														
 										}
@@ -747,15 +747,15 @@ namespace garleRix
 
 									try 
 									{									
-										if (File.Exists(strKey))
+										if (File.Exists(strRestoredDB))
 										{
-											rbManager.WriteLog("Copying the file backup.mdb from " + strKey + " to " + Manager.iniConfigDBLoca,0);
-											File.Copy(strKey,Manager.AppendBS(Manager.iniConfigDBLoca) + "backup.mdb");
-											// Pauses for one second after the copy, before strKey
+											rbManager.WriteLog("Copying the file backup.mdb from " + strRestoredDB + " to " + Manager.iniConfigDBLoca,0);
+											File.Copy(strRestoredDB,Manager.AppendBS(Manager.iniConfigDBLoca) + "backup.mdb");
+											// Pauses for one second after the copy, before strRestoredDB
 											// is switched to the copied database and written to
 											// the ini.
 											Thread.Sleep(1000);
-											strKey=Manager.AppendBS(Manager.iniConfigDBLoca) + "backup.mdb";											
+											strRestoredDB=Manager.AppendBS(Manager.iniConfigDBLoca) + "backup.mdb";											
 										}
 									} 
 									catch(Exception Ex)
@@ -763,22 +763,22 @@ namespace garleRix
 										rbManager.WriteLog("Error in copying database. Ex : " + Ex.Message.ToString(),0);
 									}
 									
-									ini.IniWriteValue("Login", "DBPath",strKey);
+									ini.IniWriteValue("Login", "DBPath",strRestoredDB);
 									
 
-									if (File.Exists(strKey))
+									if (File.Exists(strRestoredDB))
 									{
-										rbManager.WriteLog("backup.mdb is exist in the path "  + strKey,0);
+										rbManager.WriteLog("backup.mdb is exist in the path "  + strRestoredDB,0);
 									}
 									else
 									{
-										rbManager.WriteLog("backup.mdb is not exist in the path " + strKey,0);
+										rbManager.WriteLog("backup.mdb is not exist in the path " + strRestoredDB,0);
 									}
 								}
 								else
 								{									
 									ini.IniWriteValue("Login", "DBType", "1");
-									ini.IniWriteValue("Login", "DBPath",strKey);
+									ini.IniWriteValue("Login", "DBPath",strRestoredDB);
 									
 									ini.IniWriteValue("Login", "DBServer", cmbListofInstances.Text);
 									ini.IniWriteValue("Login", "DBName", txtSQLDatabase.Text);
@@ -802,15 +802,15 @@ namespace garleRix
 									rbManager.WriteLog("Process.Start()21...",0);
 									string strPath="";
 
-									strPath = strKey;
+									strPath = strRestoredDB;
 									// The path is lowercased before "backup.mdb" is removed, so
 									// strPath is always lowercase.
-									strPath = strKey.ToLower().Replace("backup.mdb","");
+									strPath = strRestoredDB.ToLower().Replace("backup.mdb","");
 
 									if (Manager.bsDRLog) 
 									{
 										rbManager.WriteLog("Temppath : " + rbManager.AppendBS(txtTemp.Text.Trim()),0);
-										rbManager.WriteLog("strFinalMDB : " +strKey,0);
+										rbManager.WriteLog("strFinalMDB : " +strRestoredDB,0);
 										rbManager.WriteLog("sFinalMDBPath : " +strPath,0);
 									}
 
@@ -875,7 +875,7 @@ namespace garleRix
 
 
 								this.Hide();
-								Manager.DBPath = strKey;
+								Manager.DBPath = strRestoredDB;
 							
 								IniFile ini=new IniFile(Manager.iniConfigDBpath);
 
@@ -990,8 +990,8 @@ namespace garleRix
 								{
 									try
 									{
-										rbRest._DBPath = strKey;
-										Manager.DBPath = strKey;
+										rbRest._DBPath = strRestoredDB;
+										Manager.DBPath = strRestoredDB;
 										Manager.DBType=0;
 										rbRest.InitiateConnection();
 									}
@@ -1031,26 +1031,26 @@ namespace garleRix
 								if (sInstallerTrigger.ToUpper()!="INS") 
 								{
 									rbManager.WriteLog("Process.Start()24...",0);
-									string excNestedSync="";
-									excNestedSync=System.Windows.Forms.Application.StartupPath;
-									excNestedSync= Path.GetDirectoryName(excNestedSync);
-									excNestedSync = rbManager.AppendBS(excNestedSync)+"RBRestore.exe";
+									string strRBRestoreExe="";
+									strRBRestoreExe=System.Windows.Forms.Application.StartupPath;
+									strRBRestoreExe= Path.GetDirectoryName(strRBRestoreExe);
+									strRBRestoreExe = rbManager.AppendBS(strRBRestoreExe)+"RBRestore.exe";
 									try
 									{
-										System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath );
+										System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath );
 									}
 									catch(Exception excep)
 									{
-										rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excep.Message,0);
+										rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excep.Message,0);
 										if ((excep as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
 										{
 											try
 											{
-												System.Diagnostics.Process.Start(excNestedSync,Manager.iniConfigDBpath );
+												System.Diagnostics.Process.Start(strRBRestoreExe,Manager.iniConfigDBpath );
 											}
 											catch(Exception excepRetry)
 											{
-												rbManager.WriteLog("Error in starting " + excNestedSync + ". Err : " + excepRetry.Message,0);
+												rbManager.WriteLog("Error in starting " + strRBRestoreExe + ". Err : " + excepRetry.Message,0);
 											}
 										}
 									}
