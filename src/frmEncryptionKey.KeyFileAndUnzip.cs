@@ -12,7 +12,7 @@ namespace garleRix
 
             Xceed.Zip.ZipArchive zipFile;
             Xceed.FileSystem.DiskFolder dFolder;
-            Xceed.FileSystem.FileSystemEvents XceedHelper = new Xceed.FileSystem.FileSystemEvents();
+            Xceed.FileSystem.FileSystemEvents zEvents = new Xceed.FileSystem.FileSystemEvents();
 
             string strFile = null;
             string strComment = null;
@@ -30,7 +30,7 @@ namespace garleRix
 
             // Archives are always unpacked into the folder of strDest, never into a path taken
             // from strSource.
-            string strKeyFolder = System.IO.Path.GetDirectoryName(strDest);
+            string strExtractFolder = System.IO.Path.GetDirectoryName(strDest);
             try
             {
                 if (Manager.DevLog.ToUpper() == "TRUE" || Manager.DevLog.ToUpper() == "SREST")
@@ -73,10 +73,10 @@ namespace garleRix
                     {
                         if (Manager.DevLog.ToUpper() == "TRUE" || Manager.DevLog.ToUpper() == "SREST")
                             rbManager.WriteLog("Key with unicode chars, Decompress with old method", 3);
-                        // This helper extracts into strKeyFolder, the directory of strDest, and
+                        // This helper extracts into strExtractFolder, the directory of strDest, and
                         // reports the stored comment through strComment, which becomes the current
                         // name shown in sUnZipFile.
-                        bRet = Manager.DecompressFile(strSource, strKeyFolder, strKey, ref strPwd, ref strComment, ref strErr);
+                        bRet = Manager.DecompressFile(strSource, strExtractFolder, strKey, ref strPwd, ref strComment, ref strErr);
                         // bCancelled is checked after the call, so a cancel takes effect only once
                         // the whole archive has been handled by this path.
                         if (bCancelled)
@@ -100,9 +100,9 @@ namespace garleRix
                 else
                 {
 
-                    XceedHelper.ByteProgression += new Xceed.FileSystem.ByteProgressionEventHandler(zEvents_ByteProgression);
-                    XceedHelper.ItemProgression += new Xceed.FileSystem.ItemProgressionEventHandler(zEvents_ItemProgression);
-                    XceedHelper.ItemException += new Xceed.FileSystem.ItemExceptionEventHandler(zEvents_ItemException);
+                    zEvents.ByteProgression += new Xceed.FileSystem.ByteProgressionEventHandler(zEvents_ByteProgression);
+                    zEvents.ItemProgression += new Xceed.FileSystem.ItemProgressionEventHandler(zEvents_ItemProgression);
+                    zEvents.ItemException += new Xceed.FileSystem.ItemExceptionEventHandler(zEvents_ItemException);
 
                     // The bBase flag is boxed once and passed as the user state of every CopyTo,
                     // so the progress and exception handlers get it back in their event arguments.
@@ -113,7 +113,7 @@ namespace garleRix
                         // Every entry is decrypted with this one password, so strKey must already
                         // be in the converted or length-adjusted form produced above.
                         zipFile.DefaultDecryptionPassword = strKey;
-                        dFolder = new Xceed.FileSystem.DiskFolder(strKeyFolder);
+                        dFolder = new Xceed.FileSystem.DiskFolder(strExtractFolder);
                         strZipComment = zipFile.Comment;
 
 
@@ -123,7 +123,7 @@ namespace garleRix
                         // argument is true.
                         foreach (Xceed.Zip.ZippedFile file in zipFile.GetFiles(true))
                         {
-                            file.CopyTo(XceedHelper, objBase, dFolder, true);
+                            file.CopyTo(zEvents, objBase, dFolder, true);
                             sUnZipFile = file.Comment;
                             // Cancel is checked between entries, so the entry being copied always
                             // finishes before the method returns false.
@@ -303,7 +303,7 @@ namespace garleRix
         /// </summary>
         public string ReadBaseInfo(string strSessionFile)
         {
-            string strTransType = null;
+            string strBaseMDB = null;
             string strTemp = null;
             int iTemp = 0;
 
@@ -316,7 +316,7 @@ namespace garleRix
                 if (retVal.ToString() == "True")
                 {
                     iTemp = GetPrivateProfileString("Session", "BaseMDB", "", retVal, 255, strSessionFile);
-                    strTransType = retVal.ToString();
+                    strBaseMDB = retVal.ToString();
                 }
 
             }
@@ -324,7 +324,7 @@ namespace garleRix
             {
                 rbManager.WriteLog("Error in ReadBaseInfo(). Err-- " + ex.Message.ToString(), 0);
             }
-            return strTransType;
+            return strBaseMDB;
         }
         /// <summary>
         /// Finds recovery.dat in strPath, has RBRecovery.exe decrypt it into Recover.ini, and fills
@@ -339,14 +339,14 @@ namespace garleRix
             bool bDecSuccess = false;
             string strMethod = null;
             string strDecOutput = null;
-            string strDecPaw = null;
+            string strEncryptPw = null;
             string strFTPAccount = null;
             string strServerURL = null;
             string strFTPLogin = null;
             string strFTPPassword = null;
             int method = 0;
             string appPath = null;
-            string strFTPPort = null;
+            string strKeyFilePort = null;
             rbManager.WriteLog("ReadKeyFile()...", 0);
             try
             {
@@ -575,8 +575,8 @@ namespace garleRix
 
                                 // Encryptpw is required in both restore modes; without it nothing
                                 // else is read.
-                                strDecPaw = ReadStringFromVar("", "Encryptpw", strDecOutput);
-                                if (((strDecPaw == null) || strDecPaw == ""))
+                                strEncryptPw = ReadStringFromVar("", "Encryptpw", strDecOutput);
+                                if (((strEncryptPw == null) || strEncryptPw == ""))
                                 {
                                     MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg54", "Key File not valid, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                     return false;
@@ -587,7 +587,7 @@ namespace garleRix
                                 if (bLocalRestore)
                                 {
                                     txtEncryptionKey.Enabled = false;
-                                    txtEncryptionKey.Text = strDecPaw;
+                                    txtEncryptionKey.Text = strEncryptPw;
                                     chkText.Enabled = false;
                                     chkText.Checked = false;
                                     txtEnKey.Visible = true;
@@ -600,7 +600,7 @@ namespace garleRix
                                 else
                                 {
                                     txtKey.Enabled = false;
-                                    txtKey.Text = strDecPaw;
+                                    txtKey.Text = strEncryptPw;
                                     chkAscii.Enabled = false;
                                     chkAscii.Checked = false;
                                     txtKey.Visible = false;
@@ -726,22 +726,22 @@ namespace garleRix
 
                                 // FTPPort is required even for local restore, because it is read
                                 // outside the !bLocalRestore block.
-                                strFTPPort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
-                                if (strFTPPort == null || strFTPPort == "")
+                                strKeyFilePort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
+                                if (strKeyFilePort == null || strKeyFilePort == "")
                                 {
-                                    strFTPPort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
-                                    if (strFTPPort == null || strFTPPort == "")
+                                    strKeyFilePort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
+                                    if (strKeyFilePort == null || strKeyFilePort == "")
                                     {
                                         MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg58", "Key File does not have Account Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                         return false;
                                     }
-                                    sFTPport = strFTPPort;
+                                    sFTPport = strKeyFilePort;
                                 }
                                 else
                                 {
-                                    txtFTPPort.Text = strFTPPort;
+                                    txtFTPPort.Text = strKeyFilePort;
 
-                                    sFTPport = strFTPPort;
+                                    sFTPport = strKeyFilePort;
                                 }
 
                                 bRet = true;

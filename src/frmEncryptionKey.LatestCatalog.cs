@@ -9,28 +9,28 @@ namespace garleRix
 		public String DoDisaster()
 		{
 			String strLatestFolder = null;
-			String strSessionFile = null;
 			String strBaseMDB = null;
+			String strLatestMDB = null;
 			String strTempPath = txtTemp.Text;
 			String strDecCatFile = null;
 			Boolean bIsIncremental = false;
 			String strResultFile = null;
 			Int32 iEncryptionType = 0;
+			String strDecompressedCatFile = null;
 			String strDecBaseCatFile = null;
-			String strtmpPath = null;
-			String strTempPath2 = null;
+			String strDecompressedBaseFile = null;
 			Boolean bMethodTried = false;
-			Boolean bolDecFileootretVal = false;
+			Boolean bCatalogDecrypted = false;
 			Int32 iMethod = 0;
 
 			try
 			{
 				strTempPath = frmMyServer.txtTempLocation.Text;
 
-				strLatestFolder = GetLatestFolder(txtRoot.Text, ref strBaseMDB);
+				strLatestFolder = GetLatestFolder(txtRoot.Text, ref strLatestMDB);
 
 				rbManager.WriteLog("Calling DoDisaster()..." + strTempPath, 0);
-				rbManager.WriteLog("Retreving catalog file from " + System.IO.Path.Combine(txtRoot.Text, strBaseMDB), 0);
+				rbManager.WriteLog("Retreving catalog file from " + System.IO.Path.Combine(txtRoot.Text, strLatestMDB), 0);
 
 				rbManager.WriteLog("strTempPath - " + strTempPath, 0);
 				rbManager.WriteLog("strLatestFolder - " + strLatestFolder, 0);
@@ -49,15 +49,15 @@ namespace garleRix
 				{
 					setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg79", "Decrypting Catalog..."));
 
-					if (isPatch(strBaseMDB))
+					if (isPatch(strLatestMDB))
 					{
-						rbManager.WriteLog("Step 3 - " + strBaseMDB, 0);
+						rbManager.WriteLog("Step 3 - " + strLatestMDB, 0);
 						bIsIncremental = true;
 
 						// For a patch catalog the session file in the backup folder names the base
 						// catalog. The name is joined onto the root folder later, once the patch
 						// itself has been decrypted.
-						strSessionFile = ReadBaseInfo(System.IO.Path.Combine(strLatestFolder, "%session$info.ini"));
+						strBaseMDB = ReadBaseInfo(System.IO.Path.Combine(strLatestFolder, "%session$info.ini"));
 						ProgressMax = 100;
 						SetProgressValue(0);
 					}
@@ -67,12 +67,12 @@ namespace garleRix
 					strDecCatFile = System.IO.Path.Combine(strTempPath, "dec1backup.mdb");
 					rbManager.WriteLog("Step 4 - " + strDecCatFile, 0);
 
-					Int32 iChkBox = frmMyServer.cmbMethod.SelectedIndex;
+					Int32 iMethodIndex = frmMyServer.cmbMethod.SelectedIndex;
 					setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg79", "Decrypting Catalog..."));
-					rbManager.WriteLog("Step 5 - " + iChkBox.ToString(), 0);
+					rbManager.WriteLog("Step 5 - " + iMethodIndex.ToString(), 0);
 
 					//Automatic selection: try every method until one decrypts the catalog
-					if (iChkBox == 0)
+					if (iMethodIndex == 0)
 					{
 						// Index 0 of the method list is the automatic choice, so the loop starts
 						// at 1. List index 1 maps to method 0, and every later index is passed as
@@ -81,8 +81,8 @@ namespace garleRix
 						for (Int32 iIndex = 1; iIndex < frmMyServer.cmbMethod.Items.Count; iIndex++)
 						{
 							if (iIndex == 1) iMethod = 0; else iMethod = iIndex;
-							bolDecFileootretVal = Manager.DecryptFile(strBaseMDB, strDecCatFile, txtEncryptionKey.Text, iMethod, chkText.Checked, true);
-							if (bolDecFileootretVal)
+							bCatalogDecrypted = Manager.DecryptFile(strLatestMDB, strDecCatFile, txtEncryptionKey.Text, iMethod, chkText.Checked, true);
+							if (bCatalogDecrypted)
 							{
 								// Selecting the method that worked keeps it shown in the list.
 								// iEncryptionType also keeps it, so the base catalog of an
@@ -97,17 +97,17 @@ namespace garleRix
 						// method 0.
 						bMethodTried = true;
 					}
-					else if (iChkBox == 1) iEncryptionType = 0;
-					else iEncryptionType = iChkBox;
+					else if (iMethodIndex == 1) iEncryptionType = 0;
+					else iEncryptionType = iMethodIndex;
 
 					if (!bMethodTried)
 					{
-						bolDecFileootretVal = Manager.DecryptFile(strBaseMDB, strDecCatFile, txtEncryptionKey.Text, iEncryptionType, chkText.Checked, false);
+						bCatalogDecrypted = Manager.DecryptFile(strLatestMDB, strDecCatFile, txtEncryptionKey.Text, iEncryptionType, chkText.Checked, false);
 					}
 
-					rbManager.WriteLog("Step 6 - " + bolDecFileootretVal.ToString(), 0);
+					rbManager.WriteLog("Step 6 - " + bCatalogDecrypted.ToString(), 0);
 
-					if (bolDecFileootretVal == true)
+					if (bCatalogDecrypted == true)
 					{
 
 						if (bCancelled)
@@ -117,10 +117,10 @@ namespace garleRix
 						}
 						IncrementProgress(100);
 
-						strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
+						strDecompressedCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 						setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg80", "Decompressing Catalog..."));
 
-						Boolean retValue = DecompressFile(strDecCatFile, strDecBaseCatFile, txtEncryptionKey.Text, chkText.Checked, false);
+						Boolean retValue = DecompressFile(strDecCatFile, strDecompressedCatFile, txtEncryptionKey.Text, chkText.Checked, false);
 
 						if (bCancelled)
 						{
@@ -137,17 +137,17 @@ namespace garleRix
 								// The patch is renamed away from backup.mdb because the base
 								// catalog is decompressed to that same name next, and the merged
 								// result is written there last.
-								strDecBaseCatFile = File_Rename(strDecBaseCatFile, System.IO.Path.Combine(strTempPath, "backup-patch.mdb"));
+								strDecompressedCatFile = File_Rename(strDecompressedCatFile, System.IO.Path.Combine(strTempPath, "backup-patch.mdb"));
 								// Falls back to sUnZipFile when the session file gave no base
 								// name.
-								if (strSessionFile == null) strSessionFile = sUnZipFile;
+								if (strBaseMDB == null) strBaseMDB = sUnZipFile;
 
-								strSessionFile = System.IO.Path.Combine(txtRoot.Text, strSessionFile);
-								if (System.IO.File.Exists(strSessionFile))
+								strBaseMDB = System.IO.Path.Combine(txtRoot.Text, strBaseMDB);
+								if (System.IO.File.Exists(strBaseMDB))
 								{
 									setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg81", "Decrypting Base Catalog..."));
-									strtmpPath = System.IO.Path.Combine(strTempPath, "dec2backup.mdb");
-									if (Manager.DecryptFile(strSessionFile, strtmpPath, txtEncryptionKey.Text, iEncryptionType, chkText.Checked, false))
+									strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "dec2backup.mdb");
+									if (Manager.DecryptFile(strBaseMDB, strDecBaseCatFile, txtEncryptionKey.Text, iEncryptionType, chkText.Checked, false))
 									{
 										if (bCancelled)
 										{
@@ -155,9 +155,9 @@ namespace garleRix
 											return null;
 										}
 										IncrementProgress(100);
-										strTempPath2 = System.IO.Path.Combine(strTempPath, "backup.mdb");
+										strDecompressedBaseFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 										setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg82", "Decompressing Base Catalog..."));
-										retValue = DecompressFile(strtmpPath, strTempPath2, txtEncryptionKey.Text, chkText.Checked, true);
+										retValue = DecompressFile(strDecBaseCatFile, strDecompressedBaseFile, txtEncryptionKey.Text, chkText.Checked, true);
 										if (bCancelled)
 										{
 											Close();
@@ -171,13 +171,13 @@ namespace garleRix
 											// backup-base.mdb first, then any leftover backup.mdb
 											// is deleted, so that ApplyBitbackup can write the
 											// merged base and patch to backup.mdb.
-											strTempPath2 = File_Rename(strTempPath2, System.IO.Path.Combine(strTempPath, "backup-base.mdb"));
+											strDecompressedBaseFile = File_Rename(strDecompressedBaseFile, System.IO.Path.Combine(strTempPath, "backup-base.mdb"));
 											String strtmpFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 											// Clears the output name so the merge does not meet an
 											// old file there.
 											if (System.IO.File.Exists(strtmpFile)) System.IO.File.Delete(strtmpFile);
 											setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg86", "Applying BitBackup..."));
-											retValue = ApplyBitbackup(strTempPath2, strDecBaseCatFile, strtmpFile);
+											retValue = ApplyBitbackup(strDecompressedBaseFile, strDecompressedCatFile, strtmpFile);
 											if (bCancelled)
 											{
 												Close();
@@ -217,7 +217,7 @@ namespace garleRix
 							}
 							else
 							{
-								strResultFile = strDecBaseCatFile;
+								strResultFile = strDecompressedCatFile;
 							}
 						}
 						else
@@ -255,16 +255,16 @@ namespace garleRix
 		public String DoServerDisaster()
 		{
 			String strLatestFolder = null;
-			String strSessionFile = null;
 			String strBaseMDB = null;
+			String strLatestMDB = null;
 			String strTempPath = txtTemp.Text;
 			String strDecCatFile = null;
 			Boolean bIsIncremental = false;
 			String strResultFile = null;
 			Int32 iEncryptionType = 0;
+			String strDecompressedCatFile = null;
 			String strDecBaseCatFile = null;
-			String strtmpPath = null;
-			String strTempPath2 = null;
+			String strDecompressedBaseFile = null;
 
 			//Variables for the expansion of the %session%info.ini
 			String[] straTemp;
@@ -272,7 +272,7 @@ namespace garleRix
 			String strBaseFolder = null;
 
 			Boolean bMethodTried = false;
-			Boolean bolDecFileootretVal = false;
+			Boolean bCatalogDecrypted = false;
 			Boolean retValue = false;
 			Int32 iMethod = 0;
 			Boolean IsServerSeed = false;
@@ -291,8 +291,8 @@ namespace garleRix
 				{
 					if (IsServerSeed)
 					{
-						rbManager.WriteLog("strLatestMDB - " + strBaseMDB, 0);
-						strLatestFolder = GetServerLatestFolder(ref strBaseMDB);
+						rbManager.WriteLog("strLatestMDB - " + strLatestMDB, 0);
+						strLatestFolder = GetServerLatestFolder(ref strLatestMDB);
 						if (bCancelled)
 						{
 							Close();
@@ -307,13 +307,13 @@ namespace garleRix
 							// The catalog name comes from the server listing and is joined onto
 							// the temp folder, so it is checked before any download writes a file
 							// there.
-							if (IsInsideFolder(frmMyServer.txtTempLocation.Text, System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strBaseMDB)))
+							if (IsInsideFolder(frmMyServer.txtTempLocation.Text, System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strLatestMDB)))
 							{
-								retValue = DlFile(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strBaseMDB), strBaseMDB, strLatestFolder);
+								retValue = DlFile(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strLatestMDB), strLatestMDB, strLatestFolder);
 							}
 							else
 							{
-								rbManager.WriteLog("Catalog name points outside the temp folder - " + strBaseMDB, 0);
+								rbManager.WriteLog("Catalog name points outside the temp folder - " + strLatestMDB, 0);
 								retValue = false;
 							}
 							rbManager.WriteLog("rtn - " + retValue.ToString(), 0);
@@ -322,11 +322,11 @@ namespace garleRix
 							{
 								IncrementProgress(45);
 
-								// From here on strBaseMDB is the full local path of the downloaded
+								// From here on strLatestMDB is the full local path of the downloaded
 								// patch or full catalog, not the bare server name.
-								strBaseMDB = System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strBaseMDB);
+								strLatestMDB = System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strLatestMDB);
 
-								if (isPatch(strBaseMDB))
+								if (isPatch(strLatestMDB))
 								{
 									bIsIncremental = true;
 									setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg84", "Downloading Session File..."));
@@ -334,7 +334,7 @@ namespace garleRix
 									IncrementProgress(20);
 									if (retValue)
 									{
-										strSessionFile = ReadBaseInfo(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
+										strBaseMDB = ReadBaseInfo(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
 										// The session file is only needed for the base name, so it
 										// is deleted at once from the temp folder.
 										if (File.Exists(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"))) File.Delete(System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
@@ -343,7 +343,7 @@ namespace garleRix
 										// the local restore reads it). A value with no separator
 										// leaves the base file unset, so the steps below fail into
 										// the catch, which shows the error.
-										straTemp = strSessionFile.Split('/', '\\');
+										straTemp = strBaseMDB.Split('/', '\\');
 										if (straTemp.Length > 1)
 										{
 											strBaseFolder = straTemp[0];
@@ -362,18 +362,18 @@ namespace garleRix
 										IncrementProgress(100);
 										// The incremental branch below decrypts the base from this
 										// local copy.
-										strSessionFile = System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strBaseFile);
+										strBaseMDB = System.IO.Path.Combine(frmMyServer.txtTempLocation.Text, strBaseFile);
 									}
 								}
 
 								SetProgressValue(0);
 								strDecCatFile = System.IO.Path.Combine(strTempPath, "dec1backup.mdb");
-								int iChkBox = frmMyServer.cmbMethod.SelectedIndex;
+								int iMethodIndex = frmMyServer.cmbMethod.SelectedIndex;
 
 								setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg79", "Decrypting Catalog..."));
 
 								//Automatic selection: try every method until one decrypts the catalog
-								if (iChkBox == 0)
+								if (iMethodIndex == 0)
 								{
 									// Same mapping as the local restore: list index 1 is method 0,
 									// later indexes pass through unchanged, and index 0 means try
@@ -381,8 +381,8 @@ namespace garleRix
 									for (Int32 iIndex = 1; iIndex < frmMyServer.cmbMethod.Items.Count; iIndex++)
 									{
 										if (iIndex == 1) iMethod = 0; else iMethod = iIndex;
-										bolDecFileootretVal = Manager.DecryptFile(strBaseMDB, strDecCatFile, txtKey.Text, iMethod, chkAscii.Checked, true);
-										if (bolDecFileootretVal)
+										bCatalogDecrypted = Manager.DecryptFile(strLatestMDB, strDecCatFile, txtKey.Text, iMethod, chkAscii.Checked, true);
+										if (bCatalogDecrypted)
 										{
 											frmMyServer.cmbMethod.SelectedIndex = iIndex;
 											iEncryptionType = iMethod;
@@ -391,20 +391,20 @@ namespace garleRix
 									}
 									bMethodTried = true;
 								}
-								else if (iChkBox == 1) iEncryptionType = 0;
-								else iEncryptionType = iChkBox;
+								else if (iMethodIndex == 1) iEncryptionType = 0;
+								else iEncryptionType = iMethodIndex;
 
 								if (!bMethodTried)
 								{
-									bolDecFileootretVal = Manager.DecryptFile(strBaseMDB, strDecCatFile, txtKey.Text, iEncryptionType, chkAscii.Checked, false);
+									bCatalogDecrypted = Manager.DecryptFile(strLatestMDB, strDecCatFile, txtKey.Text, iEncryptionType, chkAscii.Checked, false);
 								}
 
-								if (bolDecFileootretVal == true)
+								if (bCatalogDecrypted == true)
 								{
 									// Once the catalog has decrypted, the encrypted download is no
 									// longer needed. Each stage deletes its input after it
 									// succeeds.
-									if (File.Exists(strBaseMDB)) File.Delete(strBaseMDB);
+									if (File.Exists(strLatestMDB)) File.Delete(strLatestMDB);
 									if (bCancelled)
 									{
 										Close();
@@ -412,13 +412,13 @@ namespace garleRix
 									}
 									IncrementProgress(50);
 
-									strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
+									strDecompressedCatFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 									// Removes an older backup.mdb so that the decompressed catalog
 									// is not mixed with it.
-									if (File.Exists(strDecBaseCatFile)) File.Delete(strDecBaseCatFile);
+									if (File.Exists(strDecompressedCatFile)) File.Delete(strDecompressedCatFile);
 
 									setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg80", "Decompressing Catalog..."));
-									retValue = DecompressFile(strDecCatFile, strDecBaseCatFile, txtKey.Text, chkAscii.Checked, false);
+									retValue = DecompressFile(strDecCatFile, strDecompressedCatFile, txtKey.Text, chkAscii.Checked, false);
 
 									if (bCancelled)
 									{
@@ -431,31 +431,31 @@ namespace garleRix
 										if (bIsIncremental)
 										{
 											SetProgressValue(0);
-											strDecBaseCatFile = File_Rename(strDecBaseCatFile, System.IO.Path.Combine(strTempPath, "backup-patch.mdb"));
+											strDecompressedCatFile = File_Rename(strDecompressedCatFile, System.IO.Path.Combine(strTempPath, "backup-patch.mdb"));
 
 											// Here the session file already holds a full local
 											// path, so unlike the local restore it is not joined
 											// onto a root folder.
-											if (strSessionFile == null) strSessionFile = sUnZipFile;
-											if (File.Exists(strSessionFile))
+											if (strBaseMDB == null) strBaseMDB = sUnZipFile;
+											if (File.Exists(strBaseMDB))
 											{
 												setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg81", "Decrypting Base Catalog..."));
-												strtmpPath = System.IO.Path.Combine(strTempPath, "dec2backup.mdb");
-												if (Manager.DecryptFile(strSessionFile, strtmpPath, txtKey.Text, iEncryptionType, chkAscii.Checked, false))
+												strDecBaseCatFile = System.IO.Path.Combine(strTempPath, "dec2backup.mdb");
+												if (Manager.DecryptFile(strBaseMDB, strDecBaseCatFile, txtKey.Text, iEncryptionType, chkAscii.Checked, false))
 												{
-													if (File.Exists(strSessionFile)) File.Delete(strSessionFile);
+													if (File.Exists(strBaseMDB)) File.Delete(strBaseMDB);
 													if (bCancelled)
 													{
 														Close();
 														return null;
 													}
 													IncrementProgress(40);
-													strTempPath2 = System.IO.Path.Combine(strTempPath, "backup.mdb");
+													strDecompressedBaseFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 
 													setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg82", "Decompressing Base Catalog..."));
-													if (File.Exists(strTempPath2)) File.Delete(strTempPath2);
+													if (File.Exists(strDecompressedBaseFile)) File.Delete(strDecompressedBaseFile);
 
-													retValue = DecompressFile(strtmpPath, strTempPath2, txtKey.Text, chkAscii.Checked, true);
+													retValue = DecompressFile(strDecBaseCatFile, strDecompressedBaseFile, txtKey.Text, chkAscii.Checked, true);
 													if (bCancelled)
 													{
 														Close();
@@ -465,12 +465,12 @@ namespace garleRix
 													if (retValue)
 													{
 														IncrementProgress(30);
-														strTempPath2 = File_Rename(strTempPath2, System.IO.Path.Combine(strTempPath, "backup-base.mdb"));
+														strDecompressedBaseFile = File_Rename(strDecompressedBaseFile, System.IO.Path.Combine(strTempPath, "backup-base.mdb"));
 														String strTempFile = System.IO.Path.Combine(strTempPath, "backup.mdb");
 														if (File.Exists(strTempFile)) File.Delete(strTempFile);
 
 														setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg86", "Applying BitBackup..."));
-														retValue = ApplyBitbackup(strTempPath2, strDecBaseCatFile, strTempFile);
+														retValue = ApplyBitbackup(strDecompressedBaseFile, strDecompressedCatFile, strTempFile);
 														if (bCancelled)
 														{
 															Close();
@@ -510,7 +510,7 @@ namespace garleRix
 										}
 										else
 										{
-											strResultFile = strDecBaseCatFile;
+											strResultFile = strDecompressedCatFile;
 										}
 									}
 									else

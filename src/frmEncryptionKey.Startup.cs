@@ -430,11 +430,11 @@ namespace garleRix
                             // D:\RB\Culture\French.ini.
                             if(rbManager.gCulture != "English US")
                             {
-                                string tmpstr = key.GetValue("ClientDB").ToString();
-                                string tmpstr2 = rbManager.AppendBS(tmpstr) + rbManager.AppendBS("Culture") + rbManager.gCulture + ".ini";
-                                if (File.Exists(tmpstr2))
+                                string strClientDB = key.GetValue("ClientDB").ToString();
+                                string strCultureFile = rbManager.AppendBS(strClientDB) + rbManager.AppendBS("Culture") + rbManager.gCulture + ".ini";
+                                if (File.Exists(strCultureFile))
                                 {
-                                    rbManager.langfile = tmpstr2;
+                                    rbManager.langfile = strCultureFile;
                                     if (!object.ReferenceEquals(rbManager.langfile, null) && File.Exists(rbManager.langfile))
                                         rbManager.bLoadCustom = true;
                                     else
@@ -558,10 +558,10 @@ namespace garleRix
                 txtEnKey.Visible = false;
 
                 string apppath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-                string sbhome = rbManager.AppendBS(apppath) + @"Recover.ini";
-                if (System.IO.File.Exists(sbhome))
+                string strRecoverIni = rbManager.AppendBS(apppath) + @"Recover.ini";
+                if (System.IO.File.Exists(strRecoverIni))
                 {
-                    IniFile ini_cont = new IniFile(sbhome);
+                    IniFile ini_cont = new IniFile(strRecoverIni);
                     string sLoca = ini_cont.IniReadValue("Login", "sFileName");
                     // The file name text is removed from the stored path before it is checked and
                     // passed to ReadKeyFile.
@@ -574,8 +574,8 @@ namespace garleRix
                     }
                 }
                 string apppath1 = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-                string sbhome1 = rbManager.AppendBS(apppath1) + @"DRLog.ini";
-                if (System.IO.File.Exists(sbhome1))
+                string strDRLogIni = rbManager.AppendBS(apppath1) + @"DRLog.ini";
+                if (System.IO.File.Exists(strDRLogIni))
                 {
                     Manager.bsDRLog = true;
                 }
@@ -638,24 +638,24 @@ namespace garleRix
                 rbManager.WriteLog("Error in starting RBRecovery.exe. Err : " + eRecov.Message, 0);
                 if ((eRecov as System.ComponentModel.Win32Exception)?.NativeErrorCode == 2)
                 {
-                    string sSTP1 = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-                    sSTP1 = rbManager.AppendBS(sSTP1) + "RBRecovery.exe";
+                    string strRecoveryExe = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+                    strRecoveryExe = rbManager.AppendBS(strRecoveryExe) + "RBRecovery.exe";
                     try
                     {
-                        System.Diagnostics.Process.Start(sSTP1, "REGIS");
+                        System.Diagnostics.Process.Start(strRecoveryExe, "REGIS");
                     }
                     catch (Exception eRetry)
                     {
-                        rbManager.WriteLog("Error in starting " + sSTP1 + ". Err : " + eRetry.Message, 0);
+                        rbManager.WriteLog("Error in starting " + strRecoveryExe + ". Err : " + eRetry.Message, 0);
                     }
                 }
             }
             rbManager.WriteLog("Process.End()2...",0);
-            string sModuleBaseDir = null;
-            sModuleBaseDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
+            string strServerConfigIni = null;
+            strServerConfigIni = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
             // A ServerConfig.ini beside the executable forces web mode, whatever argument was
             // given, including DR.
-            if (System.IO.File.Exists(sModuleBaseDir))
+            if (System.IO.File.Exists(strServerConfigIni))
             {
                 bLocalRestore = false;
                 Manager.sCommArg = "Web";
@@ -904,9 +904,9 @@ namespace garleRix
                                 {
                                     // When the user declines to resume, local or web mode is
                                     // decided again from whether ServerConfig.ini exists.
-                                    string sModuleBaseDir1 = null;
-                                    sModuleBaseDir1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
-                                    if (System.IO.File.Exists(sModuleBaseDir1))
+                                    string strServerConfigFile = null;
+                                    strServerConfigFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
+                                    if (System.IO.File.Exists(strServerConfigFile))
                                     {
                                         bLocalRestore = false;
                                     }
@@ -940,9 +940,9 @@ namespace garleRix
                     gbFTP.Visible = true;
                     lbtnHelp.Visible = true;
                     lblHeader.Text = this.Text;
-                    string sModuleBaseDir1 = null;
-                    sModuleBaseDir1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
-                    if (System.IO.File.Exists(sModuleBaseDir1))
+                    string strServerConfigFile = null;
+                    strServerConfigFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini");
+                    if (System.IO.File.Exists(strServerConfigFile))
                     {
                         strFTPURL = ReadString("Server", "Server", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini"));
                         strFTPPort = ReadString("Server", "Port", System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini"));
