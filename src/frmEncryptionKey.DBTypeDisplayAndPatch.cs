@@ -20,7 +20,7 @@ namespace garleRix
         /// </summary>
         private void Get_DBType_DR(bool bLocal)
         {
-            string sUninstallPath = "";
+            string sLocalFolder = "";
             long lFileSize = 0;
 
             try
@@ -29,7 +29,7 @@ namespace garleRix
                 // server using the values typed on this form.
                 if (bLocal == true)  //  local(TAPE)
                 {
-                    sUninstallPath = sInstallerTrigger;
+                    sLocalFolder = sInstallerTrigger;
 
                     lFileSize = 0;
                     try
@@ -37,11 +37,11 @@ namespace garleRix
                         // DR.ini is copied into the temp folder and read from there. Both the
                         // local and FTP paths therefore read the same place and clean up the same
                         // way.
-                        if (File.Exists(Manager.AppendBS(sUninstallPath) + "DR.ini") == true)	//	Copy DR.ini
+                        if (File.Exists(Manager.AppendBS(sLocalFolder) + "DR.ini") == true)	//	Copy DR.ini
                         {
                             try
                             {
-                                File.Copy(Manager.AppendBS(sUninstallPath) + "DR.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini", true); //Copy from DR1 folder to TempDR  DIU50
+                                File.Copy(Manager.AppendBS(sLocalFolder) + "DR.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini", true); //Copy from DR1 folder to TempDR  DIU50
                             }
                             catch (Exception ex)
                             {
@@ -87,11 +87,11 @@ namespace garleRix
                                         }
                                         else
                                         {
-                                            if (File.Exists(Manager.AppendBS(sUninstallPath) + Manager.AppendBS(sSubFolder) + "%session$info.ini") == true) //	Copy %session$info.ini
+                                            if (File.Exists(Manager.AppendBS(sLocalFolder) + Manager.AppendBS(sSubFolder) + "%session$info.ini") == true) //	Copy %session$info.ini
                                             {
                                                 try
                                                 {
-                                                    File.Copy(Manager.AppendBS(sUninstallPath) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "%session$info.ini", true); //Copy from DR1 folder to TempDR DIU50
+                                                    File.Copy(Manager.AppendBS(sLocalFolder) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "%session$info.ini", true); //Copy from DR1 folder to TempDR DIU50
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -164,7 +164,7 @@ namespace garleRix
                     sPassword = txtFTPPassword.Text;
                     sAccount = txtFTPAccountGroup.Text;
 
-                    bool bAccv = false;
+                    bool bOKToRun = false;
                     bool bFTPLogin = false;
 
                     int iFTPTimeout = gFTPTimeout;
@@ -172,21 +172,21 @@ namespace garleRix
 
                     //.. Retry for 5 times
 
-                    bFTPLogin = DoLogin_DR(true, ref bAccv, iFTPTimeout.ToString(), bFTPPassive);
+                    bFTPLogin = DoLogin_DR(true, ref bOKToRun, iFTPTimeout.ToString(), bFTPPassive);
                     // Login is tried up to five times in a row with the same settings. Later
                     // attempts run only if every earlier one failed.
                     if (!bFTPLogin)
                     {
-                        bFTPLogin = DoLogin_DR(true, ref bAccv, iFTPTimeout.ToString(), bFTPPassive);//FTP
+                        bFTPLogin = DoLogin_DR(true, ref bOKToRun, iFTPTimeout.ToString(), bFTPPassive);//FTP
                         if (!bFTPLogin)
                         {
-                            bFTPLogin = DoLogin_DR(true, ref bAccv, iFTPTimeout.ToString(), bFTPPassive);
+                            bFTPLogin = DoLogin_DR(true, ref bOKToRun, iFTPTimeout.ToString(), bFTPPassive);
                             if (!bFTPLogin)
                             {
-                                bFTPLogin = DoLogin_DR(true, ref bAccv, iFTPTimeout.ToString(), bFTPPassive);
+                                bFTPLogin = DoLogin_DR(true, ref bOKToRun, iFTPTimeout.ToString(), bFTPPassive);
                                 if (!bFTPLogin)
                                 {
-                                    bFTPLogin = DoLogin_DR(true, ref bAccv, iFTPTimeout.ToString(), bFTPPassive);
+                                    bFTPLogin = DoLogin_DR(true, ref bOKToRun, iFTPTimeout.ToString(), bFTPPassive);
                                 }
                             }
                         }
@@ -511,8 +511,7 @@ namespace garleRix
         {
             long lCheck = 0;
             long lPatchVal;
-            bool bTemp = false;
-            int iPundal;
+            bool bApplied = false;
 
             try
             {
@@ -541,7 +540,7 @@ namespace garleRix
                     {
                         if (fi.Length > 0)
                         {
-                            bTemp = true;
+                            bApplied = true;
                             if (File.Exists(strPatch)) File.Delete(strPatch);		//RBPATH
                             if (File.Exists(strSource)) File.Delete(strSource);
                         }
@@ -562,7 +561,7 @@ namespace garleRix
                     {
                         if (fi.Length > 0)
                         {
-                            bTemp = true;
+                            bApplied = true;
                             if (File.Exists(strPatch)) File.Delete(strPatch);		//RBPATH
                             if (File.Exists(strSource)) File.Delete(strSource);
                         }
@@ -576,7 +575,7 @@ namespace garleRix
                 return false;
             }
             // on success
-            return bTemp;
+            return bApplied;
         }
         #endregion "Apply Patch for Bitbackup"
 

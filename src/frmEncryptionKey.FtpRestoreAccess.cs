@@ -28,11 +28,11 @@ namespace garleRix
             string AccGroup,
             string strOrgKey
         ) {
-            bool bPassword = false;
+            bool bBaseDownloaded = false;
             bool bDecStatus = false;
             bool bPatch = false;
-            int iMdbIndx = 0;
-            bool isDArec = false;
+            int encryptionLevelTry = 0;
+            bool bMethodTried = false;
 
             string strLatestFolder = null;
             string strBaseMDB = null;
@@ -41,16 +41,16 @@ namespace garleRix
             string strDecompressFile = null;
             string strBaseDecryptedFile = null;
             string strBaseDecompressedFile = null;
-            string strgdb;
+            string strMergedMDB;
             string strBaseFolder = null;
             string strBaseFile = null;
             string strTempPath = "";
             string strreturn = null;
             bool bIsFtpLogin = false;
-            bool bAccInfoFound = false;
+            bool bOKToRun = false;
             int ix;
             this.ProgressMax = 100;
-            int SambaRetryCNTg = 0;
+            int iOverrideRootRetry = 0;
             frmMyServer.txtTempLocation.Text = sTemPath;
             strTempPath = frmMyServer.txtTempLocation.Text;
             try
@@ -74,21 +74,21 @@ namespace garleRix
                 }
                 // Login is tried up to five times in a row. Each DoLogin_DR call is made with
                 // bPrompt true, so it gives up after its first failed connect, and these nested
-                // calls are the only retries. The ref flag bAccInfoFound keeps the value from the
+                // calls are the only retries. The ref flag bOKToRun keeps the value from the
                 // last attempt.
-                bIsFtpLogin = DoLogin_DR(true, ref bAccInfoFound, FTPTimeout, bForcePassie);
+                bIsFtpLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                 if (bIsFtpLogin == false)
                 {
-                    bIsFtpLogin = DoLogin_DR(true, ref bAccInfoFound, FTPTimeout, bForcePassie);
+                    bIsFtpLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                     if (bIsFtpLogin == false)
                     {
-                        bIsFtpLogin = DoLogin_DR(true, ref bAccInfoFound, FTPTimeout, bForcePassie);
+                        bIsFtpLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                         if (bIsFtpLogin == false)
                         {
-                            bIsFtpLogin = DoLogin_DR(true, ref bAccInfoFound, FTPTimeout, bForcePassie);
+                            bIsFtpLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                             if (bIsFtpLogin == false)
                             {
-                                bIsFtpLogin = DoLogin_DR(true, ref bAccInfoFound, FTPTimeout, bForcePassie);
+                                bIsFtpLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                             }
                         }
                     }
@@ -100,7 +100,7 @@ namespace garleRix
                 }
                 if (bIsFtpLogin == true)
                 {
-                    if (bAccInfoFound)
+                    if (bOKToRun)
                     {
                             // The override root is filled from the INI only when it is empty. A
                             // root that is already set is reused as it stands, and the loop below
@@ -113,7 +113,7 @@ namespace garleRix
 
                             // This loop runs at most twice. The first pass uses the override root.
                             // If that finds nothing, the override is cleared and the second pass
-                            // scans every folder on the server. SambaRetryCNTg stops the loop
+                            // scans every folder on the server. iOverrideRootRetry stops the loop
                             // after that one retry, even if the scan also finds nothing.
                             while (true)
                             {
@@ -132,12 +132,12 @@ namespace garleRix
                                 {
                                     break;
                                 }
-                                if (SambaRetryCNTg != 0)
+                                if (iOverrideRootRetry != 0)
                                 {
                                     break;
                                 }
                                 rbManager.strOverrideRoot = "";
-                                SambaRetryCNTg += 1;
+                                iOverrideRootRetry += 1;
                             }
                             IncrementProgress(20);
                             // The folder search returns null rather than an empty string when
@@ -223,7 +223,7 @@ namespace garleRix
                                             rbManager.WriteLog("Downloading Base Catalog...");
                                             bDecStatus = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, strBaseFile), strBaseFile, strBaseFolder);
                                             if (bDecStatus)
-                                                bPassword = true;
+                                                bBaseDownloaded = true;
                                             // strBaseMDB now holds the local path. The base branch
                                             // below tests this path with File.Exists to decide
                                             // whether the merge can go ahead.
@@ -256,28 +256,28 @@ namespace garleRix
                                         {
                                             if (i == 1)
                                             {
-                                                iMdbIndx = 0;
+                                                encryptionLevelTry = 0;
                                             }
                                             else
                                             {
-                                                iMdbIndx = i;
+                                                encryptionLevelTry = i;
                                             }
                                             // The sixth argument is true only during detection.
                                             // The single decryption with a known method passes
                                             // false.
-                                            bDecStatus = rbManager.DecryptFile(strLatestMDB, strDecryptedFile, sEncrypKey, iMdbIndx, chkTextKey, true, strOrgKey);
+                                            bDecStatus = rbManager.DecryptFile(strLatestMDB, strDecryptedFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
                                             if (bDecStatus)
                                             {
                                                 rbManager.WriteLog("Decryption successful");
                                                 frmMyServer.cmbMethod.SelectedIndex = i;
-                                                cmbMethodIndex = iMdbIndx;
+                                                cmbMethodIndex = encryptionLevelTry;
                                                 break;
                                             }
                                         }
-                                        // Setting isDArec skips the single decryption below. After
+                                        // Setting bMethodTried skips the single decryption below. After
                                         // detection, bDecStatus holds the result of the last
                                         // attempt, so it is false only when every method failed.
-                                        isDArec = true;
+                                        bMethodTried = true;
                                     }
                                     else if (ix == 1)
                                     {
@@ -289,7 +289,7 @@ namespace garleRix
                                     {
                                         cmbMethodIndex = ix;
                                     }
-                                    if (!isDArec)
+                                    if (!bMethodTried)
                                     {
                                         bDecStatus = rbManager.DecryptFile(strLatestMDB, strDecryptedFile, sEncrypKey, cmbMethodIndex, chkTextKey, false, strOrgKey);
                                         rbManager.WriteLog("Decryption successful.");
@@ -389,8 +389,8 @@ namespace garleRix
                                                             // the base and the output must keep three distinct
                                                             // names.
                                                             strBaseDecompressedFile = File_Rename(strBaseDecompressedFile, Path.Combine(strTempPath, "backup-base.mdb"));
-                                                            strgdb = Path.Combine(strTempPath, "backup.mdb");
-                                                            if (File.Exists(strgdb)) File.Delete(strgdb);
+                                                            strMergedMDB = Path.Combine(strTempPath, "backup.mdb");
+                                                            if (File.Exists(strMergedMDB)) File.Delete(strMergedMDB);
                                                             rbManager.WriteLog("Applying BitBackup...");
                                                             if (Manager.sCommArg == "DR")
                                                             {
@@ -406,9 +406,9 @@ namespace garleRix
                                                                 rbManager.WriteLog("strDecompressedFile : " + strDecompressFile.ToString());
                                                             }
                                                             // The merge combines the base file and the patch
-                                                            // file into strgdb. Only that merged file is
+                                                            // file into strMergedMDB. Only that merged file is
                                                             // returned as the restored catalog.
-                                                            bDecStatus = ApplyBitbackup(strBaseDecompressedFile, strDecompressFile, strgdb);
+                                                            bDecStatus = ApplyBitbackup(strBaseDecompressedFile, strDecompressFile, strMergedMDB);
                                                             if (bDecStatus)
                                                             {
                                                                 if (Manager.sCommArg == "DR")
@@ -420,7 +420,7 @@ namespace garleRix
                                                                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg111", "COMPLETED SUCCESSFULLY"));
                                                                 }
                                                                 IncrementProgress(90);
-                                                                strreturn = strgdb;
+                                                                strreturn = strMergedMDB;
                                                             }
                                                             else
                                                             {

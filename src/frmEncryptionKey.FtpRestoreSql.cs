@@ -17,28 +17,28 @@ namespace garleRix
         /// </summary>
         public string DoDisaster_SQL(string sTemPath, string sRootFolder, string sEncrypKey, bool chkTextKey, int cmbMethodIndex, string FTPTimeout, bool bForcePassie, string FTPUrl, string Port, string Username, string Password, string AccGroup, string DBServer, string DBDatabase, string DBUser, string DBPass, string SQLdataFile, string strOrgKey)
         {
-            string sFileName = null,  sFileName2 = null, latestfolder = null, sDecryptedFile = null, sDecompressedFile = null;
+            string sFileName = null,  strBaseMDB = null, latestfolder = null, sDecryptedFile = null, sDecompressedFile = null;
             string sTempPath = "";
-            bool bPatchApplied = false;
-            bool bRtn = false;
+            bool bRestored = false;
+            bool bOKToRun = false;
             string Rtn = null;
-            bool bPatchFileApplied = false;
+            bool bBaseDownloaded = false;
             int EncryptionIndex = 0;
             string sDecryptedBaseSQLFile = null;
             string sDecompressedBaseSQLFile = null;
             string sBaseMDFPath = null;
             string sBaseMDFFile = null;
             string SQLBackupPath = null;
-            bool bEncrypt = false;
+            bool bDecrypted = false;
             bool bPatch = false;
             bool bCopy = false;
             bool bLogin = false;
-            int mydes = 0;
-            bool bImport = false;
+            int encryptionLevelTry = 0;
+            bool bDownloaded = false;
             frmEncryptionKey fre = new frmEncryptionKey();
             ProgressMax = 100;
             frmStatus statusBox = new frmStatus();
-            int iReTryLoginUsingOverrideRoot = 0;
+            int iOverrideRootRetry = 0;
 
             // The temp location is also written to the form because later downloads build their
             // paths from txtTempLocation.Text.
@@ -63,21 +63,21 @@ namespace garleRix
                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg121", "RECOVER") + ": " + getcultureText(rbManager.langfile, "DR", "sMsg104", "Contacting Server ..."));
                 else
                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg104", "Contacting Server ..."));
-                // Login is tried up to five times and stops at the first success. bRtn comes from
+                // Login is tried up to five times and stops at the first success. bOKToRun comes from
                 // the last attempt made.
-                bLogin = DoLogin_DR(true, ref bRtn, FTPTimeout, bForcePassie);
+                bLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                 if (bLogin == false)
                 {
-                    bLogin = DoLogin_DR(true, ref bRtn, FTPTimeout, bForcePassie);
+                    bLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                     if (bLogin == false)
                     {
-                        bLogin = DoLogin_DR(true, ref bRtn, FTPTimeout, bForcePassie);
+                        bLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                         if (bLogin == false)
                         {
-                            bLogin = DoLogin_DR(true, ref bRtn, FTPTimeout, bForcePassie);
+                            bLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                             if (bLogin == false)
                             {
-                                bLogin = DoLogin_DR(true, ref bRtn, FTPTimeout, bForcePassie);
+                                bLogin = DoLogin_DR(true, ref bOKToRun, FTPTimeout, bForcePassie);
                             }
                         }
                     }
@@ -89,7 +89,7 @@ namespace garleRix
                 }
                 if (bLogin == true)
                 {
-                    if (bRtn == true)
+                    if (bOKToRun == true)
                     {
                         #region
                         //Check INI path
@@ -114,9 +114,9 @@ namespace garleRix
                                 latestfolder = GetServerLatestFolderDRNew(ref sFileName, latestfolder);
                             }
                             if (!string.IsNullOrEmpty(latestfolder)) break;
-                            if (iReTryLoginUsingOverrideRoot != 0) break;
+                            if (iOverrideRootRetry != 0) break;
                             rbManager.strOverrideRoot = "";
-                            iReTryLoginUsingOverrideRoot += 1;
+                            iOverrideRootRetry += 1;
                         }
                         IncrementProgress(20);
                         #endregion
@@ -129,13 +129,13 @@ namespace garleRix
                             rbManager.WriteLog("strLatestFolder - " + latestfolder, 0);
                             rbManager.WriteLog("Step 1 - " + bCancelled.ToString(), 0);
                             rbManager.WriteLog("Downloading Latest Catalog", 0);
-                            bImport = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, sFileName), sFileName, latestfolder);
-                            rbManager.WriteLog("Downloading Latest Catalog - rtn - " + bImport.ToString(), 0);
+                            bDownloaded = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, sFileName), sFileName, latestfolder);
+                            rbManager.WriteLog("Downloading Latest Catalog - rtn - " + bDownloaded.ToString(), 0);
                             if (Manager.sCommArg == "DR")
                                 setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg105", "Decompress/Decrypt Catalog"));
                             else
                                 setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg105", "Decompress/Decrypt Catalog"));
-                            if ((bImport) == true)
+                            if ((bDownloaded) == true)
                             {
                                 IncrementProgress(30);
                                 sFileName = Path.Combine(frmMyServer.txtTempLocation.Text, sFileName);
@@ -152,33 +152,33 @@ namespace garleRix
                                     else
                                         setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg106", "Retrieving Patch Catalog Information..."));
                                     rbManager.WriteLog("Downloading Session File...", 0);
-                                    bImport = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"), "%session$info.ini", latestfolder);
-                                    rbManager.WriteLog("Downloading Session Info - rtn - " + bImport.ToString(), 0);
-                                    if ((bImport) == true)
+                                    bDownloaded = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"), "%session$info.ini", latestfolder);
+                                    rbManager.WriteLog("Downloading Session Info - rtn - " + bDownloaded.ToString(), 0);
+                                    if ((bDownloaded) == true)
                                     {
                                         rbManager.WriteLog("Calling ReadBaseInfo()...", 0);
-                                        sFileName2 = ReadBaseInfo(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
-                                        rbManager.WriteLog("strBaseMDF : " + sFileName2.ToString(), 0);
+                                        strBaseMDB = ReadBaseInfo(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
+                                        rbManager.WriteLog("strBaseMDF : " + strBaseMDB.ToString(), 0);
                                         // The session file is needed only for the base catalog
                                         // location, so it is removed once read.
                                         if (File.Exists(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"))) File.Delete(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
                                         // The base info is expected in the form "folder/file". The
                                         // first part is the server folder and the second part is
                                         // the file name.
-                                        string[] sLine = sFileName2.Split('/');
+                                        string[] sLine = strBaseMDB.Split('/');
                                         if (sLine.Length > 0)
                                         {
                                             sBaseMDFPath = sLine[0];
                                             sBaseMDFFile = sLine[1];
                                         }
                                         rbManager.WriteLog("Downloading Patch Catalog...", 0);
-                                        bImport = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, sBaseMDFFile), sBaseMDFFile, sBaseMDFPath);
-                                        // bPatchFileApplied records only that the base catalog
+                                        bDownloaded = DlFile(Path.Combine(frmMyServer.txtTempLocation.Text, sBaseMDFFile), sBaseMDFFile, sBaseMDFPath);
+                                        // bBaseDownloaded records only that the base catalog
                                         // download succeeded.
-                                        if ((bImport) == true)
-                                            bPatchFileApplied = true;
+                                        if ((bDownloaded) == true)
+                                            bBaseDownloaded = true;
 
-                                        sFileName2 = Path.Combine(frmMyServer.txtTempLocation.Text, sBaseMDFFile);
+                                        strBaseMDB = Path.Combine(frmMyServer.txtTempLocation.Text, sBaseMDFFile);
                                     }
                                     #endregion
                                 }
@@ -205,25 +205,25 @@ namespace garleRix
                                     {
                                         if ((i == 1))
                                         {
-                                            mydes = 0;
+                                            encryptionLevelTry = 0;
                                         }
                                         else
                                         {
-                                            mydes = i;
+                                            encryptionLevelTry = i;
                                         }
 
-                                        bEncrypt = rbManager.DecryptFile(sFileName, sDecryptedFile, sEncrypKey, mydes, chkTextKey, true, strOrgKey);
+                                        bDecrypted = rbManager.DecryptFile(sFileName, sDecryptedFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
 
-                                        if ((bEncrypt == true))
+                                        if ((bDecrypted == true))
                                         {
                                             rbManager.WriteLog("Decryption successful", 0);
                                             frmMyServer.cmbMethod.SelectedIndex = i;
-                                            EncryptionIndex = mydes;
+                                            EncryptionIndex = encryptionLevelTry;
                                             break;
                                         }
                                     }
                                     // bCopy is set so the single decrypt below is skipped.
-                                    // bEncrypt holds the result of the last attempt, so it stays
+                                    // bDecrypted holds the result of the last attempt, so it stays
                                     // false when no method worked.
                                     bCopy = true;
                                 }
@@ -232,13 +232,13 @@ namespace garleRix
 
                                 if ((bCopy == false))
                                 {
-                                    bEncrypt = rbManager.DecryptFile(sFileName, sDecryptedFile, sEncrypKey, EncryptionIndex, chkTextKey, false, strOrgKey);
+                                    bDecrypted = rbManager.DecryptFile(sFileName, sDecryptedFile, sEncrypKey, EncryptionIndex, chkTextKey, false, strOrgKey);
                                     rbManager.WriteLog("Decryption successful.", 0);
                                 }
 
                                 IncrementProgress(50);
-                                rbManager.WriteLog("Step 6 - " + bEncrypt.ToString(), 0);
-                                if (bEncrypt == true)
+                                rbManager.WriteLog("Step 6 - " + bDecrypted.ToString(), 0);
+                                if (bDecrypted == true)
                                 {
                                     #region Decompressed file
 
@@ -276,8 +276,8 @@ namespace garleRix
                                             // When no base catalog name was obtained from the
                                             // session info, sUnZipFile is used as the base catalog
                                             // path instead.
-                                            if (sFileName2 == null)
-                                                sFileName2 = sUnZipFile;
+                                            if (strBaseMDB == null)
+                                                strBaseMDB = sUnZipFile;
 
 
                                             if (!string.IsNullOrEmpty(sDecompressedFile))
@@ -293,7 +293,7 @@ namespace garleRix
                                             // The base restore path runs only when the base
                                             // catalog file is actually on disk. This covers the
                                             // case where its download failed.
-                                            if (File.Exists(sFileName2))
+                                            if (File.Exists(strBaseMDB))
                                             {
                                                 if (Manager.sCommArg == "DR")
                                                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg121", "RECOVER") + ": " + getcultureText(rbManager.langfile, "DR", "sMsg108", "Retrieving Base Catalog Information..."));
@@ -308,9 +308,9 @@ namespace garleRix
 
                                                 // The base catalog is decrypted with the same method
                                                 // that was found or chosen for the patch catalog.
-                                                if (rbManager.DecryptFile(sFileName2, sDecryptedBaseSQLFile, sEncrypKey, EncryptionIndex, chkTextKey, false, strOrgKey))
+                                                if (rbManager.DecryptFile(strBaseMDB, sDecryptedBaseSQLFile, sEncrypKey, EncryptionIndex, chkTextKey, false, strOrgKey))
                                                 {
-                                                    if (File.Exists(sFileName2)) File.Delete(sFileName2);
+                                                    if (File.Exists(strBaseMDB)) File.Delete(strBaseMDB);
                                                     rbManager.WriteLog("Decrypting base file successful.", 0);
                                                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg97", "Decrypting base file successful."));
 
@@ -353,7 +353,7 @@ namespace garleRix
                                                             strServer = DBServer;
                                                             strUserName = DBUser;
                                                             strPassword = DBPass;
-                                                            bPatchApplied = false;
+                                                            bRestored = false;
                                                             // The status box is shown and the message queue
                                                             // pumped so the box paints before the restore call
                                                             // blocks the UI thread.
@@ -363,18 +363,18 @@ namespace garleRix
                                                             // The combined base plus patch restore is tried
                                                             // first. If it fails, a base-only restore is tried,
                                                             // and the user is told the patch was not applied.
-                                                            bPatchApplied = objMan.RestoreDatabase(sDecompressedBaseSQLFile, sDecompressedFile, strServer, strDatabase, strUserName, strPassword, SQLdataFile);
+                                                            bRestored = objMan.RestoreDatabase(sDecompressedBaseSQLFile, sDecompressedFile, strServer, strDatabase, strUserName, strPassword, SQLdataFile);
 
-                                                            if (!bPatchApplied)
+                                                            if (!bRestored)
                                                             {
-                                                                bPatchApplied = objMan.RestoreDatabaseBase(sDecompressedBaseSQLFile, sDecompressedFile, strServer, strDatabase, strUserName, strPassword, SQLdataFile);
+                                                                bRestored = objMan.RestoreDatabaseBase(sDecompressedBaseSQLFile, sDecompressedFile, strServer, strDatabase, strUserName, strPassword, SQLdataFile);
 
-                                                                if (bPatchApplied) MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg62", "Unable to apply Patch Catalog."), getcultureText(rbManager.langfile, "DR", "sMsg63", "The Database restored successfully with Base catalog!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                                                if (bRestored) MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg62", "Unable to apply Patch Catalog."), getcultureText(rbManager.langfile, "DR", "sMsg63", "The Database restored successfully with Base catalog!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                                             }
 
                                                             statusBox.Hide();
 
-                                                            if (bPatchApplied == true)
+                                                            if (bRestored == true)
                                                             {
                                                                 if (Manager.sCommArg == "DR")
                                                                     setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg110", "RECOVERY COMPLETED SUCCESSFULLY"));
@@ -448,23 +448,23 @@ namespace garleRix
                                             strUserName = DBUser;
                                             strPassword = DBPass;
                                             IncrementProgress(70);
-                                            bPatchApplied = false;
+                                            bRestored = false;
                                             statusBox.Show();
                                             this.Refresh();
                                             Application.DoEvents();
                                             // Without a patch, the catalog itself is the base and
                                             // the patch argument is empty.
-                                            bPatchApplied = objMan.RestoreDatabase(sDecompressedFile, "", strServer, strDatabase, strUserName, strPassword, SQLdataFile);
+                                            bRestored = objMan.RestoreDatabase(sDecompressedFile, "", strServer, strDatabase, strUserName, strPassword, SQLdataFile);
 
-                                            if (!bPatchApplied)
+                                            if (!bRestored)
                                             {
-                                                bPatchApplied = objMan.RestoreDatabaseBase(sDecompressedFile, "", strServer, strDatabase, strUserName, strPassword, SQLdataFile);
+                                                bRestored = objMan.RestoreDatabaseBase(sDecompressedFile, "", strServer, strDatabase, strUserName, strPassword, SQLdataFile);
 
-                                                if (bPatchApplied) MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg62", "Unable to apply Patch Catalog."), getcultureText(rbManager.langfile, "DR", "sMsg63", "The Database restored successfully with Base catalog!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                                if (bRestored) MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg62", "Unable to apply Patch Catalog."), getcultureText(rbManager.langfile, "DR", "sMsg63", "The Database restored successfully with Base catalog!"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                             }
 
                                             statusBox.Hide();
-                                            if (bPatchApplied == true)
+                                            if (bRestored == true)
                                             {
                                                 // In the non-patch case the catalog that was
                                                 // restored is returned.

@@ -14,20 +14,19 @@ namespace garleRix
 		/// </summary>
 		public string DoServerDisaster_SQL(string sTemPath, string sRootFolder, string sEncrypKey, bool chkTextKey, int cmbMethodIndex, string FTPTimeout, bool bForcePassie, string DBServer, string DBDatabase, string DBUser, string DBPass, string sDataFil, string strOrgKey)
 		{
-			string strBackup = null;
-			string strBaseDecryptedFile = null;
-			string basefile = null;
+			string strLatestFolder = null;
+			string strBaseMDB = null;
+			string strLatestMDB = null;
 
 			string strTempPath = "";
 			string strDecryptedPatFile = null;
 			bool bCompExt = false;
 			string strDecompressedPatFile = null;
 			int encryptionLevel = 0;
-			string strBaseDecryptedFile2 = null;
+			string strBaseDecryptedFile = null;
 			string strBaseDecompressedFile = null;
 			string strRestoredDB = null;
-			bool bsuccess = false;
-			bool bsuccess2 = false;
+			bool bMethodTried = false;
 			bool bSuccessTry = false;
 			int encryptionLevelTry = 0;
 			ProgressMax = 100;
@@ -45,37 +44,37 @@ namespace garleRix
 				// It is only looked up while it is empty.
 				if (rbManager.strOverrideRoot == null || rbManager.strOverrideRoot == "")
 				{
-				   strBackup = GetServerLatestFolderfromINI(ref basefile, strBackup);
-				   rbManager.strOverrideRoot = strBackup;
+				   strLatestFolder = GetServerLatestFolderfromINI(ref strLatestMDB, strLatestFolder);
+				   rbManager.strOverrideRoot = strLatestFolder;
 				}
 				// This is checked again because the INI lookup above may also leave the override
 				// empty. The plain folder scan is then used.
 				if (rbManager.strOverrideRoot == null || rbManager.strOverrideRoot == "")
 				{
-				    strBackup = GetLatestFolderSQL(sRootFolder, ref basefile);
+				    strLatestFolder = GetLatestFolderSQL(sRootFolder, ref strLatestMDB);
 				}
 				else
 				{
-				    strBackup = rbManager.strOverrideRoot;
-				    strBackup = GetLatestFolderSQLNew(sRootFolder, ref basefile, strBackup);
+				    strLatestFolder = rbManager.strOverrideRoot;
+				    strLatestFolder = GetLatestFolderSQLNew(sRootFolder, ref strLatestMDB, strLatestFolder);
 				}
 
 				IncrementProgress(10);
-				if ((strBackup != null))
+				if ((strLatestFolder != null))
 				{
 					rbManager.WriteLog("Calling DoServerDisaster_SQL()..." + strTempPath, 0);
-					rbManager.WriteLog("Retreving catalog file from " + Path.Combine(sRootFolder, basefile), 0);
+					rbManager.WriteLog("Retreving catalog file from " + Path.Combine(sRootFolder, strLatestMDB), 0);
 					rbManager.WriteLog("strTempPath - " + strTempPath, 0);
-					rbManager.WriteLog("strLatestFolder - " + strBackup, 0);
+					rbManager.WriteLog("strLatestFolder - " + strLatestFolder, 0);
 					rbManager.WriteLog("Step 1 - " + bCancelled.ToString(), 0);
 
 					//To get the extension of the latest file
-					if (isPatch(basefile))
+					if (isPatch(strLatestMDB))
 					{
-						rbManager.WriteLog("Step 3 - Latest MDF : " + basefile, 0);
+						rbManager.WriteLog("Step 3 - Latest MDF : " + strLatestMDB, 0);
 						bisPatch = true;
-						strBaseDecryptedFile = ReadBaseInfo(Path.Combine(strBackup, "%session$info.ini"));
-						rbManager.WriteLog("Base MDF" + strBaseDecryptedFile, 0);
+						strBaseMDB = ReadBaseInfo(Path.Combine(strLatestFolder, "%session$info.ini"));
+						rbManager.WriteLog("Base MDF" + strBaseMDB, 0);
 					}
 					if (!Directory.Exists(strTempPath))
 					{
@@ -103,7 +102,7 @@ namespace garleRix
 							else
 								encryptionLevelTry = icount;
 
-							bSuccessTry = rbManager.DecryptFile(basefile, strDecryptedPatFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
+							bSuccessTry = rbManager.DecryptFile(strLatestMDB, strDecryptedPatFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
 
 							if (bSuccessTry)
 							{
@@ -121,16 +120,16 @@ namespace garleRix
 						// Set even when no method worked, so the single retry below is skipped.
 						// bSuccessTry then stays false and the decryption error branch reports the
 						// failure.
-						bsuccess = true;
+						bMethodTried = true;
 					}
 					else if ((snindex == 1))
 						encryptionLevel = 0;
 					else
 						encryptionLevel = snindex;
 
-					if (!bsuccess)
+					if (!bMethodTried)
 					{
-						bSuccessTry = rbManager.DecryptFile(basefile, strDecryptedPatFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey);
+						bSuccessTry = rbManager.DecryptFile(strLatestMDB, strDecryptedPatFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey);
 						if (bSuccessTry)
 						{
 							rbManager.WriteLog("Patch Decryption successful.", 0);
@@ -166,15 +165,15 @@ namespace garleRix
 								// When the INI gives no base name, sUnZipFile is used instead. A
 								// missing file is reported as "Base Catalog File not found" and is
 								// not thrown.
-								if ((strBaseDecryptedFile == null))
-									strBaseDecryptedFile = sUnZipFile;
-								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile.Replace('\\', Path.DirectorySeparatorChar));
-								if (File.Exists(strBaseDecryptedFile))
+								if ((strBaseMDB == null))
+									strBaseMDB = sUnZipFile;
+								strBaseMDB = Path.Combine(sRootFolder, strBaseMDB.Replace('\\', Path.DirectorySeparatorChar));
+								if (File.Exists(strBaseMDB))
 								{
 									rbManager.WriteLog("Decrypting Base Catalog...", 0);
 									setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg81", "Decrypting Base Catalog..."));
-									strBaseDecryptedFile2 = Path.Combine(strTempPath, "dec2backup.mdf");
-									if (rbManager.DecryptFile(strBaseDecryptedFile, strBaseDecryptedFile2, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey))
+									strBaseDecryptedFile = Path.Combine(strTempPath, "dec2backup.mdf");
+									if (rbManager.DecryptFile(strBaseMDB, strBaseDecryptedFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey))
 									{
 										rbManager.WriteLog("Decrypting base file successful.", 0);
 										setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg97", "Decrypting base file successful."));
@@ -185,7 +184,7 @@ namespace garleRix
 										strBaseDecompressedFile = Path.Combine(strTempPath, "rbbackup.baksql");
 										rbManager.WriteLog("Decompressing Base Catalog...", 0);
 										setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg82", "Decompressing Base Catalog..."));
-										bCompExt = DecompressFileDR(strBaseDecryptedFile2, strBaseDecompressedFile, sEncrypKey, chkTextKey, true);
+										bCompExt = DecompressFileDR(strBaseDecryptedFile, strBaseDecompressedFile, sEncrypKey, chkTextKey, true);
 
 										if (bCompExt)
 										{
@@ -391,20 +390,19 @@ namespace garleRix
 		/// </summary>
 		public string DoServerDisaster_Access(string sTemPath, string sRootFolder, string sEncrypKey, bool chkTextKey, int cmbMethodIndex, string FTPTimeout, bool bForcePassie, string strOrgKey)
 		{
-			string strBackup = null;
-			string strBaseDecryptedFile = null;
-			string basefile = null;
+			string strLatestFolder = null;
+			string strBaseMDB = null;
+			string strLatestMDB = null;
 
 			string strTempPath = "";
 			string strDecryptedPatFile = null;
 			bool bCompExt = false;
 			string strDecompressedPatFile = null;
 			int encryptionLevel = 0;
-			string strBaseDecryptedFile2 = null;
+			string strBaseDecryptedFile = null;
 			string strBaseDecompressedFile = null;
 			string strRestoredDB = null;
-			bool bsuccess = false;
-			bool bsuccess2 = false;
+			bool bMethodTried = false;
 			bool bSuccessTry = false;
 			int encryptionLevelTry = 0;
 			ProgressMax = 100;
@@ -419,35 +417,35 @@ namespace garleRix
 				// then a folder scan.
 				if (rbManager.strOverrideRoot == null || rbManager.strOverrideRoot == "")
 				{
-					strBackup = GetServerLatestFolderfromINI(ref basefile, strBackup);
-					rbManager.strOverrideRoot = strBackup;
+					strLatestFolder = GetServerLatestFolderfromINI(ref strLatestMDB, strLatestFolder);
+					rbManager.strOverrideRoot = strLatestFolder;
 				}
 				if (rbManager.strOverrideRoot == null || rbManager.strOverrideRoot == "")
 				{
-				  strBackup = GetLatestFolder_Access(sRootFolder, ref basefile);
+				  strLatestFolder = GetLatestFolder_Access(sRootFolder, ref strLatestMDB);
 				}
 				else
 				{
-				  strBackup = rbManager.strOverrideRoot;
-				  strBackup = GetLatestFolder_AccessNew(sRootFolder, ref basefile, strBackup);
+				  strLatestFolder = rbManager.strOverrideRoot;
+				  strLatestFolder = GetLatestFolder_AccessNew(sRootFolder, ref strLatestMDB, strLatestFolder);
 
 				}
 				IncrementProgress(10);
-				if ((strBackup != null))
+				if ((strLatestFolder != null))
 				{
 					rbManager.WriteLog("Calling DoServerDisaster_Access()..." + strTempPath, 0);
-					rbManager.WriteLog("Retreving catalog file from " + Path.Combine(sRootFolder, basefile), 0);
+					rbManager.WriteLog("Retreving catalog file from " + Path.Combine(sRootFolder, strLatestMDB), 0);
 					rbManager.WriteLog("strTempPath - " + strTempPath, 0);
-					rbManager.WriteLog("strLatestFolder - " + strBackup, 0);
+					rbManager.WriteLog("strLatestFolder - " + strLatestFolder, 0);
 					rbManager.WriteLog("Step 1 - " + bCancelled.ToString(), 0);
 
 					//To get the extension of the latest file
-					if (isPatch(basefile))
+					if (isPatch(strLatestMDB))
 					{
-						rbManager.WriteLog("Step 3 - Latest MDB : " + basefile, 0);
+						rbManager.WriteLog("Step 3 - Latest MDB : " + strLatestMDB, 0);
 						bisPatch = true;
-						strBaseDecryptedFile = ReadBaseInfo(Path.Combine(strBackup, "%session$info.ini"));
-						rbManager.WriteLog("Base MDB" + strBaseDecryptedFile, 0);
+						strBaseMDB = ReadBaseInfo(Path.Combine(strLatestFolder, "%session$info.ini"));
+						rbManager.WriteLog("Base MDB" + strBaseMDB, 0);
 						IncrementProgress(20);
 
 					}
@@ -475,7 +473,7 @@ namespace garleRix
 							else
 								encryptionLevelTry = icount;
 
-							bSuccessTry = rbManager.DecryptFile(basefile, strDecryptedPatFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
+							bSuccessTry = rbManager.DecryptFile(strLatestMDB, strDecryptedPatFile, sEncrypKey, encryptionLevelTry, chkTextKey, true, strOrgKey);
 
 							if (bSuccessTry)
 							{
@@ -488,16 +486,16 @@ namespace garleRix
 						}
 						// Set whether or not a method matched, so the fixed-level retry runs only
 						// when a method was chosen explicitly.
-						bsuccess = true;
+						bMethodTried = true;
 					}
 					else if ((snindex == 1))
 						encryptionLevel = 0;
 					else
 						encryptionLevel = snindex;
 
-					if (!bsuccess)
+					if (!bMethodTried)
 					{
-						bSuccessTry = rbManager.DecryptFile(basefile, strDecryptedPatFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey);
+						bSuccessTry = rbManager.DecryptFile(strLatestMDB, strDecryptedPatFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey);
 						if (bSuccessTry)
                         {
 							rbManager.WriteLog("Patch Decryption successful.", 0);
@@ -532,14 +530,14 @@ namespace garleRix
 								//For Base File extraction
 								//Backup-Patch
 								strDecompressedPatFile = File_Rename(strDecompressedPatFile, Path.Combine(strTempPath, "backup-patch.mdb"));
-								if ((strBaseDecryptedFile == null))
-									strBaseDecryptedFile = sUnZipFile;
-								strBaseDecryptedFile = Path.Combine(sRootFolder, strBaseDecryptedFile.Replace('\\', Path.DirectorySeparatorChar));
-								if (File.Exists(strBaseDecryptedFile))
+								if ((strBaseMDB == null))
+									strBaseMDB = sUnZipFile;
+								strBaseMDB = Path.Combine(sRootFolder, strBaseMDB.Replace('\\', Path.DirectorySeparatorChar));
+								if (File.Exists(strBaseMDB))
 								{
 									rbManager.WriteLog("Decrypting Base Catalog...", 0);
-									strBaseDecryptedFile2 = Path.Combine(strTempPath, "dec2backup.mdb");
-									if (rbManager.DecryptFile(strBaseDecryptedFile, strBaseDecryptedFile2, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey))
+									strBaseDecryptedFile = Path.Combine(strTempPath, "dec2backup.mdb");
+									if (rbManager.DecryptFile(strBaseMDB, strBaseDecryptedFile, sEncrypKey, encryptionLevel, chkTextKey, false, strOrgKey))
 									{
 										IncrementProgress(60);
 										rbManager.WriteLog("Decrypting base file successful.", 0);
@@ -548,7 +546,7 @@ namespace garleRix
 										// to backup-patch.mdb.
 										strBaseDecompressedFile = Path.Combine(strTempPath, "backup.mdb");
 										rbManager.WriteLog("Decompressing Base Catalog...", 0);
-										bCompExt = DecompressFileDR(strBaseDecryptedFile2, strBaseDecompressedFile, sEncrypKey, chkTextKey, true);
+										bCompExt = DecompressFileDR(strBaseDecryptedFile, strBaseDecompressedFile, sEncrypKey, chkTextKey, true);
 
 										if (bCompExt)
 										{
@@ -560,20 +558,20 @@ namespace garleRix
 
 											// The merge writes its output to backup.mdb, so any
 											// earlier copy under that name is deleted first.
-											string relfilename = Path.Combine(strTempPath, "backup.mdb");
-											if (relfilename != null)
+											string strMergedMDB = Path.Combine(strTempPath, "backup.mdb");
+											if (strMergedMDB != null)
 											{
-												if (System.IO.File.Exists(relfilename))
+												if (System.IO.File.Exists(strMergedMDB))
 												{
-													System.IO.File.Delete(relfilename);
+													System.IO.File.Delete(strMergedMDB);
 												}
 											}
 											rbManager.WriteLog("Applying base and patch file...", 0);
 											setDisplayText(getcultureText(rbManager.langfile, "DR", "sMsg99", "Applying base and patch file."));
 											// Applies the patch to the base and writes the merged
-											// database to relfilename. That output becomes the
+											// database to strMergedMDB. That output becomes the
 											// restored path.
-											bCompExt = ApplyBitbackup(strBaseDecompressedFile, strDecompressedPatFile, relfilename);
+											bCompExt = ApplyBitbackup(strBaseDecompressedFile, strDecompressedPatFile, strMergedMDB);
 											if (bCompExt)
 											{
 												IncrementProgress(90);
