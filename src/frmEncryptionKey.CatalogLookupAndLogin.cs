@@ -732,40 +732,40 @@ namespace garleRix
 
         public string getRestoreLogPath()
         {
-            string sAccessMDBpath = "";
+            string sProgramFolder = "";
             try
             {
-                sAccessMDBpath = GetRegKeyValue(RBS_SERVER_SETTINGS, "ProgramFolder", "");
-                if (string.IsNullOrEmpty(sAccessMDBpath))
+                sProgramFolder = GetRegKeyValue(RBS_SERVER_SETTINGS, "ProgramFolder", "");
+                if (string.IsNullOrEmpty(sProgramFolder))
                 {
-                    sAccessMDBpath = GetRegKeyValue(RBS_SERVER_UTILITY, "DBPath", "");
-                    if (!string.IsNullOrEmpty(sAccessMDBpath))
+                    sProgramFolder = GetRegKeyValue(RBS_SERVER_UTILITY, "DBPath", "");
+                    if (!string.IsNullOrEmpty(sProgramFolder))
                     {
                         // A DBPath ending in "Client" is trimmed to its parent folder to get the
                         // program folder; any other "\Client" inside the path is removed too.
-                        if (sAccessMDBpath.EndsWith("Client"))
+                        if (sProgramFolder.EndsWith("Client"))
                         {
-                            sAccessMDBpath = sAccessMDBpath.Replace("\\Client", "");
+                            sProgramFolder = sProgramFolder.Replace("\\Client", "");
                         }
                     }
                 }
-                if (string.IsNullOrEmpty(sAccessMDBpath))
+                if (string.IsNullOrEmpty(sProgramFolder))
                 {
                     // The default folder is picked by whether a "Program Files (x86)" folder
                     // exists, and it is created if missing, so the returned path exists unless
                     // creation fails.
                     if (System.IO.Directory.Exists(@"C:\Program Files (x86)"))
-                        sAccessMDBpath = @"C:\Program Files (x86)\RBS Server";
+                        sProgramFolder = @"C:\Program Files (x86)\RBS Server";
                     else
-                        sAccessMDBpath = @"C:\Program Files\RBS Server";
+                        sProgramFolder = @"C:\Program Files\RBS Server";
                 }
-                if (!(System.IO.Directory.Exists(sAccessMDBpath)))
-                    System.IO.Directory.CreateDirectory(sAccessMDBpath);
+                if (!(System.IO.Directory.Exists(sProgramFolder)))
+                    System.IO.Directory.CreateDirectory(sProgramFolder);
             }
             catch (Exception)
             {
             }
-            return sAccessMDBpath;
+            return sProgramFolder;
         }
         private string GetRegKeyValue(string Path, string Key, string sDefault)
         {

@@ -16,9 +16,9 @@ namespace garleRix
 			bool rVal = false;
             string sResqBuffer = null;
             
-            Response respString = null;
+            Response ftpResponse = null;
            
-            string TEMP_sPassword = null;
+            string sEndChars = null;
             long encrypKey;
             long orgEncrypKey;
             string welcomMess = null;
@@ -57,19 +57,19 @@ namespace garleRix
                         {
                             sPass = sPassword;
                         }                       
-                        TEMP_sPassword = (Convert.ToChar(255)).ToString();
-                        TEMP_sPassword = TEMP_sPassword + (Convert.ToChar(255));
+                        sEndChars = (Convert.ToChar(255)).ToString();
+                        sEndChars = sEndChars + (Convert.ToChar(255));
                         
                         if (Manager.bsDRLog)
                         {
-                            rbManager.WriteLog("strEndChars : " + TEMP_sPassword.ToString(), 0);
+                            rbManager.WriteLog("strEndChars : " + sEndChars.ToString(), 0);
                         }
 
-                        respString=ftpClient.RawConnect(strURL, intPort);
+                        ftpResponse=ftpClient.RawConnect(strURL, intPort);
 
                         if (Manager.bsDRLog)
                         {
-                            rbManager.WriteLog("respString : " + (respString).ToString(), 0);
+                            rbManager.WriteLog("respString : " + (ftpResponse).ToString(), 0);
                         }
 
                         if (gbForcePassive == true)
@@ -79,12 +79,12 @@ namespace garleRix
 
                         if (Manager.bsDRLog)
                         {
-                            rbManager.WriteLog("respString.Code : " + respString.Code.ToString(), 0);
+                            rbManager.WriteLog("respString.Code : " + ftpResponse.Code.ToString(), 0);
                         }
 
-                        if (respString.Code == 220)
+                        if (ftpResponse.Code == 220)
                         {
-                            welcomMess = respString.Text;
+                            welcomMess = ftpResponse.Text;
                         }
                         if (Manager.bsDRLog)
                         {
@@ -100,15 +100,15 @@ namespace garleRix
                                 rbManager.WriteLog("After welcomMessage", 0);
                             }
 
-                            itPosKey = welcomMess.LastIndexOf(TEMP_sPassword);
+                            itPosKey = welcomMess.LastIndexOf(sEndChars);
 
                             if (itPosKey == -1)
                             {
                                 try
                                 {
-                                    string strbyetArraycurrent = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
+                                    string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                    string rr1 = strbyetArraycurrent.Substring(strbyetArraycurrent.LastIndexOf("??") + 2, (strbyetArraycurrent.Length) - strbyetArraycurrent.LastIndexOf("??") - 2);
+                                    string rr1 = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
 
                                     itPosKey = Convert.ToInt32(rr1);
                                 }
@@ -128,9 +128,9 @@ namespace garleRix
                                 catch { }
                                 if (string.IsNullOrEmpty(sResqBuffer))
                                 {
-                                    string strbyetArraycurrent = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
+                                    string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                    string rr = strbyetArraycurrent.Substring(strbyetArraycurrent.LastIndexOf("??") + 2, (strbyetArraycurrent.Length) - strbyetArraycurrent.LastIndexOf("??") - 2);
+                                    string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
 
                                     sResqBuffer = rr;
                                 }
@@ -158,13 +158,13 @@ namespace garleRix
 
                                 string appPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 
-                                string regCodess = sLogin + "***" + sPass + "***" + Convert.ToString(orgEncrypKey);
+                                string sRecoveryArgs = sLogin + "***" + sPass + "***" + Convert.ToString(orgEncrypKey);
 
                                 if (getPath != "")
                                 {
                                     try
                                     {
-                                        System.Diagnostics.Process.Start("RBRecovery.exe", regCodess + "$$$Key");
+                                        System.Diagnostics.Process.Start("RBRecovery.exe", sRecoveryArgs + "$$$Key");
                                     }
                                     catch (Exception ex)
                                     {
@@ -175,7 +175,7 @@ namespace garleRix
                                         {
                                             try
                                             {
-                                                System.Diagnostics.Process.Start((rbManager.AppendBS(appPath)) + "RBRecovery.exe", regCodess + "$$$Key");
+                                                System.Diagnostics.Process.Start((rbManager.AppendBS(appPath)) + "RBRecovery.exe", sRecoveryArgs + "$$$Key");
                                             }
                                             catch (Exception exRetry)
                                             {
@@ -260,9 +260,9 @@ namespace garleRix
                                 {
                                     try
                                     {
-                                        string strbyetArraycurrent = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
+                                        string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                        string rr = strbyetArraycurrent.Substring(strbyetArraycurrent.LastIndexOf("??") + 2, (strbyetArraycurrent.Length) - strbyetArraycurrent.LastIndexOf("??") - 2);
+                                        string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
 
                                         itPosKey = Convert.ToInt32(rr);
                                     }
@@ -278,9 +278,9 @@ namespace garleRix
                                     catch { }
                                     if (string.IsNullOrEmpty(sResqBuffer))
                                     {
-                                        string strbyetArraycurrent = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
+                                        string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                        string rr = strbyetArraycurrent.Substring(strbyetArraycurrent.LastIndexOf("??") + 2, (strbyetArraycurrent.Length) - strbyetArraycurrent.LastIndexOf("??") - 2);
+                                        string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
 
                                         sResqBuffer = rr;
                                     }
@@ -678,7 +678,7 @@ namespace garleRix
             long fsize = 0;
             long vsize = 0;
 		    string getFileName=sDownload;
-			Dart.PowerTCP.Ftp.FtpFile fsAllocationTab = null;
+			Dart.PowerTCP.Ftp.FtpFile oFtpFile = null;
             sFTPError = "";
 			if (Manager.DevLog.ToUpper() == "TRUE" || Manager.DevLog.ToUpper() == "SREST") rbManager.WriteLog("Calling DownloadFile()...", 3);
 			try
@@ -689,22 +689,22 @@ namespace garleRix
                 ftpClient.Restart = true;
 
                 if (sSubFolder == "")
-                    fsAllocationTab = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile, sDownload);
+                    oFtpFile = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile, sDownload);
                 else
                 {
                     if (sHostFile.StartsWith("/"))
-                       fsAllocationTab = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile, sDownload);
+                       oFtpFile = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile, sDownload);
                     else
                     {
                         if (sSubFolder == sHostFile)
                         {
                             string sTmp = Convert.ToString(Manager.AppendFS(sFTPDirectory, sSubFolder));
-                            fsAllocationTab = ftpClient.Get(sTmp, sDownload);
+                            oFtpFile = ftpClient.Get(sTmp, sDownload);
                         }
                         else
                         {
                             string sTmp = Convert.ToString(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile);
-                            fsAllocationTab = ftpClient.Get(sTmp, sDownload);
+                            oFtpFile = ftpClient.Get(sTmp, sDownload);
                         }
                     }
                 }

@@ -391,9 +391,9 @@ namespace garleRix
 					// the loop as a failure.
 					Thread.Sleep(1000);
 
-					bool bResul = true;
+					bool bHelperRunning = true;
 					
-					while(bResul)
+					while(bHelperRunning)
 					{					
 						Application.DoEvents();
 						Thread.Sleep(500);
@@ -405,9 +405,9 @@ namespace garleRix
 							sStatus = foIniFile.IniReadValue("Restore","Status");
 						}
 						if(sStatus.ToLower()!="running")
-							bResul=false;
+							bHelperRunning=false;
 						else
-							bResul=true;
+							bHelperRunning=true;
 
 						if(sStatus.ToLower()== "completed" || sStatus.ToLower()== "success")
 							sStatus="True";
@@ -416,10 +416,10 @@ namespace garleRix
 						else
 							sStatus="False";
 
-						rbManager.WriteLog("DecompressFileDR() --> bResul : " + bResul.ToString(), 0);
+						rbManager.WriteLog("DecompressFileDR() --> bResul : " + bHelperRunning.ToString(), 0);
 						rbManager.WriteLog("DecompressFileDR() --> sStatus : " + sStatus.ToString(), 0);
 
-						if(!bResul)
+						if(!bHelperRunning)
 						{
 							if(sStatus == "True")
 								Res = true;
