@@ -188,7 +188,7 @@ namespace garleRix
         private string CheckColumnExists(DataTable dTable, string colName)
         {
             String sResult = "";
-            int iIndex = 0;
+            int iFound = 0;
 
             try
             {
@@ -201,13 +201,13 @@ namespace garleRix
                         if (dCol.ColumnName == colName)
                         {
                             sResult = "";
-                            iIndex = 1;
+                            iFound = 1;
                         }
                     }
                 }
                 // This returns "" when the column exists and null when it is missing or the check
                 // throws. Callers test for null.
-                if (iIndex == 0)
+                if (iFound == 0)
                     sResult = null;
             }
             catch (Exception)
@@ -220,7 +220,7 @@ namespace garleRix
 
         private int AddFieldsWithDefault(string TableName, string FieldName, string MDBType, string SQLType, string Value)
         {
-            int iCol = 0;
+            int iRetval = 0;
             InitiateConnection();
 
             string strSQL = "";
@@ -279,10 +279,10 @@ namespace garleRix
             {
                 excp = excp1;
                 Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
-                iCol = 0;
+                iRetval = 0;
             }
 
-            return iCol;
+            return iRetval;
         }
 
         public void InitiateConnection()
@@ -833,7 +833,7 @@ namespace garleRix
 
         private int AddFieldsWithDefault(string TableName, string FieldName, string MDBType, string SQLType)
         {
-            int iCol = 0;
+            int iRetval = 0;
             string strSQL = "";
             string strSQLMDB = "";
 
@@ -854,7 +854,7 @@ namespace garleRix
                         {
                             objCommand = new OleDbCommand(strSQL, objConn);
                             objConn.Open();
-                            iCol = objCommand.ExecuteNonQuery();
+                            iRetval = objCommand.ExecuteNonQuery();
                             objConn.Close();
 
                             objCommand = null;
@@ -875,7 +875,7 @@ namespace garleRix
                             SqlCommand objSQLCommand = new SqlCommand(strSQL, objSQLConn);
                             objSQLCommand.CommandTimeout = 0;
                             objSQLConn.Open();
-                            iCol = objSQLCommand.ExecuteNonQuery();
+                            iRetval = objSQLCommand.ExecuteNonQuery();
                             objSQLConn.Close();
 
                             objSQLCommand = null;
@@ -896,20 +896,20 @@ namespace garleRix
                 // caught by the inner blocks, where the result stays 0.
                 if (excp.Message == "")
                 {
-                    iCol = 0;
+                    iRetval = 0;
                 }
                 else
                 {
-                    iCol = 1;
+                    iRetval = 1;
                 }
             }
 
-            return iCol;
+            return iRetval;
         }
 
         private int UpdateFieldsWithDefault(string TableName, string FieldName, string Value)
         {
-            int iCol = 0;
+            int iRetval = 0;
             string strSQL = "";
 
             OleDbConnection objConn;
@@ -929,7 +929,7 @@ namespace garleRix
                         {
                             objCommand = new OleDbCommand(strSQL, objConn);
                             objConn.Open();
-                            iCol = objCommand.ExecuteNonQuery();
+                            iRetval = objCommand.ExecuteNonQuery();
                             objConn.Close();
 
                             objCommand = null;
@@ -953,7 +953,7 @@ namespace garleRix
                             SqlCommand objSQLCommand = new SqlCommand(strSQL, objSQLConn);
                             objSQLCommand.CommandTimeout = 0;
                             objSQLConn.Open();
-                            iCol = objSQLCommand.ExecuteNonQuery();
+                            iRetval = objSQLCommand.ExecuteNonQuery();
                             objSQLConn.Close();
 
                             objSQLCommand = null;
@@ -974,7 +974,7 @@ namespace garleRix
                 excp = excp1;
             }
 
-            return iCol;
+            return iRetval;
         }
 
         public void CreateLongPaths256()
@@ -1300,7 +1300,7 @@ namespace garleRix
             string sSQL = null;
             string sSQLExt = null;
             string sSQLSet = null;
-            string sSQLMask = null;
+            string sViewName = null;
             string sSQLFilter = null;
             string sSQLOrMasks = null;
             string sSQLNewMask = null;
@@ -1310,7 +1310,7 @@ namespace garleRix
             OleDbDataReader myReader = null;
             string dtSQL = null;
             String dtWhr = " WHERE";
-            String sPath = null;
+            String sMaskItem = null;
             string[] sMaskNames;
 
             System.Globalization.CultureInfo cultureProvider = new System.Globalization.CultureInfo("en-US");
@@ -1407,7 +1407,7 @@ namespace garleRix
 
                 try
                 {
-                    sSQLMask = "FullCatalogBySet";
+                    sViewName = "FullCatalogBySet";
                     /******************** ALL sets option */
                     /******************** 2nd querry for latest files in the db */
 
@@ -1416,7 +1416,7 @@ namespace garleRix
                     }
                     else
                     {
-                        DeleteQuery(sSQLMask);
+                        DeleteQuery(sViewName);
 
                         try
                         {
@@ -1586,13 +1586,13 @@ namespace garleRix
                         if (lngSetID == 0)
                         {
                             /******************** 2nd querry for latest files in the db */
-                            sSQLMask = "FullCatalogLatest";
+                            sViewName = "FullCatalogLatest";
                             if (Manager.IsRestoreAll && Manager.SelectedBatch != "Batch 1")
                             {
                             }
                             else
                             {
-                                DeleteQuery(sSQLMask);
+                                DeleteQuery(sViewName);
                             }
 
                             if (intDBType == (int)Manager.DB_TYPE.DB_ACCESS)
@@ -1694,7 +1694,7 @@ namespace garleRix
                             }
                             else
                             {
-                                myCommand.CommandText = "CREATE PROC " + sSQLMask + " AS " + sSQL;
+                                myCommand.CommandText = "CREATE PROC " + sViewName + " AS " + sSQL;
                                 Manager.WriteLog("QUERY 5 - " + myCommand.CommandText);
                                 if (myCommand.Connection.State != ConnectionState.Open) myCommand.Connection.Open();
                                 try
@@ -1715,13 +1715,13 @@ namespace garleRix
 
                         {
                             /******************** 1st querry for latest files in the db */
-                            sSQLMask = "FullCatalogBySet";
+                            sViewName = "FullCatalogBySet";
                             if (Manager.IsRestoreAll && Manager.SelectedBatch != "Batch 1")
                             {
                             }
                             else
                             {
-                                DeleteQuery(sSQLMask);
+                                DeleteQuery(sViewName);
                             }
 
                             //** -------------------- FullCatalogBySet START -------------------- **//
@@ -1787,7 +1787,7 @@ namespace garleRix
                             }
                             else
                             {
-                                myCommand.CommandText = "CREATE PROC " + sSQLMask + " AS " + sSQL;
+                                myCommand.CommandText = "CREATE PROC " + sViewName + " AS " + sSQL;
                                 Manager.WriteLog("QUERY 6 - " + myCommand.CommandText);
                                 if (myCommand.Connection.State != ConnectionState.Open) myCommand.Connection.Open();
                                 try
@@ -1807,7 +1807,7 @@ namespace garleRix
 
                             // Create/Recreate FullCatalogLatestBySet
                             /******************** 2nd querry for latest files in the db */
-                            sSQLMask = "FullCatalogLatestBySet";
+                            sViewName = "FullCatalogLatestBySet";
 
                             if (intDBType == (int)Manager.DB_TYPE.DB_ACCESS)
                             {
@@ -1832,15 +1832,15 @@ namespace garleRix
                             //*** Create FullCatalogLatestBySet ***
 
                             /*******************/
-                            sSQLMask = "FullCatalogLatestBySet";
+                            sViewName = "FullCatalogLatestBySet";
                             if (Manager.IsRestoreAll && Manager.SelectedBatch != "Batch 1")
                             {
                             }
                             else
                             {
-                                DeleteQuery(sSQLMask);
+                                DeleteQuery(sViewName);
 
-                                myCommand.CommandText = "CREATE PROC " + sSQLMask + " AS " + sSQL;
+                                myCommand.CommandText = "CREATE PROC " + sViewName + " AS " + sSQL;
                                 Manager.WriteLog("QUERY 7 - " + myCommand.CommandText);
                                 if (myCommand.Connection.State != ConnectionState.Open) myCommand.Connection.Open();
                                 try
@@ -1860,7 +1860,7 @@ namespace garleRix
                     }
                     else   // All Files
                     {
-                        sSQLMask = "FullCatalog";
+                        sViewName = "FullCatalog";
                         if (!bAllDate)
                         {
                             if (sDateSearch == "Before Date")
@@ -1912,13 +1912,13 @@ namespace garleRix
 
                     // The set clause exists only for a specific set. lngSetID 0 means all sets.
                     if (lngSetID != 0)
-                        sSQLSet = "(" + sSQLMask + ".SetNameID = " + lngSetID + ")";
+                        sSQLSet = "(" + sViewName + ".SetNameID = " + lngSetID + ")";
                     else
                         sSQLSet = null;
 
                     // sSQLExt is never assigned before this point, so the extension clause is
                     // never added.
-                    if (sSQLExt != null) sSQLExt = "(" + sSQLMask + ".Extension " + sSQLExt + ")";
+                    if (sSQLExt != null) sSQLExt = "(" + sViewName + ".Extension " + sSQLExt + ")";
 
                     /***** maskname *****/
                     sMaskNames = sMask.Split(new char[] { ';' });
@@ -1926,22 +1926,22 @@ namespace garleRix
                     for (iDX = 0; iDX < sMaskNames.Length; iDX++)
                     {
                         sSQLNewMask = "";
-                        sPath = sMaskNames[iDX];
+                        sMaskItem = sMaskNames[iDX];
 
                         // Single quotes are doubled because the mask is placed inside a quoted SQL
                         // literal.
-                        sPath = sPath.Replace("'", "''");
+                        sMaskItem = sMaskItem.Replace("'", "''");
 
                         // Empty, "*.*" and "*" entries add no condition. A mask made only of these
                         // leaves sSQLOrMasks null.
-                        if (sPath == "" || sPath == "*.*" || sPath == "*")
+                        if (sMaskItem == "" || sMaskItem == "*.*" || sMaskItem == "*")
                         {
                         }
                         else
                         {
-                            if (sPath.IndexOf('*') >= 0)
+                            if (sMaskItem.IndexOf('*') >= 0)
                             {
-                                sSQLNewMask = sPath.Trim().Replace("*", "%");
+                                sSQLNewMask = sMaskItem.Trim().Replace("*", "%");
 
                                 if (sSQLOrMasks != null) sSQLOrMasks = sSQLOrMasks + " OR ";
                                 // A mask with no dot is matched anywhere. "%" is added at both
@@ -1952,9 +1952,9 @@ namespace garleRix
                                     if (!sSQLNewMask.StartsWith("%")) sSQLNewMask = "%" + sSQLNewMask;
                                     if (!sSQLNewMask.EndsWith("%")) sSQLNewMask = sSQLNewMask + "%";
 
-                                    sSQLOrMasks = sSQLOrMasks + " ((" + sSQLMask + ".OrigName Like '" + sSQLNewMask + "') " +
-                                                         " OR (" + sSQLMask + ".[SourceFolder] Like '" + sSQLNewMask + "') " +
-                                                         " OR (" + sSQLMask + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
+                                    sSQLOrMasks = sSQLOrMasks + " ((" + sViewName + ".OrigName Like '" + sSQLNewMask + "') " +
+                                                         " OR (" + sViewName + ".[SourceFolder] Like '" + sSQLNewMask + "') " +
+                                                         " OR (" + sViewName + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
                                 }
                                 else
                                 {
@@ -1971,8 +1971,8 @@ namespace garleRix
                                     // after position FileIndex + 1, so the folder part is not
                                     // tested. For example, "*.txt" becomes "%.txt" and is tested
                                     // against that tail and against SourceFile.
-                                    sSQLOrMasks = sSQLOrMasks + " (((MID(" + sSQLMask + ".OrigName, " + sSQLMask + ".FileIndex + 2)) Like '" + sSQLNewMask + "') " +
-                                                     " OR (" + sSQLMask + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
+                                    sSQLOrMasks = sSQLOrMasks + " (((MID(" + sViewName + ".OrigName, " + sViewName + ".FileIndex + 2)) Like '" + sSQLNewMask + "') " +
+                                                     " OR (" + sViewName + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
                                 }
 
                             }
@@ -1980,16 +1980,16 @@ namespace garleRix
                             {
                                 // sSQLNewMask was just reset to "", so a mask without "*" always
                                 // starts from the trimmed path.
-                                if (string.IsNullOrEmpty(sSQLNewMask)) sSQLNewMask = sPath.Trim();
+                                if (string.IsNullOrEmpty(sSQLNewMask)) sSQLNewMask = sMaskItem.Trim();
                                 if (sSQLOrMasks != null) sSQLOrMasks = sSQLOrMasks + " OR ";
                                 if (!sSQLNewMask.Contains("."))
                                 {
                                     if (!sSQLNewMask.StartsWith("%")) sSQLNewMask = "%" + sSQLNewMask;
                                     if (!sSQLNewMask.EndsWith("%")) sSQLNewMask = sSQLNewMask + "%";
 
-                                    sSQLOrMasks = sSQLOrMasks + " ((" + sSQLMask + ".OrigName Like '" + sSQLNewMask + "') " +
-                                                         " OR (" + sSQLMask + ".[SourceFolder] Like '" + sSQLNewMask + "') " +
-                                                         " OR (" + sSQLMask + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
+                                    sSQLOrMasks = sSQLOrMasks + " ((" + sViewName + ".OrigName Like '" + sSQLNewMask + "') " +
+                                                         " OR (" + sViewName + ".[SourceFolder] Like '" + sSQLNewMask + "') " +
+                                                         " OR (" + sViewName + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
                                 }
                                 else
                                 {
@@ -1999,8 +1999,8 @@ namespace garleRix
                                         sSQLNewMask = sSQLNewMask.Replace(".", "%.");
                                     }
 
-                                    sSQLOrMasks = sSQLOrMasks + " (((MID(" + sSQLMask + ".OrigName, " + sSQLMask + ".FileIndex + 2)) Like '" + sSQLNewMask + "') " +
-                                                     " OR (" + sSQLMask + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
+                                    sSQLOrMasks = sSQLOrMasks + " (((MID(" + sViewName + ".OrigName, " + sViewName + ".FileIndex + 2)) Like '" + sSQLNewMask + "') " +
+                                                     " OR (" + sViewName + ".[SourceFile] Like '" + sSQLNewMask + "')) ";
                                 }
                             }
                         }
@@ -2010,7 +2010,7 @@ namespace garleRix
                     if (sSQLOrMasks != null) sSQLOrMasks = "(" + sSQLOrMasks + ")";
 
                     // Only rows with Status 2 and a stored Filename are ever returned.
-                    sSQLFilter = "(" + sSQLMask + ".Status = 2) AND (" + sSQLMask + ".Filename IS NOT NULL)";
+                    sSQLFilter = "(" + sViewName + ".Status = 2) AND (" + sViewName + ".Filename IS NOT NULL)";
 
                     // Update Stats in Catalog - Start
                     if (Manager.IsRestoreAll && !Manager.IsResumeRestoreAll)
@@ -2022,7 +2022,7 @@ namespace garleRix
                             if (lngSetID == 0)
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
-                                sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask;
+                                sNewSQL = sNewSQL + sViewName + ".[ID] from " + sViewName;
                                 if (sSQLOrMasks == null)
                                     sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                                 else
@@ -2033,7 +2033,7 @@ namespace garleRix
                             else
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
-                                sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask + " WHERE (";
+                                sNewSQL = sNewSQL + sViewName + ".[ID] from " + sViewName + " WHERE (";
                                 if (sSQLSet != null) sNewSQL += sSQLSet;
                                 if (sSQLExt != null) sNewSQL = sNewSQL + " AND " + sSQLExt;
                                 if (sSQLOrMasks != null) sNewSQL = sNewSQL + " AND " + sSQLOrMasks;
@@ -2113,7 +2113,7 @@ namespace garleRix
                             }
                         }
 
-                        sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask;
+                        sNewSQL = sNewSQL + sViewName + ".* from " + sViewName;
                         // A mask list made only of "", "*.*" or "*" entries skips the mask
                         // clause. Any other mask is ANDed with the filter.
                         if (sSQLOrMasks == null)
@@ -2137,7 +2137,7 @@ namespace garleRix
                             }
                         }
 
-                        sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask + " WHERE (";
+                        sNewSQL = sNewSQL + sViewName + ".* from " + sViewName + " WHERE (";
                         if (sSQLSet != null) sNewSQL += sSQLSet;
                         if (sSQLExt != null) sNewSQL = sNewSQL + " AND " + sSQLExt;
                         if (sSQLOrMasks != null) sNewSQL = sNewSQL + " AND " + sSQLOrMasks;
@@ -2166,18 +2166,18 @@ namespace garleRix
                                 // not just one batch. The rows are sorted by ID descending, the
                                 // same order the final batch query uses.
                                 sBatchSQL = sBatchSQL.Replace("TOP " + strBatchSize, "");
-                                sBatchSQL = sBatchSQL + " ORDER BY " + sSQLMask + ".ID DESC";
-                                DataTable dtLPaths = new DataTable();
-                                dtLPaths = get_Data(sBatchSQL);
-                                if (dtLPaths != null)
+                                sBatchSQL = sBatchSQL + " ORDER BY " + sViewName + ".ID DESC";
+                                DataTable dtBatchRows = new DataTable();
+                                dtBatchRows = get_Data(sBatchSQL);
+                                if (dtBatchRows != null)
                                 {
-                                    if (dtLPaths.Rows.Count > 0)
+                                    if (dtBatchRows.Rows.Count > 0)
                                     {
-                                        double iLPath = 0;
-                                        for (int i = 0; i < dtLPaths.Rows.Count; i++)
+                                        double dblRowNo = 0;
+                                        for (int i = 0; i < dtBatchRows.Rows.Count; i++)
                                         {
-                                            iLPath += 1;
-                                            dblBatchWhere = Convert.ToInt64(dtLPaths.Rows[i]["ID"].ToString());
+                                            dblRowNo += 1;
+                                            dblBatchWhere = Convert.ToInt64(dtBatchRows.Rows[i]["ID"].ToString());
                                             // The walk stops at row number BatchSize × (batch
                                             // number − 1) and keeps that row's ID as the cut-off.
                                             // For example, BatchSize 500 and "Batch 3" stop at the
@@ -2185,48 +2185,48 @@ namespace garleRix
                                             // 1000 newest IDs that batches 1 and 2 took. If there
                                             // are fewer rows than that, the cut-off is the ID of
                                             // the last row read.
-                                            if (iLPath == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
+                                            if (dblRowNo == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
                                             {
-                                                iLPath = 0;
+                                                dblRowNo = 0;
                                                 break;
                                             }
                                         }
                                     }
                                 }
-                                dtLPaths = null;
+                                dtBatchRows = null;
                             }
 
                             if (Manager.IsRestoreAll)
                             {
                                 // Restore-all limits each batch to the rows marked during batch 1.
-                                sNewSQL = sNewSQL + " AND " + sSQLMask + ".[Restore] = -1";
+                                sNewSQL = sNewSQL + " AND " + sViewName + ".[Restore] = -1";
                             }
 
                             if (dblBatchWhere > 0)
                             {
                                 if (!string.IsNullOrEmpty(strBatchSize))
                                 {
-                                    sNewSQL = sNewSQL + " AND (" + sSQLMask + ".ID < " + dblBatchWhere.ToString() + ")";
+                                    sNewSQL = sNewSQL + " AND (" + sViewName + ".ID < " + dblBatchWhere.ToString() + ")";
                                 }
                             }
                             // Batches are always taken in descending ID order. This matches the
                             // order used to compute the cut-off.
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".ID DESC";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".ID DESC";
                         }
                     }
                     else
                     {
                         if (Manager.IsRestoreAll)
                         {
-                            sNewSQL = sNewSQL + " AND " + sSQLMask + ".[Restore] = -1";
+                            sNewSQL = sNewSQL + " AND " + sViewName + ".[Restore] = -1";
                         }
 
                         // Restore-all sorts by ID so that it matches the batch order. An
                         // interactive listing sorts by name.
                         if (Manager.IsRestoreAll)
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".ID DESC";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".ID DESC";
                         else
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".OrigName ";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".OrigName ";
                     }
                     myCommand.CommandText = sNewSQL;
                     //** -------------------- Create/Recreate Final Query Mask - End -------------------- **//
@@ -2263,7 +2263,7 @@ namespace garleRix
             string sSQL = null;
             string sSQLExt = null;
             string sSQLSet = null;
-            string sSQLMask = null;
+            string sViewName = null;
             string sSQLFilter = null;
             string sSQLOrMasks = null;
             string sSQLNewMask = null;
@@ -2273,7 +2273,7 @@ namespace garleRix
             string dtSQL = null;
             String dtWhr = " WHERE";
             string[] sMaskNames;
-            string sPath = null;
+            string sMaskItem = null;
             int iValue = 0;
 
             System.Globalization.CultureInfo cultureProvider = new System.Globalization.CultureInfo("en-US");
@@ -2348,11 +2348,11 @@ namespace garleRix
 
                 try
                 {
-                    sSQLMask = "FullCatalogBySet";
+                    sViewName = "FullCatalogBySet";
                     /******************** ALL sets option */
                     /******************** 2nd querry for latest files in the db */
 
-                    DeleteQuery(sSQLMask);
+                    DeleteQuery(sViewName);
 
                     try
                     {
@@ -2488,9 +2488,9 @@ namespace garleRix
                             try
                             {
                                 /******************** 2nd querry for latest files in the db */
-                                sSQLMask = "FullCatalogLatest";
+                                sViewName = "FullCatalogLatest";
 
-                                DeleteQuery(sSQLMask);
+                                DeleteQuery(sViewName);
                                 // Min and Max replace Access First(). Restore is grouped rather
                                 // than aggregated, so a name with both flag values yields two
                                 // rows.
@@ -2571,10 +2571,10 @@ namespace garleRix
                                 }
                                 // latest files for all dates
                                 sSQL = sSQL + "GROUP BY FullCatalog.OrigName, FullCatalog.[Restore]";
-                                Manager.WriteLog("QUERY 5 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
+                                Manager.WriteLog("QUERY 5 - CREATE VIEW " + sViewName + " AS " + sSQL);
                                 using (sqlconn = new SqlConnection(_ConnString))
                                 {
-                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sViewName + " AS " + sSQL, sqlconn);
                                     sqlconn.Open();
                                     sqlcmd.CommandTimeout = 0;
                                     sqlcmd.ExecuteNonQuery();
@@ -2592,8 +2592,8 @@ namespace garleRix
 
                         {
                             /******************** 1st querry for latest files in the db */
-                            sSQLMask = "FullCatalogBySet";
-                            DeleteQuery(sSQLMask);
+                            sViewName = "FullCatalogBySet";
+                            DeleteQuery(sViewName);
 
                             //** -------------------- FullCatalogBySet START -------------------- **//
                             sSQL = "SELECT FullCatalog.ID, FullCatalog.DateStamp, FullCatalog.SetNameID, FullCatalog.Extension, FullCatalog.[File], FullCatalog.[Restore], FullCatalog.Status, FullCatalog.Attributes, FullCatalog.Filename, FullCatalog.StoreMethod, FullCatalog.StoreName, FullCatalog.LPathID, FullCatalog.OrigSize, FullCatalog.PrepSize, FullCatalog.TrfResult, FullCatalog.PrepResult, FullCatalog.Patch, FullCatalog.FullPFolder, FullCatalog.OrigName, SetNames.Name AS SetName, FullCatalog.SubFolder, FullCatalog.EncryptMethod, FullCatalog.Plugin, FullCatalog.ModifiedDate, FullCatalog.PatchName, FullCatalog.DependentFolder, FullCatalog.BackupLocation , FullCatalog.FileIndex FROM SetNames INNER JOIN FullCatalog ON SetNames.ID = FullCatalog.SetNameID;";
@@ -2673,10 +2673,10 @@ namespace garleRix
                             //*** Create FullCatalogBySet ***
                             try
                             {
-                                Manager.WriteLog("QUERY 6 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
+                                Manager.WriteLog("QUERY 6 - CREATE VIEW " + sViewName + " AS " + sSQL);
                                 using (sqlconn = new SqlConnection(_ConnString))
                                 {
-                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sViewName + " AS " + sSQL, sqlconn);
                                     sqlconn.Open();
                                     sqlcmd.CommandTimeout = 0;
                                     sqlcmd.ExecuteNonQuery();
@@ -2693,8 +2693,8 @@ namespace garleRix
 
                             // Create/Recreate FullCatalogLatestBySet
                             /******************** 2nd querry for latest files in the db */
-                            sSQLMask = "FullCatalogLatestBySet";
-                            DeleteQuery(sSQLMask);
+                            sViewName = "FullCatalogLatestBySet";
+                            DeleteQuery(sViewName);
                             // SQL Server has no First(), so the latest row per name is chosen with
                             // "ID IN (SELECT Max(ID) ... GROUP BY OrigName)".
                             sSQL = "SELECT FullCatalogBySet.OrigName, FullCatalogBySet.DateStamp, FullCatalogBySet.ID, FullCatalogBySet.SetNameID, FullCatalogBySet.Extension, FullCatalogBySet.OrigSize, FullCatalogBySet.[File], FullCatalogBySet.PrepSize, FullCatalogBySet.[Restore], FullCatalogBySet.[Status], FullCatalogBySet.Attributes, FullCatalogBySet.[Filename], FullCatalogBySet.StoreMethod, FullCatalogBySet.StoreName, FullCatalogBySet.LPathID, FullCatalogBySet.SetName, FullCatalogBySet.FullPFolder, FullCatalogBySet.Plugin, FullCatalogBySet.PatchName, FullCatalogBySet.DependentFolder, FullCatalogBySet.Patch, FullCatalogBySet.SubFolder, FullCatalogBySet.EncryptMethod, FullCatalogBySet.FileIndex FROM FullCatalogBySet WHERE FullCatalogBySet.[Status] = 2 AND FullCatalogBySet.[ID] IN (SELECT Max([ID]) FROM FullCatalogBySet GROUP BY OrigName) ";
@@ -2702,13 +2702,13 @@ namespace garleRix
                             //*** Create FullCatalogLatestBySet ***
 
                             /*******************/
-                            sSQLMask = "FullCatalogLatestBySet";
+                            sViewName = "FullCatalogLatestBySet";
                             try
                             {
-                                Manager.WriteLog("QUERY 7 - CREATE VIEW " + sSQLMask + " AS " + sSQL);
+                                Manager.WriteLog("QUERY 7 - CREATE VIEW " + sViewName + " AS " + sSQL);
                                 using (sqlconn = new SqlConnection(_ConnString))
                                 {
-                                    sqlcmd = new SqlCommand("CREATE VIEW " + sSQLMask + " AS " + sSQL, sqlconn);
+                                    sqlcmd = new SqlCommand("CREATE VIEW " + sViewName + " AS " + sSQL, sqlconn);
                                     sqlconn.Open();
                                     sqlcmd.CommandTimeout = 0;
                                     sqlcmd.ExecuteNonQuery();
@@ -2727,7 +2727,7 @@ namespace garleRix
                     }
                     else   // All Files
                     {
-                        sSQLMask = "FullCatalog";
+                        sViewName = "FullCatalog";
                         if (!bAllDate)
                         {
                             if (sDateSearch == "Before Date")
@@ -2775,11 +2775,11 @@ namespace garleRix
                         // BackupLocation - End
                     }
                     if (lngSetID != 0)
-                        sSQLSet = "(" + sSQLMask + ".SetNameID = " + lngSetID + ")";
+                        sSQLSet = "(" + sViewName + ".SetNameID = " + lngSetID + ")";
                     else
                         sSQLSet = null;
 
-                    if (sSQLExt != null) sSQLExt = "(" + sSQLMask + ".Extension " + sSQLExt + ")";
+                    if (sSQLExt != null) sSQLExt = "(" + sViewName + ".Extension " + sSQLExt + ")";
 
                     //*** maskname       ***
                     sMaskNames = sMask.Split(new char[] { ';' });
@@ -2787,17 +2787,17 @@ namespace garleRix
                     for (iValue = 0; iValue < sMaskNames.Length; iValue++)
                     {
                         sSQLNewMask = "";
-                        sPath = sMaskNames[iValue];
-                        sPath = sPath.Replace("'", "''");
+                        sMaskItem = sMaskNames[iValue];
+                        sMaskItem = sMaskItem.Replace("'", "''");
 
-                        if (sPath == "" || sPath == "*.*" || sPath == "*")
+                        if (sMaskItem == "" || sMaskItem == "*.*" || sMaskItem == "*")
                         {
                         }
                         else
                         {
-                            if (sPath.IndexOf('*') >= 0)
+                            if (sMaskItem.IndexOf('*') >= 0)
                             {
-                                sSQLNewMask = sPath.Trim().Replace("*", "%");
+                                sSQLNewMask = sMaskItem.Trim().Replace("*", "%");
 
                                 if (sSQLOrMasks != null) sSQLOrMasks = sSQLOrMasks + " OR ";
 
@@ -2806,7 +2806,7 @@ namespace garleRix
                                     if (!sSQLNewMask.StartsWith("%")) sSQLNewMask = "%" + sSQLNewMask;
                                     if (!sSQLNewMask.EndsWith("%")) sSQLNewMask = sSQLNewMask + "%";
 
-                                    sSQLOrMasks = sSQLOrMasks + " (" + sSQLMask + ".OrigName Like '" + sSQLNewMask +
+                                    sSQLOrMasks = sSQLOrMasks + " (" + sViewName + ".OrigName Like '" + sSQLNewMask +
                                         "')";
                                 }
                                 else
@@ -2819,14 +2819,14 @@ namespace garleRix
                                     // The substring starts just after FileIndex and is long enough
                                     // to reach the end of OrigName. This is the SQL Server form of
                                     // the Access MID call.
-                                    sSQLOrMasks = sSQLOrMasks + " ((SUBSTRING(" + sSQLMask + ".OrigName, " + sSQLMask +
-                                        ".FileIndex + 2, len(" + sSQLMask + ".OrigName) - " + sSQLMask +
+                                    sSQLOrMasks = sSQLOrMasks + " ((SUBSTRING(" + sViewName + ".OrigName, " + sViewName +
+                                        ".FileIndex + 2, len(" + sViewName + ".OrigName) - " + sViewName +
                                         ".FileIndex)) Like '" + sSQLNewMask + "') ";
                                 }
                             }
                             else
                             {
-                                if (string.IsNullOrEmpty(sSQLNewMask)) sSQLNewMask = sPath.Trim();
+                                if (string.IsNullOrEmpty(sSQLNewMask)) sSQLNewMask = sMaskItem.Trim();
 
                                 if (sSQLOrMasks != null) sSQLOrMasks = sSQLOrMasks + " OR ";
                                 if (!sSQLNewMask.Contains("."))
@@ -2834,9 +2834,9 @@ namespace garleRix
                                     if (!sSQLNewMask.StartsWith("%")) sSQLNewMask = "%" + sSQLNewMask;
                                     if (!sSQLNewMask.EndsWith("%")) sSQLNewMask = sSQLNewMask + "%";
 
-                                    // The pattern here is built from the quote-escaped sPath, not
+                                    // The pattern here is built from the quote-escaped sMaskItem, not
                                     // from sSQLNewMask.
-                                    sSQLOrMasks = sSQLOrMasks + " (" + sSQLMask + ".OrigName Like '%" + sPath + "%')";
+                                    sSQLOrMasks = sSQLOrMasks + " (" + sViewName + ".OrigName Like '%" + sMaskItem + "%')";
                                 }
                                 else
                                 {
@@ -2846,8 +2846,8 @@ namespace garleRix
                                         sSQLNewMask = sSQLNewMask.Replace(".", "%.");
                                     }
 
-                                    sSQLOrMasks = sSQLOrMasks + " ((SUBSTRING(" + sSQLMask + ".OrigName, " + sSQLMask +
-                                        ".FileIndex + 2, len(" + sSQLMask + ".OrigName) - " + sSQLMask +
+                                    sSQLOrMasks = sSQLOrMasks + " ((SUBSTRING(" + sViewName + ".OrigName, " + sViewName +
+                                        ".FileIndex + 2, len(" + sViewName + ".OrigName) - " + sViewName +
                                         ".FileIndex)) Like '" + sSQLNewMask + "') ";
                                 }
                             }
@@ -2856,7 +2856,7 @@ namespace garleRix
 
                     if (sSQLOrMasks != null) sSQLOrMasks = "(" + sSQLOrMasks + ")";
 
-                    sSQLFilter = "(" + sSQLMask + ".Status = 2) AND (" + sSQLMask + ".Filename IS NOT NULL)";
+                    sSQLFilter = "(" + sViewName + ".Status = 2) AND (" + sViewName + ".Filename IS NOT NULL)";
 
                     // Update Stats in Catalog
                     if (Manager.IsRestoreAll && !Manager.IsResumeRestoreAll)
@@ -2868,7 +2868,7 @@ namespace garleRix
                             if (lngSetID == 0)
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
-                                sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask;
+                                sNewSQL = sNewSQL + sViewName + ".[ID] from " + sViewName;
                                 if (sSQLOrMasks == null)
                                     sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                                 else
@@ -2879,7 +2879,7 @@ namespace garleRix
                             else
                             {
                                 sNewSQL = "Update [Catalog] Set [Restore] = -1 Where [ID] In (SELECT ";
-                                sNewSQL = sNewSQL + sSQLMask + ".[ID] from " + sSQLMask + " WHERE (";
+                                sNewSQL = sNewSQL + sViewName + ".[ID] from " + sViewName + " WHERE (";
                                 if (sSQLSet != null) sNewSQL += sSQLSet;
                                 if (sSQLExt != null) sNewSQL = sNewSQL + " AND " + sSQLExt;
                                 if (sSQLOrMasks != null) sNewSQL = sNewSQL + " AND " + sSQLOrMasks;
@@ -2960,7 +2960,7 @@ namespace garleRix
                             }
                         }
 
-                        sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask;
+                        sNewSQL = sNewSQL + sViewName + ".* from " + sViewName;
                         if (sSQLOrMasks == null)
                             sNewSQL = sNewSQL + " WHERE " + sSQLFilter;
                         else
@@ -2981,7 +2981,7 @@ namespace garleRix
                                 sNewSQL = sNewSQL + "TOP " + strBatchSize + " ";
                             }
                         }
-                        sNewSQL = sNewSQL + sSQLMask + ".* from " + sSQLMask + " WHERE (";
+                        sNewSQL = sNewSQL + sViewName + ".* from " + sViewName + " WHERE (";
                         if (sSQLSet != null) sNewSQL += sSQLSet;
                         if (sSQLExt != null) sNewSQL = sNewSQL + " AND " + sSQLExt;
                         if (sSQLOrMasks != null) sNewSQL = sNewSQL + " AND " + sSQLOrMasks;
@@ -3011,55 +3011,55 @@ namespace garleRix
                                 // TOP is stripped so the cut-off walk counts every matching row,
                                 // in the same ID-descending order as the final query.
                                 sBatchSQL = sBatchSQL.Replace("TOP " + strBatchSize, "");
-                                sBatchSQL = sBatchSQL + " ORDER BY " + sSQLMask + ".ID DESC";
-                                DataTable dtLPaths = new DataTable();
-                                dtLPaths = get_Data(sBatchSQL);
-                                if (dtLPaths != null)
+                                sBatchSQL = sBatchSQL + " ORDER BY " + sViewName + ".ID DESC";
+                                DataTable dtBatchRows = new DataTable();
+                                dtBatchRows = get_Data(sBatchSQL);
+                                if (dtBatchRows != null)
                                 {
-                                    if (dtLPaths.Rows.Count > 0)
+                                    if (dtBatchRows.Rows.Count > 0)
                                     {
-                                        double iLPath = 0;
-                                        for (int i = 0; i < dtLPaths.Rows.Count; i++)
+                                        double dblRowNo = 0;
+                                        for (int i = 0; i < dtBatchRows.Rows.Count; i++)
                                         {
-                                            iLPath += 1;
-                                            dblBatchWhere = Convert.ToInt64(dtLPaths.Rows[i]["ID"].ToString());
+                                            dblRowNo += 1;
+                                            dblBatchWhere = Convert.ToInt64(dtBatchRows.Rows[i]["ID"].ToString());
                                             // Same cut-off rule as the Access path. For example,
                                             // BatchSize 200 and "Batch 2" stop at the 200th row,
                                             // so batch 2 starts below that row's ID.
-                                            if (iLPath == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
+                                            if (dblRowNo == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
                                             {
-                                                iLPath = 0;
+                                                dblRowNo = 0;
                                                 break;
                                             }
                                         }
                                     }
                                 }
-                                dtLPaths = null;
+                                dtBatchRows = null;
                             }
                             if (Manager.IsRestoreAll)
                             {
-                                sNewSQL = sNewSQL + " AND " + sSQLMask + ".[Restore] = 1";
+                                sNewSQL = sNewSQL + " AND " + sViewName + ".[Restore] = 1";
                             }
                             if (dblBatchWhere > 0)
                             {
                                 if (!string.IsNullOrEmpty(strBatchSize))
                                 {
-                                    sNewSQL = sNewSQL + " AND (" + sSQLMask + ".ID < " + dblBatchWhere.ToString() + ")";
+                                    sNewSQL = sNewSQL + " AND (" + sViewName + ".ID < " + dblBatchWhere.ToString() + ")";
                                 }
                             }
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".ID DESC";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".ID DESC";
                         }
                     }
                     else
                     {
                         if (Manager.IsRestoreAll)
                         {
-                            sNewSQL = sNewSQL + " AND " + sSQLMask + ".[Restore] = 1";
+                            sNewSQL = sNewSQL + " AND " + sViewName + ".[Restore] = 1";
                         }
                         if (Manager.IsRestoreAll)
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".ID DESC";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".ID DESC";
                         else
-                            sNewSQL = sNewSQL + " ORDER BY " + sSQLMask + ".OrigName ";
+                            sNewSQL = sNewSQL + " ORDER BY " + sViewName + ".OrigName ";
                     }
                     try
                     {
