@@ -168,14 +168,14 @@ namespace garleRix
                     // The temp folder must not lie inside the current user's profile. When
                     // USERPROFILE is unset or empty, this check is skipped and any non-blank path
                     // is accepted.
-                    string CurrentUser = System.Environment.GetEnvironmentVariable("USERPROFILE");
+                    string strUserProfile = System.Environment.GetEnvironmentVariable("USERPROFILE");
 
-                    if (!string.IsNullOrEmpty(CurrentUser) && !string.IsNullOrEmpty(txtTempLocation.Text.Trim()))
+                    if (!string.IsNullOrEmpty(strUserProfile) && !string.IsNullOrEmpty(txtTempLocation.Text.Trim()))
                     {
                         // This is a plain substring test that ignores case, as Windows paths do.
                         // For example, with USERPROFILE "C:\Users\op", the path "c:\users\OP\tmp"
                         // is rejected, and so is any path that contains that text anywhere.
-                        if (txtTempLocation.Text.Trim().IndexOf(CurrentUser, StringComparison.OrdinalIgnoreCase) >= 0)
+                        if (txtTempLocation.Text.Trim().IndexOf(strUserProfile, StringComparison.OrdinalIgnoreCase) >= 0)
                         {
                             MessageBox.Show("Please choose a valid Temp Location", "Temp Location", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             // The rejected path is cleared, so the next OK click fails the blank
@@ -252,11 +252,11 @@ namespace garleRix
                 {
                     if ((!string.IsNullOrEmpty(txtTempLocation.Text.Trim())))
                     {
-                        string CurrentUser = System.Environment.GetEnvironmentVariable("USERPROFILE");
+                        string strUserProfile = System.Environment.GetEnvironmentVariable("USERPROFILE");
 
-                        if (!string.IsNullOrEmpty(CurrentUser) && !string.IsNullOrEmpty(txtTempLocation.Text.Trim()))
+                        if (!string.IsNullOrEmpty(strUserProfile) && !string.IsNullOrEmpty(txtTempLocation.Text.Trim()))
                         {
-                            if (txtTempLocation.Text.Trim().Contains(CurrentUser))
+                            if (txtTempLocation.Text.Trim().Contains(strUserProfile))
                             {
                                 MessageBox.Show("Please choose a valid Temp Location", "Temp Location", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 txtTempLocation.Text = "";

@@ -50,9 +50,9 @@ namespace garleRix
 		{
             try
             {
-                string storedProcName = "RBBACKUP";
+                string strDatabaseName = "RBBACKUP";
                 // With the defaults this yields: Please wait "RBBACKUP" Database is Restoring...
-                lblStatus.Text = getcultureText(rbManager.langfile, "DR", "sMsg130", "Please wait") + " " + '"' + storedProcName + '"' + " " + getcultureText(rbManager.langfile, "DR", "sMsg131", "Database is Restoring...");
+                lblStatus.Text = getcultureText(rbManager.langfile, "DR", "sMsg130", "Please wait") + " " + '"' + strDatabaseName + '"' + " " + getcultureText(rbManager.langfile, "DR", "sMsg131", "Database is Restoring...");
                 ControlStyle();
             }
             catch (Exception Ex)

@@ -49,7 +49,7 @@ namespace garleRix
 		private static string sUserRootFolder=null;
 		private static bool bLocalRestore=false;
 		private static bool bDeleteZipFile=true;
-		static cCryptoSys LibServerObj = new cCryptoSys();
+		static cCryptoSys oCryptoSys = new cCryptoSys();
 
 		static string sDevLog="FALSE";
 		public static int numberofclicks=0;
@@ -248,13 +248,13 @@ namespace garleRix
 			int i;
 			string tempStr="";
 			tempStr = sIn;
-			string sXCBakUrl = tempStr;
-			int iXCBakLength = sXCBakUrl.Length - 1;
+			string sFileName = tempStr;
+			int iXCBakLength = sFileName.Length - 1;
 			for (i = iXCBakLength; i >= 1; --i)
 			{
-				if (sXCBakUrl.Substring(i, 1) == ".")
+				if (sFileName.Substring(i, 1) == ".")
 				{
-					tempStr = sXCBakUrl.Substring(0,i);
+					tempStr = sFileName.Substring(0,i);
 					break;
 				}
 			}
@@ -267,13 +267,13 @@ namespace garleRix
 			string tempStr="";
 			string tempStr2="";
 			tempStr = strIn;
-			string sXCBakUrl = tempStr;
-			int iXCBakLength = sXCBakUrl.Length - 1;
+			string strPath = tempStr;
+			int iXCBakLength = strPath.Length - 1;
 			for (int i = iXCBakLength; i > 0; --i)
 			{
-				if (sXCBakUrl.Substring(i, 1) == "/")
+				if (strPath.Substring(i, 1) == "/")
 				{
-					tempStr2 = sXCBakUrl.Substring(1, i-1);
+					tempStr2 = strPath.Substring(1, i-1);
 					break;
 				}
 			}
@@ -669,8 +669,8 @@ namespace garleRix
 		{
 			FileInfo oFileInfo;
 			string keyError = null;
-			bool intres = false;
-			short param2Test;
+			bool bFailed = false;
+			short iCipherMethod;
 			string sKey2 = null;
 			bool paramTrue = true;
 			bool bRes = false;
@@ -720,10 +720,10 @@ namespace garleRix
 								}
 								else
 								{
-									sKey2 = LibServerObj.HexToString(ref sKey);
-									strOrgtemp=LibServerObj.HexToString(ref strOrgtemp);
+									sKey2 = oCryptoSys.HexToString(ref sKey);
+									strOrgtemp=oCryptoSys.HexToString(ref strOrgtemp);
 								}
-								int lngRet = LibServerObj.DecryptFile(EncryptFN, DestFN, sKey2, ref keyError);
+								int lngRet = oCryptoSys.DecryptFile(EncryptFN, DestFN, sKey2, ref keyError);
 
 								if (lngRet == 0)
 								{
@@ -752,17 +752,17 @@ namespace garleRix
 							}
 							break;
 						default:
-							param2Test = Convert.ToInt16(iEncryptMethod - 2);
+							iCipherMethod = Convert.ToInt16(iEncryptMethod - 2);
 							if (bTextKey)
 							{
-								string templogstr = CheckandAddKeyLength(sKey, iEncryptMethod);
-								sKey2 = LibServerObj.StringToHex(ref templogstr);
+								string strPaddedKey = CheckandAddKeyLength(sKey, iEncryptMethod);
+								sKey2 = oCryptoSys.StringToHex(ref strPaddedKey);
 								WriteLog("strConvKey - ********",0);
 								strOrgtemp = CheckandAddKeyLength(strOrgtemp, iEncryptMethod);
 								WriteLog("strNewOrgKey - ********",0);
 								string strTemp="";
 								strTemp = strOrgtemp.Replace(strOrgKey, "");
-								strOrgtemp = LibServerObj.StringToHex(ref sKey);
+								strOrgtemp = oCryptoSys.StringToHex(ref sKey);
 								for(int i = 0; i < strTemp.Length; i++ )
 								{
 									strOrgtemp = strOrgtemp +  "DB";
@@ -778,22 +778,22 @@ namespace garleRix
 							{
 								if(Manager.bsDRLog)
 								{
-									WriteLog("iEncryptMethod - "+param2Test.ToString(), 0);
+									WriteLog("iEncryptMethod - "+iCipherMethod.ToString(), 0);
 									WriteLog("EncryptFN - "+EncryptFN.ToString(), 0);
 									WriteLog("DestFN - "+DestFN.ToString(), 0);
 									WriteLog("strOrgKey - ********", 0);
 									WriteLog("strTempKey - ********", 0);
 									WriteLog("strNewOrgKey - ********", 0);
 								}
-								intres = LibServerObj.DecryptFile(ref param2Test, ref EncryptFN, ref DestFN, ref paramTrue, ref sKey2, ref paramTrue);
-								if (!intres)
+								bFailed = oCryptoSys.DecryptFile(ref iCipherMethod, ref EncryptFN, ref DestFN, ref paramTrue, ref sKey2, ref paramTrue);
+								if (!bFailed)
 								{
 									bRes = true;
 								}
 								else
 								{
-									intres =  LibServerObj.DecryptFile(ref param2Test, ref EncryptFN, ref DestFN, ref paramTrue, ref strOrgtemp, ref paramTrue);
-									if (!intres)
+									bFailed =  oCryptoSys.DecryptFile(ref iCipherMethod, ref EncryptFN, ref DestFN, ref paramTrue, ref strOrgtemp, ref paramTrue);
+									if (!bFailed)
 									{
 										bRes = true;
 									}
@@ -899,8 +899,8 @@ namespace garleRix
 						}
 						WriteLog("DecryptFile() --> Process.End()...", 0);
 						Thread.Sleep(1000);
-						bool threadwait_sd=true;
-						while(threadwait_sd)
+						bool bWaiting=true;
+						while(bWaiting)
 						{
 							Thread.Sleep(1000);
 							string strRestoreStatus="";
@@ -909,9 +909,9 @@ namespace garleRix
 								strRestoreStatus = myIniFile.IniReadValue("Restore", "Status");
 							}
 							if ((strRestoreStatus.ToLower() != "running") )
-								threadwait_sd=false;
+								bWaiting=false;
 							else
-								threadwait_sd=true;
+								bWaiting=true;
 
 							if ((strRestoreStatus.ToLower() == "completed") || ((strRestoreStatus.ToLower()=="success")))
 								strRestoreStatus="True";
@@ -920,7 +920,7 @@ namespace garleRix
 							else
 								strRestoreStatus="False";
 
-							if(!threadwait_sd)
+							if(!bWaiting)
 							{
 								if (strRestoreStatus == "True")
 									bRes=true;
@@ -1026,21 +1026,21 @@ namespace garleRix
 
 			object oVal;
 			bool bRedirectPath=false;
-			ArrayList a1=new ArrayList();
+			ArrayList alBackupFiles=new ArrayList();
 			if (sPatchDBPath =="")
 			{
-				a1.Add(sBaseDBPath);
+				alBackupFiles.Add(sBaseDBPath);
 			}
 			else
 			{
-				a1.Add(sBaseDBPath);
-				a1.Add(sPatchDBPath);
+				alBackupFiles.Add(sBaseDBPath);
+				alBackupFiles.Add(sPatchDBPath);
 			}
 
 			string strFile = null;
 			if (sPatchDBPath == "")
 			{
-				strFile = a1[0].ToString();
+				strFile = alBackupFiles[0].ToString();
 			}
 			else
 			{
@@ -1090,11 +1090,11 @@ namespace garleRix
 					{
 						WriteLog("sSQLOrgPath : "+strSQLOrgPath, 0);
 					}
-					string txtdrive=null;
+					string strDrive=null;
 					if (strSQLOrgPath.Length>3)
-						txtdrive=strSQLOrgPath.Substring(0,3);
+						strDrive=strSQLOrgPath.Substring(0,3);
 
-					if (txtdrive ==null || !System.IO.Directory.Exists( txtdrive))
+					if (strDrive ==null || !System.IO.Directory.Exists( strDrive))
 					{
 						bRedirectPath=false;
 						try
@@ -1170,8 +1170,8 @@ namespace garleRix
 						if (sPatchDBPath != "")
 						{
 							strFilePath = new string[3];
-							for (int i = 0; i < a1.Count; i++)
-							strFilePath.SetValue(a1[i].ToString(), i + 1);
+							for (int i = 0; i < alBackupFiles.Count; i++)
+							strFilePath.SetValue(alBackupFiles[i].ToString(), i + 1);
 						}
 						else
 						{
