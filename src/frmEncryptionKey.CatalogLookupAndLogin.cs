@@ -57,7 +57,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message.ToString());
+                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message);
             }
             return strLatestFolder;
         }
@@ -112,7 +112,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message.ToString());
+                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message);
             }
             return strLatestFolder;
         }
@@ -229,7 +229,7 @@ namespace garleRix
             }
             catch (Exception e)
             {
-                rbManager.WriteLog("Error in reading OverrideDR.INI(). Err : " + e.Message.ToString());
+                rbManager.WriteLog("Error in reading OverrideDR.INI(). Err : " + e.Message);
                 return false;
             }
         }
@@ -278,7 +278,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message.ToString());
+                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message);
             }
             return strLatestFolder;
         }
@@ -328,7 +328,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message.ToString());
+                rbManager.WriteLog("Error in retrieving latest folder, Error: " + ex.Message);
             }
             return strLatestFolder;
         }
@@ -372,7 +372,7 @@ namespace garleRix
                 // Any failure during decryption gives "" rather than null, so callers can test for
                 // an empty result.
                 sRet = "";
-                rbManager.WriteLog("Error in DxStringEncrypt() - " + ex.Message.ToString());
+                rbManager.WriteLog("Error in DxStringEncrypt() - " + ex.Message);
             }
 
             return sRet;
@@ -423,7 +423,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Error in CheckandAddKeyLength()..." + ex.Message.ToString());
+                rbManager.WriteLog("Error in CheckandAddKeyLength()..." + ex.Message);
             }
 
             return sReturn;
@@ -448,7 +448,7 @@ namespace garleRix
             }
             catch (Exception e)
             {
-                rbManager.WriteLog("Error in WriteRegistry() - " + e.Message.ToString());
+                rbManager.WriteLog("Error in WriteRegistry() - " + e.Message);
             }
         }
         /// <summary>
@@ -469,7 +469,7 @@ namespace garleRix
             }
             catch (Exception e)
             {
-                rbManager.WriteLog("Error in WriteRegistry() - " + e.Message.ToString());
+                rbManager.WriteLog("Error in WriteRegistry() - " + e.Message);
             }
         }
         /// <summary>
@@ -652,7 +652,7 @@ namespace garleRix
                                 dt.Rows.Add(valuename, sSName + @"\" + valuename);
                             if (Manager.bsDRLog)
                             {
-                                rbManager.WriteLog("processValueNames(). --> valuename : " + valuename.ToString());
+                                rbManager.WriteLog("processValueNames(). --> valuename : " + valuename);
                             }
                         }
                     }
@@ -674,7 +674,7 @@ namespace garleRix
                                 dt.Rows.Add(valuename, sSName + @"\" + valuename);
                             if (Manager.bsDRLog)
                             {
-                                rbManager.WriteLog("processValueNames(). --> valuename : " + valuename.ToString());
+                                rbManager.WriteLog("processValueNames(). --> valuename : " + valuename);
                             }
                         }
                     }
@@ -995,7 +995,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("DoLogin() - " + ex.Message.ToString());
+                rbManager.WriteLog("DoLogin() - " + ex.Message);
             }
 
             if (LoginPassed)

@@ -311,7 +311,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Excp(Get_DBType_DR) => Ex : " + ex.Message.ToString(), 0);
+                rbManager.WriteLog("Excp(Get_DBType_DR) => Ex : " + ex.Message, 0);
             }
         }
         #endregion "DIU37 methods"
@@ -587,22 +587,22 @@ namespace garleRix
         /// </summary>
         private void zEvents_ByteProgression(object source, Xceed.FileSystem.ByteProgressionEventArgs e)
         {
-            string sUserData = ((Xceed.FileSystem.FileSystemEventArgs)e).UserData.ToString();
+            string sUserData = e.UserData.ToString();
             if (sUserData != "" && sUserData != null)
             {
-                bool bBaseExists = Convert.ToBoolean(((Xceed.FileSystem.FileSystemEventArgs)e).UserData);
+                bool bBaseExists = Convert.ToBoolean(e.UserData);
             }
         }
 
         private void zEvents_ItemProgression(object source, Xceed.FileSystem.ItemProgressionEventArgs e)
         {
-            bool bBaseExists = Convert.ToBoolean(((Xceed.FileSystem.FileSystemEventArgs)e).UserData);
+            bool bBaseExists = Convert.ToBoolean(e.UserData);
         }
 
         private void zEvents_ItemException(object source, Xceed.FileSystem.ItemExceptionEventArgs e)
         {
             // Picks the log wording based on whether the failing item was a base file.
-            bool bBaseExists = Convert.ToBoolean(((Xceed.FileSystem.FileSystemEventArgs)e).UserData);
+            bool bBaseExists = Convert.ToBoolean(e.UserData);
             if (bBaseExists)
             {
                 rbManager.WriteLog("Error in Decompressing Base File, Error Info: " + e.Exception.Message, 0);

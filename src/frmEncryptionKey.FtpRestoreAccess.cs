@@ -314,7 +314,7 @@ namespace garleRix
                                         rbManager.WriteLog("Decompressing Catalog...");
                                         if (Manager.bsDRLog)
                                         {
-                                            rbManager.WriteLog("Patch : strDecryptedFile : " + strDecryptedFile.ToString());
+                                            rbManager.WriteLog("Patch : strDecryptedFile : " + strDecryptedFile);
                                         }
                                         // The last argument is false for the latest catalog and
                                         // true for the base catalog further below. These two calls
@@ -522,7 +522,7 @@ namespace garleRix
             catch (Exception Ex)
             {
                 strreturn = "Error";
-                rbManager.WriteLog("Error in DoDisaster_Access() - " + Ex.Message.ToString());
+                rbManager.WriteLog("Error in DoDisaster_Access() - " + Ex.Message);
                 MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + Ex.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 ShowDisplay(true);
             }
@@ -650,7 +650,7 @@ namespace garleRix
                 }
             }
             catch (System.Exception excep) {
-                rbManager.WriteLog("DoLogin() - " + excep.Message.ToString());
+                rbManager.WriteLog("DoLogin() - " + excep.Message);
             }
             if (bConnect) {
                 rbManager.WriteLog("Connected to server");
@@ -775,7 +775,7 @@ namespace garleRix
                                         {
                                             foreach (Dart.PowerTCP.Ftp.ListEntry CurrentFTPEntry in lstEntries)
                                             {
-                                                CurFtpli = (Dart.PowerTCP.Ftp.ListEntry)CurrentFTPEntry;
+                                                CurFtpli = CurrentFTPEntry;
                                                 // A timestamp containing a colon is treated as "Mon
                                                 // dd hh:mm" with no year, so the current year is
                                                 // inserted. For example, "Mar 05 14:30" becomes "Mar
@@ -842,7 +842,7 @@ namespace garleRix
                                     {
                                         foreach (Dart.PowerTCP.Ftp.ListEntry CurrentFTPEntry in lstEntries)
                                         {
-                                            CurFtpli = (Dart.PowerTCP.Ftp.ListEntry)CurrentFTPEntry;
+                                            CurFtpli = CurrentFTPEntry;
                                             if (CurFtpli.TimeStamp == "")
                                                 dtMDB = DateTime.MinValue;
                                             else

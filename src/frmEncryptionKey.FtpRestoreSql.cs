@@ -252,7 +252,7 @@ namespace garleRix
                                     rbManager.WriteLog("Decompressing Catalog...", 0);
                                     if (Manager.bsDRLog)
                                     {
-                                        rbManager.WriteLog("Patch : strDecryptedFile : " + sDecryptedFile.ToString(), 0);
+                                        rbManager.WriteLog("Patch : strDecryptedFile : " + sDecryptedFile, 0);
 
                                     }
                                     bCopy = DecompressFileDR(sDecryptedFile, sDecompressedFile, sEncrypKey, chkTextKey, false);
@@ -551,7 +551,7 @@ namespace garleRix
                 // Any exception anywhere in the sequence ends in "Error". Progress is still
                 // completed below.
                 Rtn = "Error";
-                rbManager.WriteLog("Error in DoDisaster_SQL() - " + ex.Message.ToString(), 0);
+                rbManager.WriteLog("Error in DoDisaster_SQL() - " + ex.Message, 0);
                 MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + ex.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 ShowDisplay(true);
             }

@@ -62,7 +62,7 @@ namespace garleRix
                         
                         if (Manager.bsDRLog)
                         {
-                            rbManager.WriteLog("strEndChars : " + sEndChars.ToString(), 0);
+                            rbManager.WriteLog("strEndChars : " + sEndChars, 0);
                         }
 
                         ftpResponse=ftpClient.RawConnect(strURL, intPort);
@@ -136,7 +136,7 @@ namespace garleRix
                                 }
                                 if (Manager.bsDRLog)
                                 {
-                                    rbManager.WriteLog("strVal : " + sResqBuffer.ToString(), 0);
+                                    rbManager.WriteLog("strVal : " + sResqBuffer, 0);
                                 }
 
                                 encrypKey = Convert.ToInt64(sResqBuffer);
@@ -154,7 +154,7 @@ namespace garleRix
 
                                 string getPath = fldrBrowserDlg.SelectedPath;
 
-                                rbManager.WriteLog("strFil : " + getPath.ToString(), 0);
+                                rbManager.WriteLog("strFil : " + getPath, 0);
 
                                 string appPath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
 
@@ -187,7 +187,7 @@ namespace garleRix
                                 }                             
                                 if (Manager.bsDRLog)
                                 {
-                                    rbManager.WriteLog("appPath. : " + appPath.ToString(), 0);
+                                    rbManager.WriteLog("appPath. : " + appPath, 0);
                                 }
                                 if (File.Exists(((rbManager.AppendBS(appPath))) + "Key.ini"))
                                 {
@@ -200,7 +200,7 @@ namespace garleRix
 
                                         if (Manager.bsDRLog)
                                         {
-                                            rbManager.WriteLog("sEncryptedName. : " + sEncryptedName.ToString(), 0);
+                                            rbManager.WriteLog("sEncryptedName. : " + sEncryptedName, 0);
                                         }
 
 
@@ -368,7 +368,7 @@ namespace garleRix
                 sFTPError = ex.Message;
                 rbManager.WriteLog("Error in connecting to server," + ex.Message, 0);
             }
-            if (System.IO.File.Exists(System.IO.Path.Combine((System.AppDomain.CurrentDomain.BaseDirectory.ToString()), "ServerConfig.ini")) == true)
+            if (System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "ServerConfig.ini")) == true)
             {
                 Manager.sCommArg = "Web";
             }

@@ -118,7 +118,7 @@ namespace garleRix
                 // ones left from an earlier run.
                 garleRix.IniFile restoreControlInI = new garleRix.IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini");
                 restoreControlInI.IniWriteValue("Login", "Restart", "True");
-                restoreControlInI.IniWriteValue("Login", "ConfingDBini", Manager.iniConfigDBpath.ToString());
+                restoreControlInI.IniWriteValue("Login", "ConfingDBini", Manager.iniConfigDBpath);
                 // Rewrites the Restart value already set above with the same rule, so Disk, Ser
                 // and Web stay False and any other argument stays True.
                 if (Manager.sCommArg == "Disk")

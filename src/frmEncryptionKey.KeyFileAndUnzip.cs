@@ -158,7 +158,7 @@ namespace garleRix
             catch (System.Exception ex)
             {
                 if (Manager.DevLog.ToUpper() == "TRUE" || Manager.DevLog.ToUpper() == "SREST")
-                    rbManager.WriteLog("Error in DecompressFile() - " + ex.Message.ToString(), 3);
+                    rbManager.WriteLog("Error in DecompressFile() - " + ex.Message, 3);
                 // Any exception outside the inner try blocks fails the decompression too.
                 return false;
             }
@@ -322,7 +322,7 @@ namespace garleRix
             }
             catch (System.Exception ex)
             {
-                rbManager.WriteLog("Error in ReadBaseInfo(). Err-- " + ex.Message.ToString(), 0);
+                rbManager.WriteLog("Error in ReadBaseInfo(). Err-- " + ex.Message, 0);
             }
             return strBaseMDB;
         }
@@ -774,13 +774,13 @@ namespace garleRix
                                 }
                                 catch (System.Exception exKill)
                                 {
-                                    rbManager.WriteLog("Error in kill RBRecovery.exe. Err : " + exKill.Message.ToString(), 0);
+                                    rbManager.WriteLog("Error in kill RBRecovery.exe. Err : " + exKill.Message, 0);
                                 }
                             }
                         }
                         catch (System.Exception ex)
                         {
-                            rbManager.WriteLog("Error in kill rbackup.exe. Err : " + ex.Message.ToString(), 0);
+                            rbManager.WriteLog("Error in kill rbackup.exe. Err : " + ex.Message, 0);
                         }
 
                         MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg59", "Error in reading Key File, Please reinstall the application and try again."), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -846,7 +846,7 @@ namespace garleRix
                         // This message appears only when DR logging is on; otherwise the second
                         // failure is silent.
                         MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg59", "Error in reading Key File, Please reinstall the application and try again."), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        rbManager.WriteLog("Error in ReadKeyFile()... Err -- " + ex1.Message.ToString(), 0);
+                        rbManager.WriteLog("Error in ReadKeyFile()... Err -- " + ex1.Message, 0);
                     }
                 }
             }

@@ -558,7 +558,7 @@ namespace garleRix
 
 			} catch (Exception e) 
 			{ 
-				rbManager.WriteLog("Error in DoServerDisaster() - " + e.Message.ToString(), 0);
+				rbManager.WriteLog("Error in DoServerDisaster() - " + e.Message, 0);
 				MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + e.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				ShowDisplay(true);
 			}

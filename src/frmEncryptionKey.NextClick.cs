@@ -97,7 +97,7 @@ namespace garleRix
 										}
 										catch(Exception Excep)
 										{
-											rbManager.WriteLog("Error in GetPrefrences for Decrypt - " + Excep.Message.ToString(),0);
+											rbManager.WriteLog("Error in GetPrefrences for Decrypt - " + Excep.Message,0);
 										}
 									}
 									
@@ -639,7 +639,7 @@ namespace garleRix
 						} 
 						catch(Exception Excep)
 						{
-							rbManager.WriteLog("btnNext_Click()- " + Excep.Message.ToString(),0);
+							rbManager.WriteLog("btnNext_Click()- " + Excep.Message,0);
 						}
 						
 						if (bCancelled)
@@ -760,7 +760,7 @@ namespace garleRix
 									} 
 									catch(Exception Ex)
 									{
-										rbManager.WriteLog("Error in copying database. Ex : " + Ex.Message.ToString(),0);
+										rbManager.WriteLog("Error in copying database. Ex : " + Ex.Message,0);
 									}
 									
 									ini.IniWriteValue("Login", "DBPath",strRestoredDB);
@@ -833,7 +833,7 @@ namespace garleRix
 											rbManager.WriteLog("STEP 3",0);
 										}
 
-										if (excep.Message.ToString()== "The system cannot find the file specified")
+										if (excep.Message== "The system cannot find the file specified")
 										{
 											if (Manager.bsDRLog) 
 											{
@@ -945,7 +945,7 @@ namespace garleRix
 								// ConfingDBini and RestoreALL values are present.
 								IniFile iniRControl=new IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini");
 								iniRControl.IniWriteValue("Login","Restart","True");
-								iniRControl.IniWriteValue("Login","ConfingDBini", Manager.iniConfigDBpath.ToString());
+								iniRControl.IniWriteValue("Login","ConfingDBini", Manager.iniConfigDBpath);
 
 								string sMessage;
 								sMessage="";
@@ -998,7 +998,7 @@ namespace garleRix
 
 									catch(Exception Excep)
 									{
-										rbManager.WriteLog("Excp(btnNext-Access) - " + Excep.Message.ToString(),0);
+										rbManager.WriteLog("Excp(btnNext-Access) - " + Excep.Message,0);
 									}
 								}
 								else						
@@ -1014,7 +1014,7 @@ namespace garleRix
 									}
 									catch(Exception Excep)
 									{
-										rbManager.WriteLog("Excp(btnNext-SQL) - " + Excep.Message.ToString(),0);
+										rbManager.WriteLog("Excp(btnNext-SQL) - " + Excep.Message,0);
 									}
 								}
 
@@ -1058,12 +1058,12 @@ namespace garleRix
 								}
 							}
 							//Delete frmInstaller.exe.ini
-							if (File.Exists(Manager.AppendBS(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "frmInstaller.ini"))
+							if (File.Exists(Manager.AppendBS(AppDomain.CurrentDomain.BaseDirectory) + "frmInstaller.ini"))
 							{
 								rbManager.WriteLog("Delete frmInstaller.ini",0);
 								// When frmInstaller.ini exists, it is removed and the form closes
 								// without restarting.
-								File.Delete(Manager.AppendBS(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "frmInstaller.ini");
+								File.Delete(Manager.AppendBS(AppDomain.CurrentDomain.BaseDirectory) + "frmInstaller.ini");
 								Close();
 							}
 							else 
@@ -1110,7 +1110,7 @@ namespace garleRix
 			} 
 			catch(Exception Excep)
 			{
-				rbManager.WriteLog("btnNext_Click() - " + Excep.Message.ToString(),0);
+				rbManager.WriteLog("btnNext_Click() - " + Excep.Message,0);
 			}			
 		}	
 		

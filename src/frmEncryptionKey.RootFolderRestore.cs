@@ -368,7 +368,7 @@ namespace garleRix
 				strRestoredDB = "Error";
 				MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + ex.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""),
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
-				rbManager.WriteLog("Error in DoServerDisaster_SQL(): " + ex.Message.ToString(), 0);
+				rbManager.WriteLog("Error in DoServerDisaster_SQL(): " + ex.Message, 0);
 			}
 			// The status form goes away whatever the outcome, also when the restore threw.
 			frm.Dispose();
@@ -655,7 +655,7 @@ namespace garleRix
 			catch (Exception ex)
 			{
 				strRestoredDB = "Error";
-				rbManager.WriteLog("Error in DoServerDisaster_Access(): " + ex.Message.ToString(), 0);
+				rbManager.WriteLog("Error in DoServerDisaster_Access(): " + ex.Message, 0);
 				MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg1", "Error: ") + ex.Message, getcultureText(rbManager.langfile, "DR", "sMsg1", "Error").Trim().Replace(":", ""),
 				MessageBoxButtons.OK, MessageBoxIcon.Error);
 				ShowDisplay(true);

@@ -313,7 +313,7 @@ namespace garleRix
 					}
 					if(Manager.bsDRLog==true)
 					{
-						rbManager.WriteLog("DecompressFileDR() --> strConfigFile - " + strConfigFile.ToString(), 0);
+						rbManager.WriteLog("DecompressFileDR() --> strConfigFile - " + strConfigFile, 0);
 					}
 					if(File.Exists(strConfigFile))
 					{
@@ -331,8 +331,8 @@ namespace garleRix
 						// Restore section.
 						foIniFile.IniWriteValue("Restore", "CompressedFileName", strSource.ToString());
 						foIniFile.IniWriteValue("Restore", "OriginalLocation", Path.GetDirectoryName(strDest).ToString());
-						foIniFile.IniWriteValue("Restore", "EncryptionTextUnSec", strKeyTemp1.ToString());
-						foIniFile.IniWriteValue("Restore", "EncryptionTextOrigKey", sOrigKey.ToString());
+						foIniFile.IniWriteValue("Restore", "EncryptionTextUnSec", strKeyTemp1);
+						foIniFile.IniWriteValue("Restore", "EncryptionTextOrigKey", sOrigKey);
 						foIniFile.IniWriteValue("Restore", "KeyLength", strKeyTemp1.Length.ToString());
 						foIniFile.IniWriteValue("Restore", "rType", "DeCompress");
 					}
@@ -344,8 +344,8 @@ namespace garleRix
 
 						foIniFile.IniWriteValue("Restore", "CompressedFileName", strSource.ToString());
 						foIniFile.IniWriteValue("Restore", "OriginalLocation", Path.GetDirectoryName(strDest).ToString());
-						foIniFile.IniWriteValue("Restore", "EncryptionTextUnSec", strKeyTemp1.ToString());
-						foIniFile.IniWriteValue("Restore", "EncryptionTextOrigKey", sOrigKey.ToString());
+						foIniFile.IniWriteValue("Restore", "EncryptionTextUnSec", strKeyTemp1);
+						foIniFile.IniWriteValue("Restore", "EncryptionTextOrigKey", sOrigKey);
 						foIniFile.IniWriteValue("Restore", "KeyLength", strKeyTemp1.Length.ToString());
 						foIniFile.IniWriteValue("Restore", "rType", "DeCompress");
 
@@ -417,7 +417,7 @@ namespace garleRix
 							sStatus="False";
 
 						rbManager.WriteLog("DecompressFileDR() --> bResul : " + bHelperRunning.ToString(), 0);
-						rbManager.WriteLog("DecompressFileDR() --> sStatus : " + sStatus.ToString(), 0);
+						rbManager.WriteLog("DecompressFileDR() --> sStatus : " + sStatus, 0);
 
 						if(!bHelperRunning)
 						{
@@ -483,7 +483,7 @@ namespace garleRix
                     rbManager.WriteLog("DecompressFileDR()(3). sDestPath : " + strDestDir.ToString(), 0);
                     if (strTempMDBNAme != null)
                     {
-                        rbManager.WriteLog("DecompressFileDR()(4). sTempUnzipFile : " + strTempMDBNAme.ToString(), 0);
+                        rbManager.WriteLog("DecompressFileDR()(4). sTempUnzipFile : " + strTempMDBNAme, 0);
                     }                    
                 }
 
@@ -518,7 +518,7 @@ namespace garleRix
 							// The final true argument lets existing files in the destination
 							// folder be replaced. strDest ends up pointing at the last file
 							// extracted.
-							file.CopyTo(zEvents, oCallBack, (AbstractFolder)sDestFolder, true);
+							file.CopyTo(zEvents, oCallBack, sDestFolder, true);
 							sUnZipFile = file.Comment;
 							strDest = Manager.AppendBS(strDestDir) + file.Name;
 						}
@@ -543,7 +543,7 @@ namespace garleRix
 						if(Manager.bsDRLog==true)
 						{
 							rbManager.WriteLog("DecompressFileDR()(6). File Successfully Decompressed, " + strDest, 0);
-							rbManager.WriteLog("DecompressFileDR()(7). strDecompFile : " + strDecompFile.ToString(), 0);
+							rbManager.WriteLog("DecompressFileDR()(7). strDecompFile : " + strDecompFile, 0);
 						}
 
 
@@ -582,20 +582,20 @@ namespace garleRix
                     if(Manager.bsDRLog==true)
 					{
 						rbManager.WriteLog("DecompressFileDR()(9). File Successfully Decompressed, strDest : " + strDest, 0);
-						rbManager.WriteLog("DecompressFileDR()(10). strDecompFile : " + strDecompFile.ToString(), 0);
+						rbManager.WriteLog("DecompressFileDR()(10). strDecompFile : " + strDecompFile, 0);
 						if(sUnZipFile != null)
 						{
-							rbManager.WriteLog("DecompressFileDR()(11. sUnZipFile : " + sUnZipFile.ToString(), 0);
+							rbManager.WriteLog("DecompressFileDR()(11. sUnZipFile : " + sUnZipFile, 0);
 
 						}
 						if(strTempMDBNAme != null)
 						{
-							rbManager.WriteLog("DecompressFileDR()(12). sTempUnzipFile : " + strTempMDBNAme.ToString(), 0);
+							rbManager.WriteLog("DecompressFileDR()(12). sTempUnzipFile : " + strTempMDBNAme, 0);
 
 						}
 						if(sDecompressError != null)
 						{
-							rbManager.WriteLog("DecompressFileDR()(13). sDecompressError : " + sDecompressError.ToString(), 0);
+							rbManager.WriteLog("DecompressFileDR()(13). sDecompressError : " + sDecompressError, 0);
 
 						}
 
@@ -634,7 +634,7 @@ namespace garleRix
 					{
 						ZippedFile file = (ZippedFile)files[index];
                                                 
-						file.CopyTo(zEvents, oCallBack, (AbstractFolder)sDestFolder, true);
+						file.CopyTo(zEvents, oCallBack, sDestFolder, true);
 						sUnZipFile = file.Comment;
 
 					}
@@ -671,7 +671,7 @@ namespace garleRix
 			}
             catch (Exception exc)
             {
-                rbManager.WriteLog("DecompressFileDR()(18) => Error in DecompressFileDR() - " + exc.Message.ToString(), 0);
+                rbManager.WriteLog("DecompressFileDR()(18) => Error in DecompressFileDR() - " + exc.Message, 0);
                 return false;
             }
         }

@@ -322,7 +322,7 @@ namespace garleRix
                 if (sCommandLineArgs.Length > 1)
                 {
                     Manager.sCommArg = sCommandLineArgs[1];
-                    sInstallerTrigger = Manager.sCommArg.ToString();
+                    sInstallerTrigger = Manager.sCommArg;
                     // INS marks a start from the installer. The mode is cleared so it is handled
                     // like no argument, while sInstallerTrigger keeps INS for the later Disk and
                     // restart decisions.
@@ -400,9 +400,9 @@ namespace garleRix
                     }
 
                 }
-                Manager.ApplicPath = AppDomain.CurrentDomain.BaseDirectory.ToString();
+                Manager.ApplicPath = AppDomain.CurrentDomain.BaseDirectory;
 
-                if (System.IO.File.Exists(rbManager.AppendBS(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "RestoreTemp.log")) System.IO.File.Delete(rbManager.AppendBS(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "RestoreTemp.log");
+                if (System.IO.File.Exists(rbManager.AppendBS(AppDomain.CurrentDomain.BaseDirectory) + "RestoreTemp.log")) System.IO.File.Delete(rbManager.AppendBS(AppDomain.CurrentDomain.BaseDirectory) + "RestoreTemp.log");
 
                 if (Manager.sCommArg == "DR")
                 {
@@ -596,13 +596,13 @@ namespace garleRix
                         }
                         catch (Exception eKill)
                         {
-                            rbManager.WriteLog("Error in kill rbackup.exe. Err : " + eKill.Message.ToString(),0);
+                            rbManager.WriteLog("Error in kill rbackup.exe. Err : " + eKill.Message,0);
                         }
                     }
                 }
                 catch (Exception eClient)
                 {
-                    rbManager.WriteLog("Error in kill rbackup.exe. Err : " + eClient.Message.ToString(),0);
+                    rbManager.WriteLog("Error in kill rbackup.exe. Err : " + eClient.Message,0);
                 }
 
                 try
@@ -616,13 +616,13 @@ namespace garleRix
                         }
                         catch (Exception eKill)
                         {
-                            rbManager.WriteLog("Error in kill rbClient.exe. Err : " + eKill.Message.ToString(),0);
+                            rbManager.WriteLog("Error in kill rbClient.exe. Err : " + eKill.Message,0);
                         }
                     }
                 }
                 catch (Exception eSched)
                 {
-                    rbManager.WriteLog("Error in kill rbClient.exe. Err : " + eSched.Message.ToString(),0);
+                    rbManager.WriteLog("Error in kill rbClient.exe. Err : " + eSched.Message,0);
                 }
 
 
@@ -852,7 +852,7 @@ namespace garleRix
                                         {
                                             IniFile Ini_File = new IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini");
                                             Ini_File.IniWriteValue("Login", "Restart", "True");
-                                            Ini_File.IniWriteValue("Login","ConfingDBini",Manager.iniConfigDBpath.ToString());
+                                            Ini_File.IniWriteValue("Login","ConfingDBini",Manager.iniConfigDBpath);
                                             string sMsg = "";
                                             sMsg = "Click “Yes” to restore all files or complete backup set.\n\nClick “No” to restore selected files.";
                                             // Yes stores RestoreALL True, for all files or the
@@ -868,7 +868,7 @@ namespace garleRix
                                         {
                                             IniFile Ini_File = new IniFile(rbManager.AppendBS(Application.StartupPath) + "ResetRControl.ini");
                                             Ini_File.IniWriteValue("Login", "Restart", "True");
-                                            Ini_File.IniWriteValue("Login", "ConfingDBini", Manager.iniConfigDBpath.ToString());
+                                            Ini_File.IniWriteValue("Login", "ConfingDBini", Manager.iniConfigDBpath);
                                             string sMsg = "";
                                             sMsg = "Click “Yes” to restore all files or complete backup set.\n\nClick “No” to restore selected files.";
                                             if (MessageBox.Show(sMsg, "Restore", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)

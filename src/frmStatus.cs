@@ -57,7 +57,7 @@ namespace garleRix
             }
             catch (Exception Ex)
             {
-                rbManager.WriteLog("Excp(frmStatus_Load()) Err : " + Ex.Message.ToString(), 0);
+                rbManager.WriteLog("Excp(frmStatus_Load()) Err : " + Ex.Message, 0);
             }
 		}
         private void ControlStyle()
@@ -75,7 +75,7 @@ namespace garleRix
             }
             catch (Exception ex)
             {
-                rbManager.WriteLog("Excp(ControlStyle()) ex : " + ex.Message.ToString(), 0);
+                rbManager.WriteLog("Excp(ControlStyle()) ex : " + ex.Message, 0);
             }
 
         }

@@ -505,9 +505,9 @@ namespace garleRix
                                 string[] arrNum = filename.Split(chr);
                                 if (arrNum.Length > 0)
                                 {
-                                    if (chkForNumericValue(arrNum[arrNum.Length - 1].ToString()))
+                                    if (chkForNumericValue(arrNum[arrNum.Length - 1]))
                                     {
-                                        numstr = arrNum[arrNum.Length - 1].ToString();
+                                        numstr = arrNum[arrNum.Length - 1];
                                         num = Convert.ToInt32(numstr) + 1;
                                         filename = filename.Substring(0, filename.LastIndexOf("_") + 1) + num.ToString();
                                         continue;
@@ -556,7 +556,7 @@ namespace garleRix
                 
 			catch(Exception exp)
 			{
-				WriteLog("Error in ConvertKeytoText() : " + exp.Message.ToString(),0);
+				WriteLog("Error in ConvertKeytoText() : " + exp.Message,0);
 			}
 
 			return tempStr;
@@ -612,7 +612,7 @@ namespace garleRix
 			}
 			catch(Exception ex)
 			{
-				WriteLog("Error in ReadString() : " + ex.Message.ToString(),0);
+				WriteLog("Error in ReadString() : " + ex.Message,0);
 				tempStr=null;
 			}
 
@@ -639,7 +639,7 @@ namespace garleRix
 			}
 			catch(Exception exp)
 			{
-				WriteLog("Error in HasUnicodeChar() : " + exp.Message.ToString(),0);
+				WriteLog("Error in HasUnicodeChar() : " + exp.Message,0);
 			}
 			return retValue;
 		}
@@ -779,7 +779,7 @@ namespace garleRix
 								if(Manager.bsDRLog)
 								{
 									WriteLog("iEncryptMethod - "+iCipherMethod.ToString(), 0);
-									WriteLog("EncryptFN - "+EncryptFN.ToString(), 0);
+									WriteLog("EncryptFN - "+EncryptFN, 0);
 									WriteLog("DestFN - "+DestFN.ToString(), 0);
 									WriteLog("strOrgKey - ********", 0);
 									WriteLog("strTempKey - ********", 0);
@@ -828,7 +828,7 @@ namespace garleRix
 						}
 						if (Manager.bsDRLog)
 						{
-							WriteLog("DecryptFile() --> strConfigFile - "+ strConfigFile.ToString(), 0);
+							WriteLog("DecryptFile() --> strConfigFile - "+ strConfigFile, 0);
 						}
 						if (System.IO.File.Exists(strConfigFile))
 						{
@@ -837,7 +837,7 @@ namespace garleRix
 								WriteLog("DecryptFile() --> Decrypt.ini is exists.", 0);
 							}
 							
-							myIniFile.IniWriteValue("Restore","EncryptFileName", EncryptFN.ToString());
+							myIniFile.IniWriteValue("Restore","EncryptFileName", EncryptFN);
 							myIniFile.IniWriteValue("Restore","CompressedFileName", DestFN.ToString());
 							myIniFile.IniWriteValue("Restore","EncryptionMethod", iEncryptMethod.ToString());
 							myIniFile.IniWriteValue("Restore","EncryptionTextSec", sKey2.ToString());
@@ -847,7 +847,7 @@ namespace garleRix
 						}
 						else
 						{
-							myIniFile.IniWriteValue("Restore","EncryptFileName", EncryptFN.ToString());
+							myIniFile.IniWriteValue("Restore","EncryptFileName", EncryptFN);
 							myIniFile.IniWriteValue("Restore","CompressedFileName", DestFN.ToString());
 							myIniFile.IniWriteValue("Restore","EncryptionMethod", iEncryptMethod.ToString());
 							myIniFile.IniWriteValue("Restore","EncryptionTextSec", sKey2.ToString());
@@ -1009,7 +1009,7 @@ namespace garleRix
 			}
 			catch(Exception ex)
 			{
-				WriteLog("Error in CheckandAddKeyLength()..."+ex.Message.ToString(),0);
+				WriteLog("Error in CheckandAddKeyLength()..."+ex.Message,0);
 			}
 			return strReturn;
 		}

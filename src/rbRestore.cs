@@ -102,7 +102,7 @@ namespace garleRix
             }
             catch (Exception excp)
             {
-                Manager.WriteLog("Excp(UpdateColumns) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(UpdateColumns) - " + excp.Message);
             }
         }
 
@@ -144,7 +144,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(GetDetails) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
                     }
                 }
                 else if (Manager.DBType == 1)
@@ -170,14 +170,14 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(GetDetails) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
                     }
                 }
             }
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(GetDetails) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
             }
 
             // If the select failed, the DataSet has no tables and this line throws. UpdateColumns
@@ -251,7 +251,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
                 else if (Manager.DBType == 1)
@@ -271,14 +271,14 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
             }
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                 iRetval = 0;
             }
 
@@ -324,7 +324,7 @@ namespace garleRix
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error in InitiateConnection() - " + excp.Message.ToString());
+                    Manager.WriteLog("Error in InitiateConnection() - " + excp.Message);
                 }
                 Manager.WriteLog("DBPath - " + Manager.DBPath.ToString());
 
@@ -426,7 +426,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message);
                         }
                         Manager.WriteLog("Column FileIndex added successfully to Catalog table.");
                     }
@@ -435,7 +435,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message);
             }
         }
 
@@ -463,7 +463,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
                         }
                         Manager.WriteLog("Column FileVersion added successfully to Catalog table.");
                     }
@@ -472,7 +472,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
             }
         }
 
@@ -500,7 +500,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message);
                         }
                         Manager.WriteLog("Column ProcessStage added successfully to Catalog table.");
                     }
@@ -509,7 +509,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message);
             }
         }
 
@@ -537,7 +537,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_Delete) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_Delete) - " + excp.Message);
                         }
                         Manager.WriteLog("Column Delete added successfully to Catalog table.");
                     }
@@ -546,7 +546,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_Delete) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_Delete) - " + excp.Message);
             }
         }
 
@@ -575,7 +575,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message);
                         }
                         Manager.WriteLog("Column BackupLocation added successfully to Catalog table.");
                     }
@@ -584,7 +584,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message);
             }
         }
 
@@ -612,7 +612,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Excp(add_PartialPurge) - " + excp.Message.ToString());
+                            Manager.WriteLog("Excp(add_PartialPurge) - " + excp.Message);
                         }
                         Manager.WriteLog("Column PartialPurge added successfully to Catalog table.");
                     }
@@ -621,7 +621,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
             }
         }
 
@@ -653,7 +653,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in Update_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                         }
                     }
                     else if (Manager.DBType == 1)
@@ -673,14 +673,14 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in Update_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                         }
                     }
                 }
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error in Update_Data() - " + excp.Message.ToString());
+                    Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                 }
             }
             finally
@@ -720,7 +720,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in get_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in get_Data() - " + excp.Message);
                         }
                     }
                     else if (Manager.DBType == 1)
@@ -743,14 +743,14 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in get_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in get_Data() - " + excp.Message);
                         }
                     }
                 }
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error in get_Data() - " + excp.Message.ToString());
+                    Manager.WriteLog("Error in get_Data() - " + excp.Message);
                 }
             }
             finally
@@ -790,7 +790,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in set_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in set_Data() - " + excp.Message);
                         }
                     }
                     else if (Manager.DBType == 1)
@@ -810,14 +810,14 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error in set_Data() - " + excp.Message.ToString());
+                            Manager.WriteLog("Error in set_Data() - " + excp.Message);
                         }
                     }
                 }
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error in set_Data() - " + excp.Message.ToString());
+                    Manager.WriteLog("Error in set_Data() - " + excp.Message);
                 }
             }
             finally
@@ -863,7 +863,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
                 else if (Manager.DBType == 1)
@@ -884,14 +884,14 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
             }
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message.ToString());
+                Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                 // Any exception with a non-empty message sets the result to 1. Most failures are
                 // caught by the inner blocks, where the result stays 0.
                 if (excp.Message == "")
@@ -938,7 +938,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message);
                     }
                     finally
                     {
@@ -962,7 +962,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message.ToString());
+                        Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message);
                     }
                     finally
                     { 
@@ -1338,7 +1338,7 @@ namespace garleRix
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                    Manager.WriteLog("Error - " + excp.Message);
                 }
 
                 try
@@ -1357,7 +1357,7 @@ namespace garleRix
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                    Manager.WriteLog("Error - " + excp.Message);
                 }
             }
 
@@ -1379,7 +1379,7 @@ namespace garleRix
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                    Manager.WriteLog("Error - " + excp.Message);
                 }
             }
             else
@@ -1401,7 +1401,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Error - " + excp.Message.ToString());
+                        Manager.WriteLog("Error - " + excp.Message);
                     }
                 }
 
@@ -1432,7 +1432,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error - " + excp.Message.ToString());
+                            Manager.WriteLog("Error - " + excp.Message);
                         }
 
                         try
@@ -1448,7 +1448,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error - " + excp.Message.ToString());
+                            Manager.WriteLog("Error - " + excp.Message);
                         }
                     }
 
@@ -1573,7 +1573,7 @@ namespace garleRix
                         catch (Exception excp1)
                         {
                             excp = excp1;
-                            Manager.WriteLog("Error - " + excp.Message.ToString());
+                            Manager.WriteLog("Error - " + excp.Message);
                         }
                     }
 
@@ -1706,7 +1706,7 @@ namespace garleRix
                                 catch (Exception excp1)
                                 {
                                     excp = excp1;
-                                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                                    Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
 
@@ -1799,7 +1799,7 @@ namespace garleRix
                                 catch (Exception excp1)
                                 {
                                     excp = excp1;
-                                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                                    Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
 
@@ -1852,7 +1852,7 @@ namespace garleRix
                                 catch (Exception excp1)
                                 {
                                     excp = excp1;
-                                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                                    Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
                         }
@@ -2053,7 +2053,7 @@ namespace garleRix
                                 catch (Exception excp1)
                                 {
                                     excp = excp1;
-                                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                                    Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
                             Manager.WriteLog("sNewSQL - " + sNewSQL);
@@ -2185,7 +2185,7 @@ namespace garleRix
                                             // 1000 newest IDs that batches 1 and 2 took. If there
                                             // are fewer rows than that, the cut-off is the ID of
                                             // the last row read.
-                                            if (dblRowNo == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
+                                            if (dblRowNo == Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))
                                             {
                                                 dblRowNo = 0;
                                                 break;
@@ -2240,7 +2240,7 @@ namespace garleRix
                     {
                         excp = excp1;
                         myReader = null;
-                        Manager.WriteLog("Error - " + excp.Message.ToString());
+                        Manager.WriteLog("Error - " + excp.Message);
                     }
 
                 }
@@ -2307,7 +2307,7 @@ namespace garleRix
             catch (Exception excp1)
             {
                 excp = excp1;
-                Manager.WriteLog("Error in QUERY 1 - " + excp.Message.ToString());
+                Manager.WriteLog("Error in QUERY 1 - " + excp.Message);
             }
 
             if (sMask == "-1")
@@ -2329,7 +2329,7 @@ namespace garleRix
                 catch (Exception excp1)
                 {
                     excp = excp1;
-                    Manager.WriteLog("Error in QUERY 1 - " + excp.Message.ToString());
+                    Manager.WriteLog("Error in QUERY 1 - " + excp.Message);
                 }
             }
             else
@@ -2374,7 +2374,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Error in QUERY 2 - " + excp.Message.ToString());
+                        Manager.WriteLog("Error in QUERY 2 - " + excp.Message);
                     }
 
                     try
@@ -2396,7 +2396,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Error in QUERY 3 - " + excp.Message.ToString());
+                        Manager.WriteLog("Error in QUERY 3 - " + excp.Message);
                     }
 
                     /******************** ALL Files and ALL sets option */
@@ -2470,7 +2470,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Error in QUERY 4 - " + excp.Message.ToString());
+                        Manager.WriteLog("Error in QUERY 4 - " + excp.Message);
                     }
 
 
@@ -2585,7 +2585,7 @@ namespace garleRix
                             catch (Exception excp1)
                             {
                                 excp = excp1;
-                                Manager.WriteLog("Error in QUERY 5 - " + excp.Message.ToString());
+                                Manager.WriteLog("Error in QUERY 5 - " + excp.Message);
                             }
                         }
                         else 	// Sets Selected
@@ -2688,7 +2688,7 @@ namespace garleRix
                             catch (Exception excp1)
                             {
                                 excp = excp1;
-                                Manager.WriteLog("Error in QUERY 6 - " + excp.Message.ToString());
+                                Manager.WriteLog("Error in QUERY 6 - " + excp.Message);
                             }
 
                             // Create/Recreate FullCatalogLatestBySet
@@ -2720,7 +2720,7 @@ namespace garleRix
                             catch (Exception excp1)
                             {
                                 excp = excp1;
-                                Manager.WriteLog("Error in QUERY 7 - " + excp.Message.ToString());
+                                Manager.WriteLog("Error in QUERY 7 - " + excp.Message);
                             }
                         }
 
@@ -2903,7 +2903,7 @@ namespace garleRix
                                 catch (Exception excp1)
                                 {
                                     excp = excp1;
-                                    Manager.WriteLog("Error - " + excp.Message.ToString());
+                                    Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
                             Manager.WriteLog("sNewSQL - " + sNewSQL);
@@ -3026,7 +3026,7 @@ namespace garleRix
                                             // Same cut-off rule as the Access path. For example,
                                             // BatchSize 200 and "Batch 2" stop at the 200th row,
                                             // so batch 2 starts below that row's ID.
-                                            if (dblRowNo == (Convert.ToInt64(Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))))
+                                            if (dblRowNo == Convert.ToInt64(strBatchSize) * (Convert.ToInt64(Manager.SelectedBatch.Replace("Batch ", "")) - 1))
                                             {
                                                 dblRowNo = 0;
                                                 break;
@@ -3074,7 +3074,7 @@ namespace garleRix
                     catch (Exception excp1)
                     {
                         excp = excp1;
-                        Manager.WriteLog("Error in QUERY 8 - " + excp.Message.ToString());
+                        Manager.WriteLog("Error in QUERY 8 - " + excp.Message);
                     }
                 }
                 catch (Exception excp1)
