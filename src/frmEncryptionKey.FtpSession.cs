@@ -108,9 +108,7 @@ namespace garleRix
                                 {
                                     string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                    string rr1 = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
-
-                                    itPosKey = Convert.ToInt32(rr1);
+                                    itPosKey = Convert.ToInt32(sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2));
                                 }
                                 catch { }
                             }
@@ -130,9 +128,7 @@ namespace garleRix
                                 {
                                     string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                    string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
-
-                                    sResqBuffer = rr;
+                                    sResqBuffer = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
                                 }
                                 if (Manager.bsDRLog)
                                 {
@@ -262,9 +258,7 @@ namespace garleRix
                                     {
                                         string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                        string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
-
-                                        itPosKey = Convert.ToInt32(rr);
+                                        itPosKey = Convert.ToInt32(sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2));
                                     }
                                     catch { }
                                 }
@@ -280,9 +274,7 @@ namespace garleRix
                                     {
                                         string sAsciiBanner = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.UTF8.GetBytes(welcomMess));
 
-                                        string rr = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
-
-                                        sResqBuffer = rr;
+                                        sResqBuffer = sAsciiBanner.Substring(sAsciiBanner.LastIndexOf("??") + 2, (sAsciiBanner.Length) - sAsciiBanner.LastIndexOf("??") - 2);
                                     }
 
                                     encrypKey = Convert.ToInt64(sResqBuffer);
@@ -698,13 +690,11 @@ namespace garleRix
                     {
                         if (sSubFolder == sHostFile)
                         {
-                            string sTmp = Convert.ToString(Manager.AppendFS(sFTPDirectory, sSubFolder));
-                            oFtpFile = ftpClient.Get(sTmp, sDownload);
+                            oFtpFile = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder), sDownload);
                         }
                         else
                         {
-                            string sTmp = Convert.ToString(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile);
-                            oFtpFile = ftpClient.Get(sTmp, sDownload);
+                            oFtpFile = ftpClient.Get(Manager.AppendFS(sFTPDirectory, sSubFolder) + sHostFile, sDownload);
                         }
                     }
                 }

@@ -50,11 +50,9 @@ namespace garleRix
                 sqlInI.IniWriteValue("Login", "DBUser", this.txtSQLUsername.Text);
                 sqlInI.IniWriteValue("Login", "DBPass", this.txtSQLPassword.Text);
                 
-                var sqlInIReadInt = "";
                 // Only seeds BatchSize when it is missing or empty, so a value someone set by hand
                 // survives repeated runs.
-                sqlInIReadInt = sqlInI.IniReadValue("Login", "BatchSize");
-                if (string.IsNullOrEmpty(sqlInIReadInt))
+                if (string.IsNullOrEmpty(sqlInI.IniReadValue("Login", "BatchSize")))
                 {
                     sqlInI.IniWriteValue("Login", "BatchSize", "200000");
                 }

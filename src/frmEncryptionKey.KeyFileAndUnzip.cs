@@ -26,7 +26,6 @@ namespace garleRix
 
             object objBase;
             int iKeyLen = 0;
-            string sEKey = null;
 
             // Archives are always unpacked into the folder of strDest, never into a path taken
             // from strSource.
@@ -52,8 +51,7 @@ namespace garleRix
                         iKeyLen = 0;
                     else
                         iKeyLen = iMethod;
-                    sEKey = Manager.CheckandAddKeyLength(strTestKey, iKeyLen);
-                    strKey = sEKey;
+                    strKey = Manager.CheckandAddKeyLength(strTestKey, iKeyLen);
 
                 }
 
@@ -641,10 +639,10 @@ namespace garleRix
                                     // Newer key files use Username and older ones FTPLogin. Each
                                     // value is looked up under its first name and then under its
                                     // alternative name.
-                                    strFTPLogin = strMethod = ReadStringFromVar("", "Username", strDecOutput);
+                                    strFTPLogin = ReadStringFromVar("", "Username", strDecOutput);
                                     if (((strFTPLogin == null) || strFTPLogin == ""))
                                     {
-                                        strFTPLogin = strMethod = ReadStringFromVar("", "FTPLogin", strDecOutput);
+                                        strFTPLogin = ReadStringFromVar("", "FTPLogin", strDecOutput);
                                         if (((strFTPLogin == null) || strFTPLogin == ""))
                                         {
                                             MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg56", "Key File does not have Login Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -661,10 +659,10 @@ namespace garleRix
                                     }
 
 
-                                    strFTPPassword = strMethod = ReadStringFromVar("", "Password", strDecOutput);
+                                    strFTPPassword = ReadStringFromVar("", "Password", strDecOutput);
                                     if (((strFTPPassword == null) || strFTPPassword == ""))
                                     {
-                                        strFTPPassword = strMethod = ReadStringFromVar("", "FTPPassword", strDecOutput);
+                                        strFTPPassword = ReadStringFromVar("", "FTPPassword", strDecOutput);
                                         if (((strFTPPassword == null) || strFTPPassword == ""))
                                         {
                                             MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg57", "Key File does not have Password Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -680,10 +678,10 @@ namespace garleRix
                                         txtFTPPassword.Enabled = false;
                                     }
 
-                                    strFTPAccount = strMethod = ReadStringFromVar("", "Auth", strDecOutput);
+                                    strFTPAccount = ReadStringFromVar("", "Auth", strDecOutput);
                                     if (((strFTPAccount == null) || strFTPAccount == ""))
                                     {
-                                        strFTPAccount = strMethod = ReadStringFromVar("", "Authentication", strDecOutput);
+                                        strFTPAccount = ReadStringFromVar("", "Authentication", strDecOutput);
                                         if (((strFTPAccount == null) || strFTPAccount == ""))
                                         {
                                             MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg58", "Key File does not have Account Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -701,10 +699,10 @@ namespace garleRix
                                         sAccount = strFTPAccount;
                                     }
 
-                                    strServerURL = strMethod = ReadStringFromVar("", "ServerURL", strDecOutput);
+                                    strServerURL = ReadStringFromVar("", "ServerURL", strDecOutput);
                                     if (((strServerURL == null) || strServerURL == ""))
                                     {
-                                        strServerURL = strMethod = ReadStringFromVar("", "ServerURL", strDecOutput);
+                                        strServerURL = ReadStringFromVar("", "ServerURL", strDecOutput);
                                         if (((strServerURL == null) || strServerURL == ""))
                                         {
                                             MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg58", "Key File does not have Account Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -726,10 +724,10 @@ namespace garleRix
 
                                 // FTPPort is required even for local restore, because it is read
                                 // outside the !bLocalRestore block.
-                                strKeyFilePort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
+                                strKeyFilePort = ReadStringFromVar("", "FTPPort", strDecOutput);
                                 if (strKeyFilePort == null || strKeyFilePort == "")
                                 {
-                                    strKeyFilePort = strMethod = ReadStringFromVar("", "FTPPort", strDecOutput);
+                                    strKeyFilePort = ReadStringFromVar("", "FTPPort", strDecOutput);
                                     if (strKeyFilePort == null || strKeyFilePort == "")
                                     {
                                         MessageBox.Show(getcultureText(rbManager.langfile, "DR", "sMsg58", "Key File does not have Account Information, Please select a different folder"), getcultureText(rbManager.langfile, "DR", "sMsg55", "Key File"), MessageBoxButtons.OK, MessageBoxIcon.Hand);

@@ -786,12 +786,9 @@ namespace garleRix
 									ini.IniWriteValue("Login", "DBPass", txtSQLPassword.Text);
 								}
 
-								string iniBatchSize;
-								iniBatchSize="";
-								iniBatchSize=ini.IniReadValue("Login","BatchSize");
 								// BatchSize is written only when the ini has no value, so an
 								// existing value is kept.
-								if (String.IsNullOrEmpty(iniBatchSize))
+								if (String.IsNullOrEmpty(ini.IniReadValue("Login","BatchSize")))
 								{
 									ini.IniWriteValue("Login","BatchSize","200000");
 								}
@@ -802,7 +799,6 @@ namespace garleRix
 									rbManager.WriteLog("Process.Start()21...",0);
 									string strPath="";
 
-									strPath = strRestoredDB;
 									// The path is lowercased before "backup.mdb" is removed, so
 									// strPath is always lowercase.
 									strPath = strRestoredDB.ToLower().Replace("backup.mdb","");
@@ -947,12 +943,9 @@ namespace garleRix
 								iniRControl.IniWriteValue("Login","Restart","True");
 								iniRControl.IniWriteValue("Login","ConfingDBini", Manager.iniConfigDBpath);
 
-								string sMessage;
-								sMessage="";
-								sMessage="Click “Yes” to restore all files or complete backup set.\n\nClick “No” to restore selected files.";
 								// Yes stores RestoreALL as True (restore everything). No stores
 								// False (restore selected files).
-								if (MessageBox.Show(sMessage,"Restore",MessageBoxButtons.YesNo,MessageBoxIcon.Asterisk) == DialogResult.Yes)
+								if (MessageBox.Show("Click “Yes” to restore all files or complete backup set.\n\nClick “No” to restore selected files.","Restore",MessageBoxButtons.YesNo,MessageBoxIcon.Asterisk) == DialogResult.Yes)
 								{
 									iniRControl.IniWriteValue("Login","RestoreALL","True");
 								}

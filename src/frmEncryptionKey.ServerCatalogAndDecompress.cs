@@ -227,7 +227,6 @@ namespace garleRix
             FileSystemEvents zEvents = new FileSystemEvents();
 			string strTempMDBNAme=null;
 			string sSpecialChar=null;
-			string sTempSafeKey=null;
 			string sTempKey=null;
 			string sTempUnZipFile=null;
 			string sDecompressError=null;
@@ -237,7 +236,6 @@ namespace garleRix
 			object oCallBack;
 			int iMethod=0;
 			
-			string sTempKey1 = null;
 
 			string strDestDir = Path.GetDirectoryName(strDest);
 			rbManager.WriteLog("Calling DecompressFileDR()...", 0);
@@ -269,9 +267,7 @@ namespace garleRix
 					iMethod = 0;
 				else
 					iMethod = iIndex;
-				sTempSafeKey = rbManager.CheckandAddKeyLength(strKeyTemp, iMethod);
-
-				strKey=sTempSafeKey;
+				strKey = rbManager.CheckandAddKeyLength(strKeyTemp, iMethod);
 			}
 			sSpecialChar = cSpecialChar.ToString();
 
@@ -300,8 +296,7 @@ namespace garleRix
                      
 				if(Res==false)
 				{
-					string strConfigFile=null;
-					strConfigFile=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"rbDecrypt.ini");
+					string strConfigFile=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"rbDecrypt.ini");
 						   							
 					IniFile foIniFile=new IniFile(strConfigFile);
 										
@@ -318,9 +313,7 @@ namespace garleRix
 					if(File.Exists(strConfigFile))
 					{
 						//Write the decryptor input into Decrypt.ini, then call Decrypt.exe
-						string strKeyTemp1="";
-						strKeyTemp1=strKeyTemp;
-						strKeyTemp1=rbManager.CheckandAddKeyLength(strKeyTemp1, iMethod);
+						string strKeyTemp1=rbManager.CheckandAddKeyLength(strKeyTemp, iMethod);
 
 						if(Manager.bsDRLog==true)
 						{
@@ -338,9 +331,7 @@ namespace garleRix
 					}
 					else
 					{
-						string strKeyTemp1="";
-						strKeyTemp1=strKeyTemp;
-						strKeyTemp1=rbManager.CheckandAddKeyLength(strKeyTemp1, iMethod);
+						string strKeyTemp1=rbManager.CheckandAddKeyLength(strKeyTemp, iMethod);
 
 						foIniFile.IniWriteValue("Restore", "CompressedFileName", strSource.ToString());
 						foIniFile.IniWriteValue("Restore", "OriginalLocation", Path.GetDirectoryName(strDest).ToString());
@@ -458,12 +449,7 @@ namespace garleRix
 							{
 								if(strKey.Length==8)
 								{
-									sTempKey = "";
-									sTempKey1="";
-
-									sTempKey1 = rbManager.CheckandAddKeyLength(strKey, iMethod+1);
-
-									sTempKey=sTempKey1;
+									sTempKey = rbManager.CheckandAddKeyLength(strKey, iMethod+1);
 
 									Res = rbManager.DecompressFile(strSource, strDestDir, sTempKey, ref strTempMDBNAme, ref sTempUnZipFile, ref sDecompressError);
 								}

@@ -98,8 +98,7 @@ namespace garleRix
                 this.rdManualBtn.Text = getcultureText(rbManager.langfile, "DR", "rdManualBtn1", "I know my Encryption Key.");
                 if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico")))
                 {
-                    Icon myAppIcon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
-                    this.Icon = myAppIcon;
+                    this.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
                 }
                 
 
@@ -175,8 +174,7 @@ namespace garleRix
                 frmMyServer.txtTempLocation.Text = strRoot;
                 if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico")))
                 {
-                    Icon myAppIcon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
-                    this.Icon = myAppIcon;
+                    this.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
                 }
             }
             catch (Exception ex)
@@ -247,8 +245,7 @@ namespace garleRix
                 frmMyServer.txtTempLocation.Text = strRoot;
                 if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico")))
                 {
-                    Icon myAppIcon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
-                    this.Icon = myAppIcon;
+                    this.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"rbicon.ico"));
                 }
 
                       
@@ -406,10 +403,7 @@ namespace garleRix
 
                 if (Manager.sCommArg == "DR")
                 {
-                    // The local machine's hive.
-                    RegistryKey localMachine = Registry.LocalMachine;
-
-                    RegistryKey key = localMachine.OpenSubKey(@"Software\Quantum Tech, Inc.\Remote Backup\Settings");
+                    RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Quantum Tech, Inc.\Remote Backup\Settings");
                     try
                     {
                         // If the settings key is absent, key is null and every GetValue here
@@ -581,15 +575,13 @@ namespace garleRix
                 }
                 Manager.bsDRLog = true;
 
-                Process objProcess;
                 try
                 {
                     // Running backup and client processes are stopped before a restore. An error
                     // on one process is only logged, and the later processes of the same name are
                     // still stopped.
-                    foreach (Process objProcess_loopVariable in Process.GetProcessesByName("rbackup"))
+                    foreach (Process objProcess in Process.GetProcessesByName("rbackup"))
                     {
-                        objProcess = objProcess_loopVariable;
                         try
                         {
                             objProcess.Kill();
@@ -607,9 +599,8 @@ namespace garleRix
 
                 try
                 {
-                    foreach (Process objProcess_loopVariable in Process.GetProcessesByName("rbClient"))
+                    foreach (Process objProcess in Process.GetProcessesByName("rbClient"))
                     {
-                        objProcess = objProcess_loopVariable;
                         try
                         {
                             objProcess.Kill();

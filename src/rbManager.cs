@@ -81,11 +81,8 @@ namespace garleRix
 
 		public static string DxStringEncrypt(string strInput,string strKey)
 		{
-			string retValue=null;
-			
 			cCryptoSys csb = new cCryptoSys();
-			retValue=csb.DxxDecrypt(strInput,strKey);
-			return retValue;
+			return csb.DxxDecrypt(strInput,strKey);
 		}
 		
 		public static string AppendBS(string strA)
@@ -249,8 +246,7 @@ namespace garleRix
 			string tempStr="";
 			tempStr = sIn;
 			string sFileName = tempStr;
-			int iXCBakLength = sFileName.Length - 1;
-			for (i = iXCBakLength; i >= 1; --i)
+			for (i = sFileName.Length - 1; i >= 1; --i)
 			{
 				if (sFileName.Substring(i, 1) == ".")
 				{
@@ -268,8 +264,7 @@ namespace garleRix
 			string tempStr2="";
 			tempStr = strIn;
 			string strPath = tempStr;
-			int iXCBakLength = strPath.Length - 1;
-			for (int i = iXCBakLength; i > 0; --i)
+			for (int i = strPath.Length - 1; i > 0; --i)
 			{
 				if (strPath.Substring(i, 1) == "/")
 				{
@@ -404,8 +399,7 @@ namespace garleRix
                         {
                             string buffer = new string(' ', 1024);
                             GetPrivateProfileString(category, key, defaultValue, buffer, 1024, iniFile);
-                            string[] tmp = buffer.Split('\0');
-                            return tmp[0];
+                            return buffer.Split('\0')[0];
                         }
                         catch (Exception)
                         {

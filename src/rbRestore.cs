@@ -2323,8 +2323,7 @@ namespace garleRix
                     sqlconn.Open();
                     sqlcmd.CommandTimeout = 0;
                     // The connection stays open for the returned reader, which closes it.
-                    SqlDataReader rsSQL = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
-                    myReader = rsSQL;
+                    myReader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                 }
                 catch (Exception excp1)
                 {
