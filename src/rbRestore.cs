@@ -116,7 +116,6 @@ namespace garleRix
             OleDbCommand aCommand;
             OleDbDataAdapter aDataAdapter;
 
-            Exception excp;
 
             try
             {
@@ -141,9 +140,8 @@ namespace garleRix
                             aCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
                     }
                 }
@@ -167,16 +165,14 @@ namespace garleRix
                             aSQLCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
             }
 
@@ -227,7 +223,6 @@ namespace garleRix
             string strSQLMDB = "";
             OleDbConnection objConn;
             OleDbCommand objCommand;
-            Exception excp;
 
             try
             {
@@ -248,9 +243,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
@@ -268,16 +262,14 @@ namespace garleRix
                             objSQLCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                 iRetval = 0;
             }
@@ -287,7 +279,6 @@ namespace garleRix
 
         public void InitiateConnection()
         {
-            Exception excp;
 
             try
             {
@@ -321,9 +312,8 @@ namespace garleRix
                             _ConnString = "Data Source=" + sDBServer + ";Initial Catalog=" + sDBDatabase + ";User ID=" + sDBUser + ";Password=" + sDBPass + ";MultipleActiveResultSets=true;Connect Timeout=0;";
                     }
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in InitiateConnection() - " + excp.Message);
                 }
                 Manager.WriteLog("DBPath - " + Manager.DBPath.ToString());
@@ -353,9 +343,8 @@ namespace garleRix
                     Manager.WriteLog("sqlConn opened.");
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Error in InitiateConnection() - " + excp.Message);
             }
         }
@@ -404,7 +393,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -423,18 +411,16 @@ namespace garleRix
                         // After the column is added, it is filled for every existing row.
                         try
                         { UpdateFieldsWithDefault("Catalog", "FileIndex", "0"); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message);
                         }
                         Manager.WriteLog("Column FileIndex added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_FileIndex) - " + excp.Message);
             }
         }
@@ -444,7 +430,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -460,18 +445,16 @@ namespace garleRix
                         AddFieldsWithDefault("Catalog", "FileVersion", "Text", "nvarchar(50)");
                         try
                         { UpdateFieldsWithDefault("Catalog", "FileVersion", ""); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
                         }
                         Manager.WriteLog("Column FileVersion added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
             }
         }
@@ -481,7 +464,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -497,18 +479,16 @@ namespace garleRix
                         AddFieldsWithDefault("Catalog", "ProcessStage", "Text", "Varchar(1)");
                         try
                         { UpdateFieldsWithDefault("Catalog", "ProcessStage", ""); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message);
                         }
                         Manager.WriteLog("Column ProcessStage added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_ProcessStage) - " + excp.Message);
             }
         }
@@ -518,7 +498,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -534,18 +513,16 @@ namespace garleRix
                         AddFieldsWithDefault("Catalog", "[Delete]", "Yes/No", "Bit");
                         try
                         { UpdateFieldsWithDefault("Catalog", "Delete", ""); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_Delete) - " + excp.Message);
                         }
                         Manager.WriteLog("Column Delete added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_Delete) - " + excp.Message);
             }
         }
@@ -555,7 +532,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -572,18 +548,16 @@ namespace garleRix
                         // Existing rows get the flag string "1000" when the column is first added.
                         try
                         { UpdateFieldsWithDefault("Catalog", "BackupLocation", "1000"); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message);
                         }
                         Manager.WriteLog("Column BackupLocation added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_BackupLocation) - " + excp.Message);
             }
         }
@@ -593,7 +567,6 @@ namespace garleRix
             DataTable dt = new DataTable();
             string result = "";
             string strSQL;
-            Exception excp;
 
             try
             {
@@ -609,18 +582,16 @@ namespace garleRix
                         AddFieldsWithDefault("Catalog", "PartialPurge", "Text", "nvarchar(1)");
                         try
                         { UpdateFieldsWithDefault("Catalog", "PartialPurge", ""); }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Excp(add_PartialPurge) - " + excp.Message);
                         }
                         Manager.WriteLog("Column PartialPurge added successfully to Catalog table.");
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(add_FileVersion) - " + excp.Message);
             }
         }
@@ -630,7 +601,6 @@ namespace garleRix
             Manager.WriteLog("CALLING Update_Data()...");
             try
             {
-                Exception excp;
                 try
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
@@ -650,9 +620,8 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                         }
                     }
@@ -670,16 +639,14 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                         }
                     }
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                 }
             }
@@ -696,7 +663,6 @@ namespace garleRix
             try
             {
 
-                Exception excp;
                 try
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
@@ -717,9 +683,8 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in get_Data() - " + excp.Message);
                         }
                     }
@@ -740,16 +705,14 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in get_Data() - " + excp.Message);
                         }
                     }
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in get_Data() - " + excp.Message);
                 }
             }
@@ -769,7 +732,6 @@ namespace garleRix
 
             try
             {
-                Exception excp;
                 try
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
@@ -787,9 +749,8 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in set_Data() - " + excp.Message);
                         }
                     }
@@ -807,16 +768,14 @@ namespace garleRix
                                 cmdCommand = null;
                             }
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error in set_Data() - " + excp.Message);
                         }
                     }
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in set_Data() - " + excp.Message);
                 }
             }
@@ -839,7 +798,6 @@ namespace garleRix
 
             OleDbConnection objConn;
             OleDbCommand objCommand;
-            Exception excp;
 
             try
             {
@@ -860,9 +818,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
@@ -881,16 +838,14 @@ namespace garleRix
                             objSQLCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                 // Any exception with a non-empty message sets the result to 1. Most failures are
                 // caught by the inner blocks, where the result stays 0.
@@ -914,7 +869,6 @@ namespace garleRix
 
             OleDbConnection objConn;
             OleDbCommand objCommand;
-            Exception excp;
 
             try
             {
@@ -935,9 +889,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message);
                     }
                     finally
@@ -959,9 +912,8 @@ namespace garleRix
                             objSQLCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Excp(UpdateFieldsWithDefault) - " + excp.Message);
                     }
                     finally
@@ -969,9 +921,8 @@ namespace garleRix
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
             }
 
             return iRetval;
@@ -984,7 +935,6 @@ namespace garleRix
 
             OleDbConnection objConn;
             OleDbCommand objCommand;
-            Exception excp;
 
             try
             {
@@ -1008,9 +958,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1027,9 +976,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1046,9 +994,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1065,9 +1012,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1084,9 +1030,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1103,9 +1048,8 @@ namespace garleRix
                             objCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
                 }
                 else if (Manager.DBType == 1)
@@ -1126,9 +1070,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1145,9 +1088,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1164,9 +1106,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1183,9 +1124,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1202,9 +1142,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
 
                     try
@@ -1221,22 +1160,19 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
                 }
 
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
             }
         }
 
         private void DeleteQuery(string sQuery)
         {
-            Exception excp;
 
             try
             {
@@ -1259,9 +1195,8 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
                 }
                 else if (Manager.DBType == 1)
@@ -1280,15 +1215,13 @@ namespace garleRix
                             cmdCommand = null;
                         }
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                     }
                 }
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
             }
         }
 
@@ -1315,7 +1248,6 @@ namespace garleRix
 
             System.Globalization.CultureInfo cultureProvider = new System.Globalization.CultureInfo("en-US");
 
-            Exception excp;
 
             // The views are rebuilt only for a normal restore or for the first batch of a
             // restore-all. Later batches reuse the views that batch 1 created, so the selection
@@ -1335,9 +1267,8 @@ namespace garleRix
                     // already exists. A missing view only logs an error.
                     DeleteQuery("FullCatalog");
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error - " + excp.Message);
                 }
 
@@ -1354,9 +1285,8 @@ namespace garleRix
                     myCommand.ExecuteNonQuery();
                     //** -------------------- FullCatalog END -------------------- **//
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error - " + excp.Message);
                 }
             }
@@ -1376,9 +1306,8 @@ namespace garleRix
                     myReader = myCommand.ExecuteReader();
                     //** -------------------- Latest Selected Files END -------------------- **//
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error - " + excp.Message);
                 }
             }
@@ -1398,9 +1327,8 @@ namespace garleRix
                         DeleteQuery("qryGetLatestBySet");
                         DeleteQuery("qryGetLatest");
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Error - " + excp.Message);
                     }
                 }
@@ -1429,9 +1357,8 @@ namespace garleRix
                             myCommand.ExecuteNonQuery();
                             //** -------------------- FullCatalogBySet END -------------------- **//
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error - " + excp.Message);
                         }
 
@@ -1445,9 +1372,8 @@ namespace garleRix
                             //** -------------------- qryGetLatestBySet END -------------------- **//
 
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error - " + excp.Message);
                         }
                     }
@@ -1570,9 +1496,8 @@ namespace garleRix
                             //** -------------------- qryGetLatest END -------------------- **//
 
                         }
-                        catch (Exception excp1)
+                        catch (Exception excp)
                         {
-                            excp = excp1;
                             Manager.WriteLog("Error - " + excp.Message);
                         }
                     }
@@ -1703,9 +1628,8 @@ namespace garleRix
                                     //** -------------------- FullCatalogLatest END -------------------- **//
 
                                 }
-                                catch (Exception excp1)
+                                catch (Exception excp)
                                 {
-                                    excp = excp1;
                                     Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
@@ -1796,9 +1720,8 @@ namespace garleRix
                                     //** -------------------- FullCatalogBySet END -------------------- **//
 
                                 }
-                                catch (Exception excp1)
+                                catch (Exception excp)
                                 {
-                                    excp = excp1;
                                     Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
@@ -1849,9 +1772,8 @@ namespace garleRix
                                     //** -------------------- FullCatalogLatestBySet END -------------------- **//
 
                                 }
-                                catch (Exception excp1)
+                                catch (Exception excp)
                                 {
-                                    excp = excp1;
                                     Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
@@ -2050,9 +1972,8 @@ namespace garleRix
                                     myCommand.CommandText = sNewSQL;
                                     myCommand.ExecuteNonQuery();
                                 }
-                                catch (Exception excp1)
+                                catch (Exception excp)
                                 {
-                                    excp = excp1;
                                     Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
@@ -2236,17 +2157,15 @@ namespace garleRix
                     if (myCommand.Connection.State != ConnectionState.Open) myCommand.Connection.Open();
                     try
                     { myReader = myCommand.ExecuteReader(); }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         myReader = null;
                         Manager.WriteLog("Error - " + excp.Message);
                     }
 
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in RestoreQuery() - " + excp.Message);
                 }
             }
@@ -2283,7 +2202,6 @@ namespace garleRix
             SqlConnection sqlconn;
             SqlCommand sqlcmd;
 
-            Exception excp;
 
             try
             {
@@ -2304,9 +2222,8 @@ namespace garleRix
                 }
                 //** -------------------- View FullCatalog END -------------------- **//
             }
-            catch (Exception excp1)
+            catch (Exception excp)
             {
-                excp = excp1;
                 Manager.WriteLog("Error in QUERY 1 - " + excp.Message);
             }
 
@@ -2325,9 +2242,8 @@ namespace garleRix
                     // The connection stays open for the returned reader, which closes it.
                     myReader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in QUERY 1 - " + excp.Message);
                 }
             }
@@ -2340,9 +2256,8 @@ namespace garleRix
                     DeleteQuery("qryGetLatestBySet");
                     DeleteQuery("qryGetLatest");
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                 }
 
                 try
@@ -2370,9 +2285,8 @@ namespace garleRix
                         }
                         //** -------------------- FullCatalogBySet END -------------------- **//
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Error in QUERY 2 - " + excp.Message);
                     }
 
@@ -2392,9 +2306,8 @@ namespace garleRix
                         }
                         //** -------------------- qryGetLatestBySet END -------------------- **//
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Error in QUERY 3 - " + excp.Message);
                     }
 
@@ -2466,9 +2379,8 @@ namespace garleRix
                         //** -------------------- qryGetLatest END -------------------- **//
 
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Error in QUERY 4 - " + excp.Message);
                     }
 
@@ -2581,9 +2493,8 @@ namespace garleRix
                                     sqlcmd = null;
                                 }
                             }
-                            catch (Exception excp1)
+                            catch (Exception excp)
                             {
-                                excp = excp1;
                                 Manager.WriteLog("Error in QUERY 5 - " + excp.Message);
                             }
                         }
@@ -2684,9 +2595,8 @@ namespace garleRix
                                 }
                                 //** -------------------- FullCatalogBySet END -------------------- **//
                             }
-                            catch (Exception excp1)
+                            catch (Exception excp)
                             {
-                                excp = excp1;
                                 Manager.WriteLog("Error in QUERY 6 - " + excp.Message);
                             }
 
@@ -2716,9 +2626,8 @@ namespace garleRix
                                 }
                                 //** -------------------- FullCatalogLatestBySet END -------------------- **//
                             }
-                            catch (Exception excp1)
+                            catch (Exception excp)
                             {
-                                excp = excp1;
                                 Manager.WriteLog("Error in QUERY 7 - " + excp.Message);
                             }
                         }
@@ -2899,9 +2808,8 @@ namespace garleRix
                                     sqlconn.Close();
                                     sqlcmd = null;
                                 }
-                                catch (Exception excp1)
+                                catch (Exception excp)
                                 {
-                                    excp = excp1;
                                     Manager.WriteLog("Error - " + excp.Message);
                                 }
                             }
@@ -3070,15 +2978,13 @@ namespace garleRix
                         sqlconn.Open();
                         myReader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                     }
-                    catch (Exception excp1)
+                    catch (Exception excp)
                     {
-                        excp = excp1;
                         Manager.WriteLog("Error in QUERY 8 - " + excp.Message);
                     }
                 }
-                catch (Exception excp1)
+                catch (Exception excp)
                 {
-                    excp = excp1;
                     Manager.WriteLog("Error in RestoreQuery_SQL() - " + excp.Message);
                 }
             }
