@@ -22,13 +22,13 @@ namespace garleRix
 		public static string sCommArg = "";
 		public static bool bsDRLog = false;
 		public static string RestoreDevLog = "False";
-		public static int RestoreLogLevel = 0;
+		public static int RestoreLogLevel = (int)Log_Level.Log_Standard;
 		public static string LogPath = null;
 		public static string iniConfigDBpath = null;
 		public static string iniConfigDBLoca = null;
 		public static string ApplicPath = null;
 		public static bool bSIsConfigDB = false;
-		public static int DBType = 0;
+		public static int DBType = (int)DB_TYPE.DB_ACCESS;
 		public static string DBServer = null;
 		public static string DBName = null;
 		public static string DBUser = null;

@@ -153,7 +153,7 @@ namespace garleRix
                 if (chkDebug.Checked)
                 {
                     Manager.RestoreDevLog = "True";
-                    Manager.RestoreLogLevel = 3;
+                    Manager.RestoreLogLevel = (int)rbManager.Log_Level.Log_Trace;
                 }
             }
             catch(Exception gble)

@@ -627,7 +627,7 @@ namespace garleRix
             {
                 // DBType 0 uses the Jet provider on DBPath. Any other value uses SQLOLEDB on
                 // DBServer and DBName.
-                if (Manager.DBType == 0)//access
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)//access
                 {
                     strDSN = "Provider=Microsoft.Jet.OLEDB.4.0;User ID=Admin;Data Source=" + Manager.DBPath;
                 }

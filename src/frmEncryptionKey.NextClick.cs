@@ -259,7 +259,7 @@ namespace garleRix
 							// them from there rather than from the form.
 							if (rbSQL.Checked) 
 							{
-								Manager.DBType=1;
+								Manager.DBType=(int)Manager.DB_TYPE.DB_SQLSERVER;
 
 								Manager.DBServer=cmbListofInstances.Text.Trim();
 								Manager.DBName = txtSQLDatabase.Text.Trim();
@@ -269,7 +269,7 @@ namespace garleRix
 							} 
 							else 
 							{
-								Manager.DBType=0;
+								Manager.DBType=(int)Manager.DB_TYPE.DB_ACCESS;
 							}
 						
 						bStarted = true;						
@@ -295,7 +295,7 @@ namespace garleRix
 
 						Manager.LogPath = getRestoreLogPath();
 						Manager.LogFile = Path.Combine(Manager.LogPath,LogFileName);
-						Manager.LogLevel = 3;
+						Manager.LogLevel = (int)rbManager.Log_Level.Log_Trace;
 
 						
 						
@@ -428,7 +428,7 @@ namespace garleRix
 								{
 									
 
-									Manager.LogLevel=3;
+									Manager.LogLevel = (int)rbManager.Log_Level.Log_Trace;
 									Manager.DevLog="TRUE";
 
 									strRestoredDB = DoServerDisaster_Access(frmMyServer.txtTempLocation.Text,txtRoot.Text,sEncryptionKey,
@@ -985,7 +985,7 @@ namespace garleRix
 									{
 										rbRest._DBPath = strRestoredDB;
 										Manager.DBPath = strRestoredDB;
-										Manager.DBType=0;
+										Manager.DBType=(int)Manager.DB_TYPE.DB_ACCESS;
 										rbRest.InitiateConnection();
 									}
 
@@ -999,7 +999,7 @@ namespace garleRix
 									try
 									{
 										Manager.DBServer = cmbListofInstances.Text;
-										Manager.DBType= 1;
+										Manager.DBType=(int)Manager.DB_TYPE.DB_SQLSERVER;
 										Manager.DBUser = txtSQLUsername.Text;
 										Manager.DBPass = txtSQLPassword.Text;
 										Manager.DBName = txtSQLDatabase.Text;

@@ -703,7 +703,7 @@ namespace garleRix
 
                         // Only DBType 1 selects the server database. Any other or empty value
                         // means the file database.
-                        if (sType == "1") Manager.DBType = 1; else Manager.DBType = 0;
+                        if (sType == "1") Manager.DBType = (int)Manager.DB_TYPE.DB_SQLSERVER; else Manager.DBType = (int)Manager.DB_TYPE.DB_ACCESS;
                         // The stored settings are used only when a database connection succeeds.
                         // Otherwise only the Restart flag is cleared.
                         if (CheckDBConnection())

@@ -39,7 +39,7 @@ namespace garleRix
 		private static string strRefPath=null;
 		private static string strPatchRefPath=null;                
 		private static string strLog=null;
-		private static int intLogLevel=0;                
+		private static int intLogLevel=(int)Log_Level.Log_Standard;                
 		private static bool bProcessCancelled=false;
 		private static bool bCanClose=false;
 		private static string _sLogpath=null;

@@ -22,7 +22,7 @@ namespace garleRix
         private SqlConnection sqlConn;
         private OleDbConnection oleDB;
         private string _ConnString;
-        private int intDBType = 0;
+        private int intDBType = (int)Manager.DB_TYPE.DB_ACCESS;
         private string sDBDatabase = null;
         private string sDBServer = null;
         private string sDBUser = null;
@@ -123,7 +123,7 @@ namespace garleRix
                 sSQL = "Select Top 1 * From [" + TableName + "]";
                 Manager.WriteLog("CALLING GetDetails()...");
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     // CHECK IF PATCH COLUMNS ARE AVAILABLE
                     try
@@ -145,7 +145,7 @@ namespace garleRix
                         Manager.WriteLog("Excp(GetDetails) - " + excp.Message);
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     // CHECK IF PATCH COLUMNS ARE AVAILABLE
                     try
@@ -230,7 +230,7 @@ namespace garleRix
                 strSQLMDB = "ALTER TABLE [" + TableName + "] ADD COLUMN [" + FieldName + "] " + MDBType + (Value == "" ? "" : " DEFAULT " + Value);
 
                 Manager.WriteLog("CALLING AddFieldsWithDefault() - " + strSQL);
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     try
                     {
@@ -248,7 +248,7 @@ namespace garleRix
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     try
                     {
@@ -289,7 +289,7 @@ namespace garleRix
                 try
                 {
                     Manager.WriteLog("DBType - " + Manager.DBType.ToString());
-                    if (Manager.DBType == 0)
+                    if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                     {
                         _DBPath = Manager.DBPath.ToString();
                     }
@@ -328,14 +328,14 @@ namespace garleRix
                 // The password is masked before the connection string is written to the log.
                 Manager.WriteLog("InitiateConnection() _ConnString - " + Regex.Replace(_ConnString.ToString(), "Password=[^;]*", "Password=****", RegexOptions.IgnoreCase));
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     if (oleDB != null) oleDB.Close();
                     oleDB = new OleDbConnection(_ConnString);
                     oleDB.Open();
                     Manager.WriteLog("oleDB opened.");
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     if (sqlConn != null) sqlConn.Close();
                     sqlConn = new SqlConnection(_ConnString);
@@ -605,7 +605,7 @@ namespace garleRix
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
 
-                    if (Manager.DBType == 0)
+                    if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                     {
                         // A failure is logged and swallowed, so the caller is not told whether the
                         // statement ran.
@@ -625,7 +625,7 @@ namespace garleRix
                             Manager.WriteLog("Error in Update_Data() - " + excp.Message);
                         }
                     }
-                    else if (Manager.DBType == 1)
+                    else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                     {
                         try
                         {
@@ -667,7 +667,7 @@ namespace garleRix
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
 
-                    if (Manager.DBType == 0)
+                    if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                     {
                         try
                         {
@@ -688,7 +688,7 @@ namespace garleRix
                             Manager.WriteLog("Error in get_Data() - " + excp.Message);
                         }
                     }
-                    else if (Manager.DBType == 1)
+                    else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                     {
                         try
                         {
@@ -736,7 +736,7 @@ namespace garleRix
                 {
                     Manager.WriteLog("QUERY - " + sQuery);
 
-                    if (Manager.DBType == 0)
+                    if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                     {
                         try
                         {
@@ -754,7 +754,7 @@ namespace garleRix
                             Manager.WriteLog("Error in set_Data() - " + excp.Message);
                         }
                     }
-                    else if (Manager.DBType == 1)
+                    else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                     {
                         try
                         {
@@ -804,7 +804,7 @@ namespace garleRix
                 strSQL = "ALTER TABLE [" + TableName + "] ADD " + FieldName + " " + SQLType;
                 strSQLMDB = "ALTER TABLE [" + TableName + "] ADD " + FieldName + " " + MDBType;
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     try
                     {
@@ -823,7 +823,7 @@ namespace garleRix
                         Manager.WriteLog("Excp(AddFieldsWithDefault) - " + excp.Message);
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     try
                     {
@@ -875,7 +875,7 @@ namespace garleRix
                 // The value is always written as a quoted text literal.
                 strSQL = "UPDATE [" + TableName + "] SET [" + FieldName + "] = '" + Value + "'";
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     try
                     {
@@ -897,7 +897,7 @@ namespace garleRix
                     {
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     try
                     {
@@ -942,7 +942,7 @@ namespace garleRix
                 // The connection is set up only when no connection string exists yet.
                 if (string.IsNullOrEmpty(_ConnString)) InitiateConnection();
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     try
                     {
@@ -1052,7 +1052,7 @@ namespace garleRix
                     {
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     try
                     {
@@ -1182,7 +1182,7 @@ namespace garleRix
                 sQuery = "DROP VIEW " + sQuery;
                 Manager.WriteLog("QUERY - " + sQuery);
 
-                if (Manager.DBType == 0)
+                if (Manager.DBType == (int)Manager.DB_TYPE.DB_ACCESS)
                 {
                     try
                     {
@@ -1199,7 +1199,7 @@ namespace garleRix
                     {
                     }
                 }
-                else if (Manager.DBType == 1)
+                else if (Manager.DBType == (int)Manager.DB_TYPE.DB_SQLSERVER)
                 {
                     SqlCommand myCommand = new SqlCommand();
 
