@@ -304,7 +304,7 @@ namespace garleRix
                 txtSQLServerName.Text = cmbListofInstances.Text;
                 txtSQLDataFilePath.Text = sRootPath;
         }
-		#region LaptopChanges...
+		#region Header drag and hover...
 
         private void lblHeader_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {

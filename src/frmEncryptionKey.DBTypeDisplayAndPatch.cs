@@ -12,7 +12,7 @@ namespace garleRix
     /// </summary>
     public partial class frmEncryptionKey : System.Windows.Forms.Form
     {
-        #region "DIU37 methods"
+        #region "Database type from DR.ini"
         /// <summary>
         /// Reads DBType and SubFolder from DR.ini, taken from the local backup folder or from the
         /// FTP server, and sets the SQL option and the SQL version labels to match. Any exception
@@ -41,7 +41,7 @@ namespace garleRix
                         {
                             try
                             {
-                                File.Copy(Manager.AppendBS(sLocalFolder) + "DR.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini", true); //Copy from DR1 folder to TempDR  DIU50
+                                File.Copy(Manager.AppendBS(sLocalFolder) + "DR.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini", true); //Copy from DR1 folder to TempDR
                             }
                             catch (Exception ex)
                             {
@@ -52,7 +52,7 @@ namespace garleRix
 
                             if (File.Exists(Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "DR.ini") == true)
                             {
-                                IniFile objDRIni = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"));		//RBPATH
+                                IniFile objDRIni = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"));
                                 string sDBType = objDRIni.IniReadValue("DR", "DBType");
                                 string sSubFolder = objDRIni.IniReadValue("DR", "SubFolder");
 
@@ -91,7 +91,7 @@ namespace garleRix
                                             {
                                                 try
                                                 {
-                                                    File.Copy(Manager.AppendBS(sLocalFolder) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "%session$info.ini", true); //Copy from DR1 folder to TempDR DIU50
+                                                    File.Copy(Manager.AppendBS(sLocalFolder) + Manager.AppendBS(sSubFolder) + "%session$info.ini", Manager.AppendBS(frmMyServer.txtTempLocation.Text) + "%session$info.ini", true); //Copy from DR1 folder to TempDR
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -107,7 +107,7 @@ namespace garleRix
 
                                                 if (File.Exists(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini")) == true)
                                                 {
-                                                    IniFile objSessionInfo = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));		//RBPATH
+                                                    IniFile objSessionInfo = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
                                                     string ssqlversion = objSessionInfo.IniReadValue("Session", "SQLVersion");
                                                     rbManager.WriteLog("SQLVersion : " + ssqlversion, 0);
 
@@ -222,7 +222,7 @@ namespace garleRix
 
                             if (File.Exists(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini")))
                             {
-                                IniFile objDRIni = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"));		//RBPATH
+                                IniFile objDRIni = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "DR.ini"));
                                 string sDBType = objDRIni.IniReadValue("DR", "DBType");
                                 string sSubFolder = objDRIni.IniReadValue("DR", "SubFolder");
 
@@ -275,7 +275,7 @@ namespace garleRix
 
                                                 if (File.Exists(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini")) == true)
                                                 {
-                                                    IniFile objSessionInfo = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));		//RBPATH
+                                                    IniFile objSessionInfo = new IniFile(Path.Combine(frmMyServer.txtTempLocation.Text, "%session$info.ini"));
                                                     string ssqlversion = objSessionInfo.IniReadValue("Session", "SQLVersion");
                                                     rbManager.WriteLog("SQLVersion : " + ssqlversion, 0);
 
@@ -314,7 +314,7 @@ namespace garleRix
                 rbManager.WriteLog("Excp(Get_DBType_DR) => Ex : " + ex.Message, 0);
             }
         }
-        #endregion "DIU37 methods"
+        #endregion "Database type from DR.ini"
 
         #region "Public method to display message"
         /// <summary>
@@ -323,7 +323,6 @@ namespace garleRix
         /// </summary>
         public void setDisplayText(string strText)
         {
-            //sprint7.4_start
             strDisplayText = strText;
             lblProgress.Text = strText;
             lblProgress.Refresh();
@@ -446,7 +445,6 @@ namespace garleRix
                 bStarted = !(bInputPanel);
                 chkText.Enabled = bInputPanel;
                 txtEncryptionKey.Enabled = bInputPanel;
-                //sprint7.4.1
                 frmMyServer.cmbMethod.Enabled = bInputPanel;
             }
             else
@@ -467,7 +465,6 @@ namespace garleRix
                 bStarted = !(bInputPanel);
                 chkAscii.Enabled = bInputPanel;
                 txtKey.Enabled = bInputPanel;
-                //sprint7.4.1
                 frmMyServer.cmbMethod.Enabled = bInputPanel;
                 txtFTPUser.Enabled = bInputPanel;
                 txtFTPPassword.Enabled = bInputPanel;
@@ -507,7 +504,7 @@ namespace garleRix
         /// status counts as finished and strDest exists with a non-zero length. Only then are the
         /// patch and source files deleted.
         /// </summary>
-        public bool ApplyBitbackup(string strSource, string strPatch, string strDest)	//RBBLNET 3
+        public bool ApplyBitbackup(string strSource, string strPatch, string strDest)
         {
             long lCheck = 0;
             long lPatchVal;
@@ -541,7 +538,7 @@ namespace garleRix
                         if (fi.Length > 0)
                         {
                             bApplied = true;
-                            if (File.Exists(strPatch)) File.Delete(strPatch);		//RBPATH
+                            if (File.Exists(strPatch)) File.Delete(strPatch);
                             if (File.Exists(strSource)) File.Delete(strSource);
                         }
                     }
@@ -562,7 +559,7 @@ namespace garleRix
                         if (fi.Length > 0)
                         {
                             bApplied = true;
-                            if (File.Exists(strPatch)) File.Delete(strPatch);		//RBPATH
+                            if (File.Exists(strPatch)) File.Delete(strPatch);
                             if (File.Exists(strSource)) File.Delete(strSource);
                         }
                     }

@@ -275,21 +275,21 @@ namespace garleRix
 			Boolean bCatalogDecrypted = false;
 			Boolean retValue = false;
 			Int32 iMethod = 0;
-			Boolean IsServerSeed = false;
+			Boolean bOKToRun = false;
 
 			strTempPath = frmMyServer.txtTempLocation.Text;
 
 			try
 			{
 				rbManager.WriteLog("Calling DoServerDisaster()...", 0);
-				// IsServerSeed is set by the login. When it is false, the account may not run a
+				// bOKToRun is set by the login. When it is false, the account may not run a
 				// restore, and the code logs out.
-				retValue = DoLogin(true, ref IsServerSeed);
+				retValue = DoLogin(true, ref bOKToRun);
 				rbManager.WriteLog("rtn - " + retValue.ToString(), 0);
 
 				if (retValue)
 				{
-					if (IsServerSeed)
+					if (bOKToRun)
 					{
 						rbManager.WriteLog("strLatestMDB - " + strLatestMDB, 0);
 						strLatestFolder = GetServerLatestFolder(ref strLatestMDB);
